@@ -1,0 +1,10 @@
+namespace AppPacientes.Services
+{
+    public interface IInputService
+    {
+        /// <summary>
+        /// Hides the on-screen keyboard.
+        /// </summary>
+        void HideKeyboard();
+    }
+}

@@ -1,0 +1,98 @@
+using AppPacientes.Effects;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using System;
+using System.Linq;
+
+namespace AppPacientes.Droid.Effects
+{
+    /// <summary>
+    /// Runs the bound command once on the first touch event of any kind.
+    /// </summary>
+    public class LongPressedEffectAndroid : PlatformEffect
+    {
+        private bool _attached;
+        private bool _touchInitialized;
+
+        protected override void OnAttached()
+        {
+            if (!_attached)
+            {
+                if (Control != null)
+                {
+                    // Without a native control, the handler attaches to the container view.
+                    Control.Touch += Control_Click;
+                }
+                else
+                {
+                    Container.Touch += Control_Click;
+                }
+
+                _attached = true;
+            }
+        }
+
+        protected override void OnDetached()
+        {
+            if (_attached)
+            {
+                if (Control != null)
+                {
+                    Control.Touch -= Control_Click;
+                }
+                else
+                {
+                    Container.Touch -= Control_Click;
+                }
+
+                _attached = false;
+            }
+        }
+
+        private void Control_Click(object sender, EventArgs e)
+        {
+            // After the first touch the command never runs again for this instance, even after
+            // detach and reattach.
+            if (_touchInitialized)
+            {
+                return;
+            }
+
+            _touchInitialized = true;
+            Console.WriteLine("Invoking long click command");
+            LongPressedEffect.GetCommand(Element)?.Execute(LongPressedEffect.GetCommandParameter(Element));
+        }
+    }
+    /// <summary>
+    /// Tints an ImageView with the color from the shared TintImageEffect.
+    /// </summary>
+    public class TintImageEffect : PlatformEffect
+    {
+        protected override void OnAttached()
+        {
+            try
+            {
+                var effect = (AppPacientes.Effects.TintImageEffect)Element.Effects.FirstOrDefault(e => e is AppPacientes.Effects.TintImageEffect);
+                var control = Control as global::Android.Widget.ImageView;
+
+                // Does nothing on non-image controls or without the matching shared effect.
+                if (effect == null || control == null)
+                {
+                    return;
+                }
+
+                // SrcIn keeps the image's alpha and replaces its color, so the shape is drawn in
+                // the tint color.
+                var porterDuffColorFilter = new global::Android.Graphics.PorterDuffColorFilter(effect.TintColor.ToAndroid(), global::Android.Graphics.PorterDuff.Mode.SrcIn);
+                control.SetColorFilter(porterDuffColorFilter);
+            }
+            catch (Java.Lang.Exception)
+            {
+            }
+        }
+
+        protected override void OnDetached()
+        {
+        }
+    }
+}

@@ -29,6 +29,7 @@ namespace AppPacientes
             try
             {
                 InitializeComponent();
+                Resources["BasePageTemplate"] = new ControlTemplate(LoadDataTemplate);
             }
             catch (Exception e)
             {
@@ -38,33 +39,6 @@ namespace AppPacientes
             // and has a manager.
             _appManager = AppManager.Instance;
             _appManager.IsActive = true;
-        }
-
-        protected override async void OnStart()
-        {
-            Logger.LogDebug("XamarinForms -> OnStart()", null, "OnStart");
-
-            // This is set before the home page loads, which makes incoming app links wait while
-            // start-up is still in progress.
-            Extras.Inicio_FirstRun = true;
-            AppManager.Instance.AppStart = true;
-
-            try
-            {
-                // Pagina Inicio
-                Page inicio = new Views.Inicio();
-                if (inicio is iPaginaReload)
-                {
-
-                    // The page is reloaded here but is never assigned to MainPage in this method.
-                    await ((iPaginaReload)inicio).Reload(true).ConfigureAwait(false);
-
-                }
-            }
-            catch (Exception e)
-            {
-                Logger.LogCriticalError(e, "Error durante OnStart");
-            }
         }
 
         protected override void OnSleep()

@@ -8,14 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace AppPacientes
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : Application
     {
-        public App()
-        {
-            InitializeComponent();
-        }
-
         protected override async void OnStart()
         {
             try

@@ -1,4 +1,3 @@
-using Xamarin.CommunityToolkit.Core;
 using Xamarin.Forms;
 
 namespace AppPacientes.CustomRenderers

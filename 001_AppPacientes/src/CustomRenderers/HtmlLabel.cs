@@ -3,12 +3,13 @@ using Xamarin.Forms;
 namespace AppPacientes.CustomRenderers
 {
     /// <summary>
-    /// A Label subclass that adds no members, so it behaves as a plain Label.
+    /// A Label that shows its text as HTML markup.
     /// </summary>
     public class HtmlLabel: Label
     {
         public HtmlLabel()
         {
+            TextType = TextType.Html;
         }
     }
 }

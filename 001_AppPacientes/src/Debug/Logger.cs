@@ -40,8 +40,7 @@ namespace AppPacientes.Debug
         {
             try
             {
-                // Nothing is written unless debug mode is on; the exception is never passed to the
-                // device log, only text.
+                // Nothing is written unless debug mode is on.
                 if (AppManager.ModoDebug)
                 {
                     string mensaje = "\n\nLOG.INFO: " + text + ".";
@@ -50,7 +49,7 @@ namespace AppPacientes.Debug
                         mensaje += $" Excepción:\n{ex}\n\n";
                     }
 
-                    DependencyService.Get<IDeviceLog>()?.LogInfo(text);                    
+                    DependencyService.Get<IDeviceLog>()?.LogInfo(mensaje);                    
                 }
             }
             catch

@@ -1,4 +1,4 @@
-using AppPacientes.DataContracts;
+using DataContracts;
 using AppPacientes.Models.Enums;
 using AppPacientes.WebServices;
 using System;

@@ -35,11 +35,11 @@ namespace AppPacientes.Helpers
             }
             catch (FeatureNotSupportedException fEx)
             {
-                Logger.LogDebug(fEx.ToString(), memberName: nameof(Vibrate));
+                Logger.LogDebug(fEx.ToString(), callerName: nameof(Vibrate));
             }
             catch (Exception ex)
             {
-                Logger.LogDebug($"{ ex }", memberName: nameof(Vibrate));
+                Logger.LogDebug($"{ ex }", callerName: nameof(Vibrate));
             }
         }
 
@@ -81,7 +81,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogDebug(string.Format("No se pudo abrir el enlace {0}. Detalle de la excepción:\n{1}", enlace, ex), memberName: nameof(OpenInDeviceBrowser));
+                Logger.LogDebug(string.Format("No se pudo abrir el enlace {0}. Detalle de la excepción:\n{1}", enlace, ex), callerName: nameof(OpenInDeviceBrowser));
 
                 return false;
             }
@@ -168,7 +168,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogDebug($"Error en { nameof(LlamarTelefono) }: { ex }", memberName: nameof(LlamarTelefono));
+                Logger.LogDebug($"Error en { nameof(LlamarTelefono) }: { ex }", callerName: nameof(LlamarTelefono));
 
                 result = false;
             }

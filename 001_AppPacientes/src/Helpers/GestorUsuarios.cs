@@ -120,7 +120,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogError("Error en AddOrUpdateUsuario: " + ex, memberName: nameof(AddOrUpdateUsuario));
+                Logger.LogError("Error en AddOrUpdateUsuario: " + ex, callerName: nameof(AddOrUpdateUsuario));
             }
         }
 
@@ -152,7 +152,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex.ToString(), memberName: nameof(UpdatePasswordUsuarios));
+                Logger.LogError(ex.ToString(), callerName: nameof(UpdatePasswordUsuarios));
             }
         }
 
@@ -174,7 +174,7 @@ namespace AppPacientes.Helpers
                     UsuarioLogado = null;
 
                     // Only deleting the logged-in account navigates away from the current page.
-                    await AppManager.Instance.Navigator.GoToPage(Pagina.MenuPrincipal, mostrarLoading: false).ConfigureAwait(true);
+                    await AppManager.Instance.Navigator.GoToPage(Pagina.MenuPrincipal).ConfigureAwait(true);
                 }
 
                 await PreferencesManager.SaveUsuarios(nameof(DeleteUsuario)).ConfigureAwait(true);

@@ -88,7 +88,7 @@ namespace AppPacientes.Helpers
             {
                 Logger.LogError($"{nameof(DictionaryToString)}. Excepcion al convertir el objeto Dictionary<string,string> a string." +
                     $"Excepcion: {ex}",
-                    source: nameof(DictionaryToString));
+                    callerName: nameof(DictionaryToString));
             }
 
             return res;
@@ -116,7 +116,7 @@ namespace AppPacientes.Helpers
             {
                 Logger.LogError($"{nameof(StringToDictionary)}. Excepcion al convertir el objeto string a Dictionary<string,string>." +
                     $"Excepcion: {ex}",
-                    source: nameof(StringToDictionary));
+                    callerName: nameof(StringToDictionary));
             }
 
             return dict;
@@ -184,7 +184,7 @@ namespace AppPacientes.Helpers
                     $"formato:{formato},\n" +
                     $"culture:{culture}\n" +
                     $"Excepcion: {ex}",
-                    source: nameof(DateToString));
+                    callerName: nameof(DateToString));
             }
 
             return cadena;
@@ -357,7 +357,7 @@ namespace AppPacientes.Helpers
             catch (Exception ex)
             {
                 Logger.LogError("Error en SetCulture: " + ex,
-                    source: nameof(SetDeviceCulture));
+                    callerName: nameof(SetDeviceCulture));
             }
         }
 
@@ -471,7 +471,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogError("Hubo un problema al parsear el string a int16: " + ex, source: nameof(StringToInt16));
+                Logger.LogError("Hubo un problema al parsear el string a int16: " + ex, callerName: nameof(StringToInt16));
                 return null;
             }
         }
@@ -498,7 +498,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogError("Hubo un problema al parsear el string a int32: " + ex, source: nameof(StringToInt32));
+                Logger.LogError("Hubo un problema al parsear el string a int32: " + ex, callerName: nameof(StringToInt32));
                 return null;
             }
         }
@@ -524,7 +524,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogError("Hubo un problema al parsear el string a booleano: " + ex, source: nameof(StringToBool));
+                Logger.LogError("Hubo un problema al parsear el string a booleano: " + ex, callerName: nameof(StringToBool));
                 return null;
             }
         }
@@ -554,7 +554,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogDebug("Hubo un problema al parsear el string a DateTime: " + ex, source: nameof(StringToDateTime));
+                Logger.LogDebug("Hubo un problema al parsear el string a DateTime: " + ex, callerName: nameof(StringToDateTime));
                 return null;
             }
         }
@@ -579,7 +579,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogError("Hubo un problema al parsear el string a TimeSpan: " + ex, source: nameof(StringToTimeSpan));
+                Logger.LogError("Hubo un problema al parsear el string a TimeSpan: " + ex, callerName: nameof(StringToTimeSpan));
                 return null;
             }
         }
@@ -601,7 +601,7 @@ namespace AppPacientes.Helpers
             }
             catch (Exception ex)
             {
-                Logger.LogError("CreateNewDateAndTime. Hubo un problema al unir la fecha y la hora indicadas: " + ex, source: nameof(CreateNewDateAndTime));
+                Logger.LogError("CreateNewDateAndTime. Hubo un problema al unir la fecha y la hora indicadas: " + ex, callerName: nameof(CreateNewDateAndTime));
                 return default;
             }
         }

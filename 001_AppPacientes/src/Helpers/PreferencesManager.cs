@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using AppPacientes.CommonMobile.Business.WebServices;
 using AppPacientes.Debug;
-using AppPacientes.Entity;
-using AppPacientes.Exceptions;
 using AppPacientes.Models;
 using AppPacientes.Models.Enums;
 using AppPacientes.WebServices;
 using DataContracts;
-using Exceptions;
 using Xamarin.Forms;
 
 namespace AppPacientes.Helpers

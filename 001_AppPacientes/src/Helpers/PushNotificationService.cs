@@ -125,7 +125,7 @@ namespace AppPacientes.Helpers
                     preferences.Encuestas.RemoveAt(0);
 
                     // Se lanza la web browser con un poco de retraso para que de tiempo a recibir otras encuestas pendientes
-                    _appManager.Navigator.GoToPageWithDelay(Pagina.NavegadorWeb, false, modal: false, delayMillisecs: 20);
+                    _appManager.Navigator.GoToPageWithDelay(Pagina.NavegadorWeb, false, false, 20);
                 }
 
                 // Guarda los cambios

@@ -143,7 +143,7 @@ namespace AppPacientes.Helpers
                     //Excepción silenciada.
                 }
 
-                var caducidadCita = ResourceHelper.GetValueFromKey(data, "fecha_caducidad").StringToDateTime("yyyy-MM-dd HH:mm:ss.fff");
+                var caducidadCita = Helper.StringToDateTime(ResourceHelper.GetValueFromKey(data, "fecha_caducidad"), "yyyy-MM-dd HH:mm:ss.fff");
 
                 // A missing or unparsable date gives null, which does not compare as earlier than
                 // now, so the notification is not rejected here; FechaCaducidad later falls back
@@ -159,7 +159,7 @@ namespace AppPacientes.Helpers
                 // the end still without an alert.
                 if (!string.IsNullOrWhiteSpace(pacienteIdString))
                 {
-                    var pacienteId = pacienteIdString.StringToInt32();
+                    var pacienteId = Helper.StringToInt32(pacienteIdString);
 
                     if (pacienteId == null)
                     {
@@ -213,7 +213,7 @@ namespace AppPacientes.Helpers
                     citaEspera.EpisodioId = episodioId;
                     // A missing or unparsable "activo" counts as false, which ends the
                     // appointment.
-                    citaEspera.Activo = ResourceHelper.GetValueFromKey(data, "activo").StringToBool() == true;
+                    citaEspera.Activo = Helper.StringToBool(ResourceHelper.GetValueFromKey(data, "activo")) == true;
 
                     // An inactive appointment is removed and listeners are told so the view
                     // refreshes, but no alert is shown.

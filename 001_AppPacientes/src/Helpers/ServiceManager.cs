@@ -913,7 +913,7 @@ namespace AppPacientes.Helpers
 
                 // The whole document is sent as escaped JSON in the query. If serialization yields
                 // nothing, no request is made.
-                string serializedDocument = JsonParser.Serialize(documento, methodName: "GetDocumento");
+                string serializedDocument = JsonParser.Serialize(documento, callerName: "GetDocumento");
                 DebugInfo.AddStep($"Serializamos el objeto documento que vamos a obtener: {serializedDocument}", "GetDocumento");
                 if (!string.IsNullOrWhiteSpace(serializedDocument))
                 {

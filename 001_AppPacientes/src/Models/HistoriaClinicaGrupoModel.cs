@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using AppPacientes.DataContracts;
+using DataContracts;
 
 namespace AppPacientes.Models
 {

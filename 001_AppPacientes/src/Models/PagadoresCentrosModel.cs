@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AppPacientes.DataContracts;
+using DataContracts;
 
 namespace AppPacientes.Models
 {

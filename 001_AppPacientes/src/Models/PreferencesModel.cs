@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using AppPacientes.DataContracts;
+using DataContracts;
 using AppPacientes.Helpers;
 using AppPacientes.Models.Enums;
 

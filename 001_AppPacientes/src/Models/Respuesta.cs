@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AppPacientes.DataContracts;
+using DataContracts;
 using AppPacientes.Helpers;
 using Newtonsoft.Json.Linq;
 

@@ -107,7 +107,7 @@ namespace AppPacientes.Views
                 if (PreferencesManager.CitaDatos.CitaParametros.Paciente != null)
                 {
                     // Navegamos a la página de Detalle cita, el usuario ya tiene cuenta y el objeto Paciente esta asignado a CitaDatos.
-                    await _appManager.Navigator.GoToPage(Pagina.CitasDetalleCita, backStackRemoveCurrentPage: false, closeSession: false);
+                    await _appManager.Navigator.GoToPage(Pagina.CitasDetalleCita, finishCurrent: false);
                     // The finally block still runs on this return, so IsBusy is reset on this path
                     // too.
                     return;
@@ -137,7 +137,7 @@ namespace AppPacientes.Views
                 Extras.MensajeReservaHueco = respuestaReservar?.MensajeUsuario;
 
                 // Ya solo queda navegar a login
-                await _appManager.Navigator.GoToPage(Pagina.LoginAltaUsuario, backStackRemoveCurrentPage: false, closeSession: false);
+                await _appManager.Navigator.GoToPage(Pagina.LoginAltaUsuario, finishCurrent: false);
                 
                 // Al entrar al login ya no necesitamos esto.
                 huecosReservados = null;

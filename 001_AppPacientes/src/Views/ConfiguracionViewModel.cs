@@ -216,7 +216,7 @@ namespace AppPacientes.Views
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex.ToString(), producturl: nameof(CambiarIdioma));
+                Logger.LogError(ex.ToString(), callerName: nameof(CambiarIdioma));
             }
         }
 
@@ -261,7 +261,7 @@ namespace AppPacientes.Views
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex.ToString(), producturl: nameof(CambiaEstadoAvisoEmail));
+                Logger.LogError(ex.ToString(), callerName: nameof(CambiaEstadoAvisoEmail));
             }
         }
 
@@ -290,7 +290,7 @@ namespace AppPacientes.Views
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex.ToString(), producturl: nameof(CambiaEstadoRecibirEncuestas));
+                Logger.LogError(ex.ToString(), callerName: nameof(CambiaEstadoRecibirEncuestas));
             }
         }
 
@@ -466,7 +466,7 @@ namespace AppPacientes.Views
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex.ToString(), producturl: nameof(OnTappedCell));
+                Logger.LogError(ex.ToString(), callerName: nameof(OnTappedCell));
             }
         }
         #endregion
@@ -486,7 +486,7 @@ namespace AppPacientes.Views
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex.ToString(), producturl: nameof(GoToCambiarClave));
+                Logger.LogError(ex.ToString(), callerName: nameof(GoToCambiarClave));
             }
         }
 
@@ -502,7 +502,7 @@ namespace AppPacientes.Views
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex.ToString(), producturl: nameof(ValidarTelefono));
+                Logger.LogError(ex.ToString(), callerName: nameof(ValidarTelefono));
             }
         }
 

@@ -130,7 +130,7 @@ namespace AppPacientes.Views
 			{
 				// For oncology treatment app links the phone counts as validated without checking
 				// preferences or calling the service.
-				if (_appLinkData != null && _appLinkData.TipoAppLink == AppLinkTipo.TratamientoOncologico)
+				if (_appLinkData != null && _appLinkData.TipoAppLink == (int)TipoAppLink.TratamientoOncologico)
 				{
 					return true;
 				}
@@ -159,7 +159,7 @@ namespace AppPacientes.Views
 		private void SetTelefono()
 		{
 			string telefono = Helper.LimpiaTelefono(PreferencesManager.Preferences?.Telefono);
-			if (_appLinkData != null && _appLinkData.TipoAppLink == AppLinkTipo.TratamientoOncologico)
+			if (_appLinkData != null && _appLinkData.TipoAppLink == (int)TipoAppLink.TratamientoOncologico)
 			{
 				// For oncology links the number supplied by the link wins; the stored, cleaned
 				// phone is used only when it is null.
@@ -215,7 +215,7 @@ namespace AppPacientes.Views
 						_urlContacto = "https://contacto.hospital.example/";
 
 						// Cargar datos del centro al contenido
-						if (respuestaContacto != null && respuestaContacto.CodigoRespuesta == (int)EnumCentro.NoError)
+						if (respuestaContacto != null && respuestaContacto.CodigoRespuesta == (int)CodigoRespuestaApp.Ok)
 						{
 							// Values come from PreferencesManager, not from respuestaContacto; the
 							// response is only checked for success. contactoInfo is dereferenced
@@ -275,7 +275,7 @@ namespace AppPacientes.Views
 			}
 			catch (Exception ex)
 			{
-				Logger.LogError(ex.ToString(), message: nameof(VerCentros));
+				Logger.LogError(ex.ToString(), callerName: nameof(VerCentros));
 			}
 		}
 
@@ -292,7 +292,7 @@ namespace AppPacientes.Views
 				}
 				catch (Exception ex)
 				{
-					Logger.LogDebug(ex.ToString(), message: nameof(EnviarEmail));
+					Logger.LogDebug(ex.ToString(), callerName: nameof(EnviarEmail));
 				}
 			}
 			else if (!string.IsNullOrWhiteSpace(_emailAtencion))
@@ -308,7 +308,7 @@ namespace AppPacientes.Views
 				}
 				catch (Exception ex)
 				{
-					Logger.LogDebug(ex.ToString(), message: nameof(EnviarEmail));
+					Logger.LogDebug(ex.ToString(), callerName: nameof(EnviarEmail));
 				}
 			}
 		}
@@ -321,7 +321,7 @@ namespace AppPacientes.Views
 			}
 			catch (Exception ex)
 			{
-				Logger.LogError(ex.ToString(), message: nameof(AbrirValidacion));
+				Logger.LogError(ex.ToString(), callerName: nameof(AbrirValidacion));
 			}
 		}
 
@@ -371,7 +371,7 @@ namespace AppPacientes.Views
             catch(Exception ex)
             {
                 error = true;
-                Logger.LogError(ex.ToString(), message: nameof(SolicitarLlamada));
+                Logger.LogError(ex.ToString(), callerName: nameof(SolicitarLlamada));
             }
             finally
             {

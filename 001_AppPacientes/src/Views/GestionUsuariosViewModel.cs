@@ -8,7 +8,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 
 namespace AppPacientes.Views
@@ -151,7 +150,7 @@ namespace AppPacientes.Views
                             if (respuestaLogin.Ok)
                             {
                                 //Si nos tenemos que redirigir (desde un push)
-                                if (Extras.Login_PaginaRedireccion != Pagina.EMPTY_PAGE)
+                                if (Extras.Login_PaginaRedireccion != Pagina.None)
                                 {
                                     await _appManager.Navigator.GoToPage(Extras.Login_PaginaRedireccion, false, true).ConfigureAwait(true);
                                 }

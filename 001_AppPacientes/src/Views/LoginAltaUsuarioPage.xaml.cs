@@ -14,8 +14,87 @@ namespace AppPacientes.Views
         public LoginAltaUsuarioPage()
         {
             InitializeComponent();
+            EstablecerEnlaces();
+            ConfigurarBindings();
             _viewModel = new LoginAltaUsuarioViewModel();
             this.BindingContext = _viewModel;
+        }
+
+        private void EstablecerEnlaces()
+        {
+            this.SetBinding(TitleProperty, nameof(LoginAltaUsuarioViewModel.TituloPagina));
+            this.SetBinding(IsBusyProperty, nameof(LoginAltaUsuarioViewModel.IsBusy));
+
+            this.PickerDocumento.SetBinding(Picker.ItemsSourceProperty, nameof(LoginAltaUsuarioViewModel.ListaDocumentosIdentificacion));
+            this.PickerDocumento.SetBinding(Picker.SelectedItemProperty, nameof(LoginAltaUsuarioViewModel.SelectedTipoIdentificacion));
+
+            this.DocumentoEntry.SetBinding(Entry.KeyboardProperty, nameof(LoginAltaUsuarioViewModel.KeyboardType));
+            this.DocumentoEntry.SetBinding(Entry.PlaceholderProperty, nameof(LoginAltaUsuarioViewModel.DocumentoPlaceholder));
+            this.DocumentoEntry.SetBinding(Entry.TextProperty, nameof(LoginAltaUsuarioViewModel.DocumentoIdentificacion));
+
+            this.NombreEntry.SetBinding(Entry.TextProperty, nameof(LoginAltaUsuarioViewModel.Nombre));
+            this.Apellido1Entry.SetBinding(Entry.TextProperty, nameof(LoginAltaUsuarioViewModel.Apellido1));
+            this.Apellido2Entry.SetBinding(Entry.PlaceholderProperty, nameof(LoginAltaUsuarioViewModel.Apellido2Placeholder));
+            this.Apellido2Entry.SetBinding(Entry.TextProperty, nameof(LoginAltaUsuarioViewModel.Apellido2));
+        }
+
+        /// <summary>
+        /// Binds by property name through nameof, so renaming a view-model property updates these
+        /// paths instead of failing silently at run time.
+        /// </summary>
+        private void ConfigurarBindings()
+        {
+            // Each picker binds ItemsSource before SelectedItem, so a selected value arriving from
+            // the view model can be matched against a list that is already set.
+            pickerSexo.SetBinding(Picker.ItemsSourceProperty, nameof(LoginAltaUsuarioViewModel.ListaSexo));
+            // TwoWay lets a choice on screen write back to the view model and lets the view model
+            // preselect a value.
+            pickerSexo.SetBinding(Picker.SelectedItemProperty, nameof(LoginAltaUsuarioViewModel.SelectedSexo), BindingMode.TwoWay);
+
+            pickerIdioma.SetBinding(Picker.ItemsSourceProperty, nameof(LoginAltaUsuarioViewModel.ListaIdiomas));
+            pickerIdioma.SetBinding(Picker.SelectedItemProperty, nameof(LoginAltaUsuarioViewModel.SelectedIdioma), BindingMode.TwoWay);
+
+            email.SetBinding(Entry.TextProperty, nameof(LoginAltaUsuarioViewModel.Email), BindingMode.TwoWay);
+
+            pickerPrefijoTelefonico.SetBinding(Picker.ItemsSourceProperty, nameof(LoginAltaUsuarioViewModel.ListaPaises));
+            pickerPrefijoTelefonico.SetBinding(Picker.SelectedItemProperty, nameof(LoginAltaUsuarioViewModel.SelectedPaisPrefijo), BindingMode.TwoWay);
+
+            phonenumber.SetBinding(Entry.TextProperty, nameof(LoginAltaUsuarioViewModel.Telefono), BindingMode.TwoWay);
+
+            pickerPagador.SetBinding(Picker.ItemsSourceProperty, nameof(LoginAltaUsuarioViewModel.ListaPagadores));
+            pickerPagador.SetBinding(Picker.SelectedItemProperty, nameof(LoginAltaUsuarioViewModel.SelectedPagador), BindingMode.TwoWay);
+
+            pickerColectivo.SetBinding(Picker.ItemsSourceProperty, nameof(LoginAltaUsuarioViewModel.ListaColectivos));
+            pickerColectivo.SetBinding(Picker.SelectedItemProperty, nameof(LoginAltaUsuarioViewModel.SelectedColectivo), BindingMode.TwoWay);
+        }
+
+        public void OnAutorellenarClicked(object sender, System.EventArgs e)
+        {
+            if (_viewModel is null)
+                return;
+
+            if (_viewModel.OnAutorellenarCommand.CanExecute(null))
+            {
+                _viewModel.OnAutorellenarCommand.Execute(null);
+            }
+        }
+
+        /// <summary>
+        /// Returning true stops the default back handling; the page pops itself, choosing the modal
+        /// or normal stack to match how it was shown.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            //Debe hacer lo mismo que el botón (atrás) de Android o iOS
+            if (Navigation.ModalStack.Contains(this))
+            {
+                Navigation.PopModalAsync();
+            }
+            else
+            {
+                Navigation.PopAsync();
+            }
+            return true;
         }
 
         protected override void OnAppearing()

@@ -914,7 +914,7 @@ namespace AppPacientes.Views
             {
                 // Any exception counts as a failed reminder, and the caller then shows a request
                 // error.
-                isSuccess = (await _appManager.ServiceManager.RecordarPassword(nhc).ConfigureAwait(false)).Ok;
+                isSuccess = (await _appManager.ServiceManager.RecordarPassword(nhc, 0).ConfigureAwait(false)).Ok;
             }
             catch (Exception e)
             {

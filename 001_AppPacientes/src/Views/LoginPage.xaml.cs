@@ -1,9 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using AppPacientes.Core;
 using AppPacientes.CustomRenderers;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -534,8 +531,8 @@ namespace AppPacientes.Views
         {
             IsBusy = true;
 
-            Helpers.Extras.Login_TipoAlta = (tipo == "0") ? DataContracts.TipoAltaPaciente.PACIENTE_NUEVO : DataContracts.TipoAltaPaciente.PACIENTE_A_REGISTRAR;
-            // 0 selects a new patient; any other value selects a patient to register.
+            Helpers.Extras.Login_TipoAlta = (tipo == "0") ? DataContracts.TipoAltaPaciente.AltaUsuarioPortal : DataContracts.TipoAltaPaciente.AltaPaciente;
+            // 0 selects a patient without online access; any other value a new patient.
             _appManager.Navigator.GoToPageWithDelay(Models.Enums.Pagina.LoginAltaUsuario, false, false, 20);
         }
         private void SeleccionTipoLogin(string tipo)

@@ -62,7 +62,7 @@ namespace AppPacientes.Views
                     // only after a successful reply parses, so a failed, empty or throwing relogin
                     // leaves nobody logged in.
                     GestorUsuarios.UsuarioLogado = null;
-                    if (respuesta != null && respuesta.CodigoRespuesta == CodigosRespuesta.Ok && !string.IsNullOrWhiteSpace(respuesta?.DatosRespuesta))
+                    if (respuesta != null && respuesta.CodigoRespuesta == (int)CodigoRespuestaApp.Ok && !string.IsNullOrWhiteSpace(respuesta?.DatosRespuesta))
                     {
                         var newUsuario = JsonParser.Deserialize<PacienteDto>(respuesta.DatosRespuesta, nameof(ComprobarLoginAsync));
                         if (newUsuario != null)
@@ -216,7 +216,7 @@ namespace AppPacientes.Views
                         }
                         else if (Extras.Inicio_FirstRun)
                         {
-                            await UIManager.DisplayAlert(Locale.AppResources.NoGooglePlayServices, "", "Ok", "").ConfigureAwait(true);
+                            await UIManager.DisplayAlert(AppPacientes.Locale.AppResources.NoGooglePlayServices, "", "Ok", "").ConfigureAwait(true);
                         }
                     }
                     else if (DeviceManager.PlatformiOS)
@@ -306,9 +306,9 @@ namespace AppPacientes.Views
                     switch (page)
                     {
                         case "Citas":
-                            // Without a logged user, the appointments entry opens the hospital
-                            // list instead.
-                            pagina = (GestorUsuarios.HayUsuarioLogado) ? Pagina.CitasHome : Pagina.CitasHospitales;
+                            // Without a logged user, the appointments entry opens the choice of
+                            // how to book instead.
+                            pagina = (GestorUsuarios.HayUsuarioLogado) ? Pagina.CitasMisCitas : Pagina.CitasNoLogin;
                             break;
                         case "MiHistorial":
                             pagina = Pagina.MiHistorial;

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 using AppPacientes.Models.Enums;
 using AppPacientes.Helpers;
 using AppPacientes.Debug;
-using AppPacientes.DataContracts;
+using DataContracts;
 using System.Collections.ObjectModel;
 
 namespace AppPacientes.Views

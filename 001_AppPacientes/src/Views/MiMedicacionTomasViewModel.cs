@@ -252,7 +252,7 @@ namespace AppPacientes.Views
                 {
                     fechaDesdePlus = DateTime.Today;
                 }
-                DateTime? fechaInicioPartName = fechaDesdePlus.CreateNewDateAndTime(horaDesdeTime.Value);
+                DateTime? fechaInicioPartName = Helper.CreateNewDateAndTime(fechaDesdePlus, horaDesdeTime.Value);
                 if (fechaInicioPartName == null)
                 {
                     DisplayError();

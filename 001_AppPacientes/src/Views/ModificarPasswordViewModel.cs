@@ -1,4 +1,4 @@
-using AppPacientes.DataContracts;
+using DataContracts;
 using AppPacientes.Helpers;
 using AppPacientes.Locale;
 using AppPacientes.Models.Enums;
@@ -7,7 +7,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using Xamarin.CommunityToolkit.ObjectModel;
 
 namespace AppPacientes.Views
 {
@@ -147,7 +146,7 @@ namespace AppPacientes.Views
             // after it depend on them.
             if (Paciente?.PacienteId == null || Paciente?.CentroId == null)
             {
-                await _appManager.Navigator.GoToPage(AppPacientes.Models.Enums.Pagina.Login, cerrarPopups: false);
+                await _appManager.Navigator.GoToPage(AppPacientes.Models.Enums.Pagina.Login);
                 return;
             }
             // InformacionUsuario is computed, so it has to be raised by hand once Paciente is
@@ -196,7 +195,7 @@ namespace AppPacientes.Views
                 // nothing to update.
                 if (Paciente?.PacienteId == null || Paciente?.CentroId == null)
                 {
-                    await _appManager.Navigator.GoToPage(AppPacientes.Models.Enums.Pagina.MenuPrincipal, cerrarPopups: false);
+                    await _appManager.Navigator.GoToPage(AppPacientes.Models.Enums.Pagina.MenuPrincipal);
                     return;
                 }
 
@@ -242,7 +241,7 @@ namespace AppPacientes.Views
                         // After a reset the user goes to Login and this page is removed from the
                         // stack; a normal change just returns to the previous page.
                         if (EsRestauracionPassword)
-                            await _appManager.Navigator.GoToPage(AppPacientes.Models.Enums.Pagina.Login, cerrarPopups: false, eliminarUltimaPagina: true);
+                            await _appManager.Navigator.GoToPage(AppPacientes.Models.Enums.Pagina.Login, finishCurrent: true);
                         else
                             Navigator.GoBack();
                     }
@@ -256,7 +255,7 @@ namespace AppPacientes.Views
                 // paths that do not throw.
                 this.IsBusy = false;
             }
-            catch (Exception ex) { Debug.Logger.LogError(ex.ToString(), method: nameof(ModificarPasswordExecute)); }
+            catch (Exception ex) { Debug.Logger.LogError(ex.ToString(), callerName: nameof(ModificarPasswordExecute)); }
         }
         #endregion
     }

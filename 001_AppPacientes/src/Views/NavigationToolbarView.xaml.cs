@@ -1,5 +1,4 @@
 using AppPacientes.Helpers;
-using AppPacientes.Models.DTO;
 using AppPacientes.Models;
 using AppPacientes.Models.Enums;
 using System;

@@ -1,4 +1,3 @@
-using Plugin.Calendars;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

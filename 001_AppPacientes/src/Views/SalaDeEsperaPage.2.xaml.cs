@@ -7,6 +7,9 @@ namespace AppPacientes.Views
 {
     public partial class SalaDeEspera : CustomRenderers.ExtendedContentPage
     {
+        Grid ContentGrid;
+        CollectionView ListaCitasView;
+
         /// <summary>
         /// Builds the page in code; bindings assume a view model exposing IsBusy, HayLlegada and
         /// CitaSeleccionada.
@@ -182,9 +185,7 @@ namespace AppPacientes.Views
             listaCitas.SetBinding(ItemsView.ItemsSourceProperty, new Binding("ListaCitasEspera"));
             listaCitas.SelectionMode = SelectionMode.None;
             listaCitas.SetBinding(SelectableItemsView.SelectionChangedCommandProperty, new Binding("OnSelectedCitaEsperaCommand"));
-            var cargadorPlantilla = new ks { root = this };
-            var plantillaCita = new DataTemplate(cargadorPlantilla.LoadDataTemplate);
-            cargadorPlantilla.parentValues = new object[] { plantillaCita, listaCitas, grid, contenido, raiz, this };
+            var plantillaCita = new DataTemplate(() => LoadDataTemplate(listaCitas, grid, contenido, raiz, this));
             listaCitas.ItemTemplate = plantillaCita;
             grid.Children.Add(listaCitas);
 

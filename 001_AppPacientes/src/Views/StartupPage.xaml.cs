@@ -1,7 +1,6 @@
 using AppPacientes.CustomRenderers;
 using AppPacientes.Debug;
 using AppPacientes.Helpers;
-using AppPacientes.Interfaces;
 using AppPacientes.Models.Enums;
 using System;
 using System.Threading.Tasks;

@@ -11,7 +11,7 @@ using System.Windows.Input;
 using static AppPacientes.Helpers.AppManager;
 using static AppPacientes.Helpers.DeviceManager;
 using static AppPacientes.Helpers.PreferencesManager;
-using static AppPacientes.Helpers.Tools;
+using AppPacientes.Helpers;
 using static AppPacientes.Helpers.UIManager;
 
 namespace AppPacientes.Views

@@ -6,7 +6,7 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
-using AppPacientes.DataContracts;
+using DataContracts;
 using AppPacientes.Debug;
 using AppPacientes.Helpers;
 using AppPacientes.Models.Enums;
@@ -107,7 +107,7 @@ namespace AppPacientes.WebServices
         {
             if (GestorUsuarios.UsuarioLogado == null)
                 return null;
-            return Culture.ToInvariant($"private,{Culture.ToInvariant(GestorUsuarios.UsuarioLogado.PacienteId)},{PreferencesManager.Preferences.DispositivoInformacion.DispositivoId}");
+            return Culture.ToInvariant($"private,{Culture.ToInvariant(GestorUsuarios.UsuarioLogado.PacienteId)},{DeviceManager.GetDeviceId()}");
         }
 
         private static string GetClaveServicioPrivado()
@@ -120,7 +120,7 @@ namespace AppPacientes.WebServices
         private static PeticionAppDto CompletarPeticion(PeticionAppDto peticion)
         {
             peticion.Idioma = Helper.GetCodigoIdioma();
-            peticion.DispositivoId = PreferencesManager.Preferences.DispositivoInformacion.DispositivoId;
+            peticion.DispositivoId = DeviceManager.GetDeviceId();
             peticion.VersionApp = PreferencesManager.Preferences.DispositivoInformacion.Build;
             if (peticion.EsPublico)
             {

@@ -1,4 +1,4 @@
-using AppPacientes.DataContracts;
+using DataContracts;
 using AppPacientes.Helpers;
 using Newtonsoft.Json;
 

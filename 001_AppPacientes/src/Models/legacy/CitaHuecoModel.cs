@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using AppPacientes.DataContracts;
+using DataContracts;
 using Newtonsoft.Json;
 
 namespace AppPacientes.Models.legacy

@@ -1,4 +1,4 @@
-using AppPacientes.DataContracts;
+using DataContracts;
 using Newtonsoft.Json;
 
 namespace AppPacientes.Models.legacy

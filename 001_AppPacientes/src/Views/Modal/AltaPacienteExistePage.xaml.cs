@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using AppPacientes.Helpers;
 using AppPacientes.Models.Enums;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,0 +1,20 @@
+namespace AppPacientes.Models.Enums
+{
+    /// <summary>
+    /// Tipos de enlace que resuelve Pasarela.svc/ProcesarAppLink; siguen DataContracts.TipoReferenciaEmail.
+    /// </summary>
+    public enum TipoAppLink
+    {
+        LinkRecordatorioCitaFutura = 1,
+        LinkAdjuntarArchivo = 3,
+        LinkModificarPassword = 5,
+        LinkCitaRecitaSMS = 7,
+        LinkAutorizacionInfoPac = 8,
+        LinkCitaParametros = 9,
+        LinkCitaEdicion = 10,
+        LinkCorreoPacienteCita = 61,
+        LinkContacto = -100,
+        LinkNavWeb = -101,
+        TratamientoOncologico = -102
+    }
+}

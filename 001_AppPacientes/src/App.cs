@@ -130,6 +130,15 @@ namespace AppPacientes
 
         private async void OnGestionUsuariosPressed(object sender, EventArgs e)
         {
+            try
+            {
+                await _appManager.Animator.Bounce(sender as VisualElement, 0.8, 100).ConfigureAwait(false);
+                AbrirPagina(Pagina.GestionUsuarios);
+            }
+            catch (Exception error)
+            {
+                Logger.LogError(error.ToString(), null, "OnGestionUsuariosPressed");
+            }
         }
         private void OnCerrarSesion(object sender, EventArgs e)
         {

@@ -180,12 +180,11 @@ namespace AppPacientes.Helpers
 		{
 			var preferences = PreferencesManager.Preferences;
 
-			// Reminders and any other value fall through without saving. Location is saved in the
-			// field named Sms.
+			// Reminders and any other value fall through without saving.
 			switch (permiso)
 			{
 				case Permiso.Location:
-					preferences.PermissionStatus_Sms = estado;
+					preferences.PermissionStatus_Location = estado;
 					break;
 
 				case Permiso.Calendar:

@@ -25,7 +25,7 @@ namespace AppPacientes.Triggers
 
         public int Length { get; set; }
 
-        [TypeConverter(typeof(Converters.EasingConverter))]
+        [TypeConverter(typeof(EasingTypeConverter))]
         public Easing Easing { get; set; }
 
         /// <summary>

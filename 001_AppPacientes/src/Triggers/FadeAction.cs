@@ -16,7 +16,7 @@ namespace AppPacientes.Triggers
         public double Opacity { get; set; }
         public int Length { get; set; }
 
-        [TypeConverter(typeof(AppPacientes.Converters.EasingConverter))]
+        [TypeConverter(typeof(EasingTypeConverter))]
         public Easing Easing { get; set; }
 
         /// <summary>

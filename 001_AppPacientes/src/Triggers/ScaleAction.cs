@@ -18,7 +18,7 @@ namespace AppPacientes.Triggers
 
         public int Length { get; set; }
 
-        [TypeConverter(typeof(AppPacientes.Converters.EasingConverter))]
+        [TypeConverter(typeof(EasingTypeConverter))]
         public Easing Easing { get; set; }
 
         /// <summary>

@@ -188,6 +188,8 @@ namespace AppPacientes.Views
         /// </summary>
         private async void InitExtra()
         {
+            // Read before the first await: Initialize's finally clears it while this work runs.
+            bool primeraEjecucion = Extras.Inicio_FirstRun;
             // Awaited before the main-thread block, so reserved slots are released before push
             // setup starts.
             await GestorCitas.LiberarHuecosReservados();
@@ -202,7 +204,7 @@ namespace AppPacientes.Views
 
                     // This check happens only on the first run. It triggers if either display
                     // dimension is 640 or less; 1080x640 triggers it, 1080x641 does not.
-                    if (Extras.Inicio_FirstRun && (DeviceDisplay.MainDisplayInfo.Width <= 640 || DeviceDisplay.MainDisplayInfo.Height <= 640))
+                    if (primeraEjecucion && (DeviceDisplay.MainDisplayInfo.Width <= 640 || DeviceDisplay.MainDisplayInfo.Height <= 640))
                     {
                         await UIManager.DisplayAlert("Su dispositivo no cumple con los requisitos mínimos de resolución para el uso de esta app. Es posible que algunos elementos no se visualicen correctamente o que ciertas funcionalidades no estén disponibles.", "", "Ok", "");
                     }
@@ -214,7 +216,7 @@ namespace AppPacientes.Views
                         {
                             _appManager.PushNotificationService.PushNotificationsInitialize();
                         }
-                        else if (Extras.Inicio_FirstRun)
+                        else if (primeraEjecucion)
                         {
                             await UIManager.DisplayAlert(AppPacientes.Locale.AppResources.NoGooglePlayServices, "", "Ok", "").ConfigureAwait(true);
                         }

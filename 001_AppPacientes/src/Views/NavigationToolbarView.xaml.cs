@@ -30,6 +30,8 @@ namespace AppPacientes.Views
             // The toolbar stacks are visible only while IsBusy is false, so this makes them
             // visible from the start.
             pageContext.IsBusy = false;
+            // AbrirPagina hides them while it navigates; coming back to the page shows them again.
+            pageContext.Appearing += (sender, e) => pageContext.IsBusy = false;
         }
 
         private void Atras()
@@ -39,7 +41,8 @@ namespace AppPacientes.Views
         private void AbrirPagina(Pagina pagina)
         {
             // Hides the toolbar stacks and disables the phone button, so repeated taps cannot
-            // start another navigation while the delayed one runs.
+            // start another navigation while the delayed one runs; they show again when the page
+            // reappears.
             pageContext.IsBusy = true;
 
             if ((Navigator.GetCurrentPage() as CustomRenderers.ExtendedContentPage) != null)

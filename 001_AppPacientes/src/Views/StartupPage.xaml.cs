@@ -27,11 +27,13 @@ namespace AppPacientes.Views
 
         protected override async void OnAppearing()
         {
-            if (!_alreadyAppeared)
-            {
-                _alreadyAppeared = true;
-            }
             base.OnAppearing();
+            // Only the first appearance loads the settings and navigates on.
+            if (_alreadyAppeared)
+            {
+                return;
+            }
+            _alreadyAppeared = true;
 
             // Fires once, two seconds after the page appears, because the callback returns false.
             Device.StartTimer(TimeSpan.FromSeconds(2), () =>

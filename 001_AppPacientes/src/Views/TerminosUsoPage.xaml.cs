@@ -100,9 +100,9 @@ namespace AppPacientes.Views
             {
                 // Disables the accept button, so a second tap cannot save twice.
                 IsLoading = true;
-                await PreferencesManager.SavePreference(TipoPreferencia.Preferencias, "AceptarLicencia").ConfigureAwait(false);
-                // Set only after the save succeeds. If saving throws, the flag stays false.
+                // Set before the save, so the accepted terms are on disk when the menu shows.
                 PreferencesManager.Preferences.LicenciaAceptada = true;
+                await PreferencesManager.SavePreference(TipoPreferencia.Preferencias, "AceptarLicencia").ConfigureAwait(false);
                 Continuar();
             }
             catch (Exception ex)

@@ -16,10 +16,11 @@ namespace AppPacientes.Helpers
             {
                 try
                 {
-                    await WSCitas.LiberarHuecosReservados(PreferencesManager.CitaDatos?.HuecosReservados);
+                    var respuesta = await WSCitas.LiberarHuecosReservados(PreferencesManager.CitaDatos?.HuecosReservados);
                     // Cleared only after the call succeeds, so a failed release keeps the list for
                     // a later retry.
-                    PreferencesManager.CitaDatos.HuecosReservados = null;
+                    if (respuesta != null && respuesta.Ok)
+                        PreferencesManager.CitaDatos.HuecosReservados = null;
                 }
                 catch (Exception ex)
                 {

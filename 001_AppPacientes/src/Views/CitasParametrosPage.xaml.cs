@@ -29,10 +29,8 @@ namespace AppPacientes.Views
 
             if (!_initialized)
             {
-                await _viewModel.LoadData().ConfigureAwait(false);
-                // Set only after the load finishes, so appearing again before then starts another
-                // load.
                 _initialized = true;
+                await _viewModel.LoadData().ConfigureAwait(false);
             }
            
             // Subscribed on every appearance and removed in OnDisappearing, so only one Refresh

@@ -222,7 +222,7 @@ namespace AppPacientes.Views
 
                 // Returning to the current month starts the search from today, so past days are
                 // not requested. Any other month starts from the date the arrow reported.
-                if (e.DateTime.Date.Month == DateTime.Today.Month)
+                if (e.DateTime.Date.Month == DateTime.Today.Month && e.DateTime.Year == DateTime.Today.Year)
                 {
 
                     PreferencesManager.CitaDatos.FechaSeleccionada = DateTime.Today;

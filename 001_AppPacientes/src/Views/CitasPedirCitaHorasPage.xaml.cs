@@ -236,9 +236,7 @@ namespace AppPacientes.Views
                             DebugInfo.AddStep($"Tenemos {medicos.Count} médicos. Eliminamos los huecos de los médicos que no estén en la lista.", nameof(CargarHuecosHoras));
 
                             // Filtramos los huecos obtenidos que estén en la lista de médicos. Esto se hace para evitar que un médico que no haya terminado de cumplimentar la agenda aparezca
-                            huecosFiltrados = huecosFiltrados.Any()
-                                ? huecos.Where(h => medicos.Any(m => h.RecursoId != 0 && m.RecursoId == h.RecursoId)).ToList()
-                                : huecos;
+                            huecosFiltrados = huecosFiltrados.Where(h => medicos.Any(m => h.RecursoId != 0 && m.RecursoId == h.RecursoId)).ToList();
 
                             // Pintamos el médico en cada hueco
                             DebugInfo.AddStep("Completamos la información de cada hueco con el médico correspondiente", nameof(CargarHuecosHoras));

@@ -69,11 +69,11 @@ namespace AppPacientes.Views
             bool modificar = false;
             try
             {
-                // CentroId comes from the patient and CentroConexionId from the appointment; both
+                // CentroId comes from the appointment and CentroConexionId from the patient; both
                 // must have values or .Value throws and modification stays disabled.
                 CentroDto centroCita = new CentroDto {
-                    CentroId = this.Cita.Paciente.CentroId.Value,
-                    CentroConexionId = this.Cita.CentroCitaId.Value
+                    CentroId = this.Cita.CentroCitaId.Value,
+                    CentroConexionId = this.Cita.Paciente.CentroId.Value
                 };
 
                 RespuestaAppDto respuesta = await WSCitas.ObtenerPagadores(centroCita, Cita.Paciente);

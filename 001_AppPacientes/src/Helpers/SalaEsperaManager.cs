@@ -298,10 +298,10 @@ namespace AppPacientes.Helpers
                 listaCitas.RemoveAll(x => x.EpisodioId == episodioId);
                 SalaEspera.ListaCitasEspera = listaCitas.ToArray();
 
-                // Keeps the silenced-alert list to appointments still present; the list is
-                // compared against episode ids, while ParseTurno checks it against ref_cita.
-                var listaCitasPorId = CitasEnEspera.Select(c => c.EpisodioId);
-                PreferencesManager.Preferences.CitasSinAlertas.RemoveAll(c => !listaCitasPorId.Contains(c));
+                // Keeps the silenced-alert list to appointments still present, by ref_cita as
+                // ParseTurno checks it.
+                var listaCitasPorRef = CitasEnEspera.Select(c => c.RefCita);
+                PreferencesManager.Preferences.CitasSinAlertas.RemoveAll(c => !listaCitasPorRef.Contains(c));
 
                 await PreferencesManager.SavePreference(TipoPreferencia.SalaEspera).ConfigureAwait(false);
             }

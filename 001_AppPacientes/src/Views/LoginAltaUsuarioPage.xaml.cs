@@ -1,3 +1,4 @@
+using System.Linq;
 using AppPacientes.CustomRenderers;
 using AppPacientes.Helpers;
 using AppPacientes.Models.Enums;
@@ -54,7 +55,7 @@ namespace AppPacientes.Views
             pickerIdioma.SetBinding(Picker.ItemsSourceProperty, nameof(LoginAltaUsuarioViewModel.ListaIdiomas));
             pickerIdioma.SetBinding(Picker.SelectedItemProperty, nameof(LoginAltaUsuarioViewModel.SelectedIdioma), BindingMode.TwoWay);
 
-            email.SetBinding(Entry.TextProperty, nameof(LoginAltaUsuarioViewModel.Email), BindingMode.TwoWay);
+            EmailEntry.SetBinding(Entry.TextProperty, nameof(LoginAltaUsuarioViewModel.Email), BindingMode.TwoWay);
 
             pickerPrefijoTelefonico.SetBinding(Picker.ItemsSourceProperty, nameof(LoginAltaUsuarioViewModel.ListaPaises));
             pickerPrefijoTelefonico.SetBinding(Picker.SelectedItemProperty, nameof(LoginAltaUsuarioViewModel.SelectedPaisPrefijo), BindingMode.TwoWay);

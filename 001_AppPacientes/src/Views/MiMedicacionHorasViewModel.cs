@@ -183,9 +183,11 @@ namespace AppPacientes.Views
                 21, 0, 0);
 
             IsDesayunoComidaCena = PreferencesManager.MedicacionParametros.IsDesayunoComidaCena;
-            // Only records whether a start date was saved before; the saved date itself is not
-            // loaded back into SelectedDate.
+            // A prescription with a start date keeps it: the disabled picker shows it and
+            // IrCalcularDosis writes it back unchanged.
             FechaDesdeExiste = PreferencesManager.MedicacionParametros.Medicacion.FechaDesde != null;
+            if (FechaDesdeExiste)
+                SelectedDate = Helper.StringToDateTime(PreferencesManager.MedicacionParametros.Medicacion.FechaDesde, "dd/MM/yyyy") ?? SelectedDate;
 
             IsBusy = false;
         }

@@ -60,9 +60,9 @@ namespace AppPacientes.Views
                     case 34:
                         PreferencesManager.MedicacionParametros.IsDesayunoComidaCena = true;
                         // These posologies need all three meal times, since the doses page builds
-                        // dose times from them; an empty one sends the user to the hours page.
-                        if (medicacion.FechaDesde != null && usuarioLogado.HoraDesayuno != string.Empty
-                            && usuarioLogado.HoraComida != string.Empty && usuarioLogado.HoraCena != string.Empty)
+                        // dose times from them; an empty or null one sends the user to the hours page.
+                        if (medicacion.GetFechaDesde() != DateTime.MinValue && !string.IsNullOrEmpty(usuarioLogado.HoraDesayuno)
+                            && !string.IsNullOrEmpty(usuarioLogado.HoraComida) && !string.IsNullOrEmpty(usuarioLogado.HoraCena))
                         {
                             await _appManager.Navigator.GoToPage(Pagina.MiMedicacionTomas, false, false);
                         }
@@ -73,9 +73,9 @@ namespace AppPacientes.Views
                         break;
                     default:
                         PreferencesManager.MedicacionParametros.IsDesayunoComidaCena = false;
-                        // Every other posology needs a start date and a start time before doses
-                        // can be listed.
-                        if (medicacion.FechaDesde != null && usuarioLogado.HoraDesde != string.Empty)
+                        // Every other posology needs the medicine's start date and time, which the
+                        // doses page computes from.
+                        if (medicacion.GetFechaDesde() != DateTime.MinValue)
                         {
                             await _appManager.Navigator.GoToPage(Pagina.MiMedicacionTomas, false, false);
                         }

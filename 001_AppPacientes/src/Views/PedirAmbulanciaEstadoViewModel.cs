@@ -78,6 +78,8 @@ namespace AppPacientes.Views
             // Starts true so the screen shows updating until the first reply, which comes about
             // ten seconds later.
             IsPeticionActualizando = true;
+            // Back from the centres list, whose navigation left the buttons hidden.
+            IsBusy = false;
             PeticionAmbulanciaEstado = PreferencesManager.PeticionAmbulancia;
             // Returning false from the callback stops the timer, so polling ends as soon as
             // IsPageVisible is false. Each call starts a new timer, so calling Initialize twice

@@ -38,6 +38,10 @@ namespace AppPacientes.Resources.ServicioWeb
                         break;
                 }
 
+                // A server named in the APPPACIENTES_SERVIDOR setting (a base address ending in
+                // "/Servicios/") takes the place of the mode's address.
+                server = System.Environment.GetEnvironmentVariable("APPPACIENTES_SERVIDOR") ?? server;
+
                 return server;
             }
         }

@@ -252,7 +252,9 @@ namespace Servidor
                     // Solo la sesión del propio paciente puede abrir su cita: si no, la app pide iniciar sesión.
                     if (usuario?.PacienteId != enlace.PacienteId || !e.ClaveValida(enlace.PacienteId.Value, p.DispositivoId, usuario.ClavePrivada))
                     {
-                        return p.Error($"Inicie sesión como {paciente?.NombreApellidos} para ver esta cita.", (int)CodigoRespuestaApp.ErrorAutenticacion);
+                        var error = p.Error($"Inicie sesión como {paciente?.NombreApellidos} para ver esta cita.", (int)CodigoRespuestaApp.ErrorAutenticacion);
+                        error.DatosRespuesta = Estado.Json(respuesta);
+                        return error;
                     }
                     if (cita == null || cita.Anulada || cita.FechaHora < e.Ahora)
                     {

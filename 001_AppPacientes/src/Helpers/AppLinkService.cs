@@ -26,9 +26,9 @@ namespace AppPacientes.Helpers
         private static bool IsChecking;
 
         /// <summary>
-        /// async void: the caller cannot await this method or catch its exceptions.
+        /// Awaited by ManageAppLink, whose catch gets its exceptions.
         /// </summary>
-        private static async void ProcesarResultadoAppLink(AppLinkDataDto apl)
+        private static async Task ProcesarResultadoAppLink(AppLinkDataDto apl)
         {
             //Si la App link pide datos de paciente los guardamos en el fichero local
             if (apl.TipoAppLink != (int)TipoAppLink.LinkContacto
@@ -246,15 +246,16 @@ namespace AppPacientes.Helpers
                         }
                         else
                         {
-                            ProcesarResultadoAppLink(apl);
+                            await ProcesarResultadoAppLink(apl);
                         }
                     }
                     else if (rsp.CodigoRespuesta == (int)TipoRepuestaWS.ConfiguracionIncorrecta)
                     {
-                        // apl is always null on this branch.
+                        // The link data of the answer is kept for LoginPage to open it after the sign-in.
+                        apl = JsonParser.Deserialize<AppLinkDataDto>(rsp?.DatosRespuesta, nameof(ManageAppLink));
                         Extras.AppLink = apl;
-                        // false is passed so the user cannot navigate back from the login page.
-                        await AppManager.Instance.Navigator.GoToPage(Pagina.Login, false); //En principio no queremos que pueda ir para atrás
+                        // isRoot true so the user cannot navigate back from the login page.
+                        await AppManager.Instance.Navigator.GoToPage(Pagina.Login, true); //En principio no queremos que pueda ir para atrás
                     }
                     else
                     {

@@ -41,7 +41,7 @@ namespace AppPacientes.Helpers
             if (centro == null)
                 return null;
 
-            return (centro.CentroPadreId.HasValue && centro.CentroPadreId == 99) ? centro.CentroId : centro.CentroPadreId.Value;
+            return (!centro.CentroPadreId.HasValue || centro.CentroPadreId == 99) ? centro.CentroId : centro.CentroPadreId.Value;
         }
 
         /// <summary>

@@ -107,12 +107,11 @@ namespace AppPacientes.Helpers
                 // The list is shared and read elsewhere, so it is cleared and refilled in place
                 // rather than replaced; its getter has no setter.
                 ListaHoras.Clear();
-                // The end is pushed one hour later so the closing hour itself is included; with
+                // The end is pushed to the next whole hour so the closing hour itself is included; with
                 // 08:00 to 20:00 the list holds 13 entries, 08:00 through 20:00.
-                fin = fin.Value.AddHours(1);
-                // The loop stops on hour comparison only. If the end hour is 23, adding one hour
-                // wraps it to 0 and no entry is added, leaving the list empty.
-                for (var i = 0; inicio.Value.Hour < fin.Value.Hour; i++)
+                fin = fin.Value.Date.AddHours(fin.Value.Hour + 1);
+                // Full dates are compared, so an end hour of 23 runs up to midnight of the next day.
+                for (var i = 0; inicio.Value < fin.Value; i++)
                 {
                     ListaHoras.Add(inicio.Value);
                     inicio = inicio.Value.AddHours(1);

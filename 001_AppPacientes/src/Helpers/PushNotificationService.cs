@@ -208,14 +208,14 @@ namespace AppPacientes.Helpers
             try
             {
                 // This guard stops the handlers from being attached twice. Repeated calls would
-                // otherwise process each message more than once. The flag is set before
-                // subscribing, so a failed subscription is not retried.
+                // otherwise process each message more than once. The flag is set after
+                // subscribing, so a failed subscription is retried on the next call.
                 if (initialized) return;
-                initialized = true;
                 // This assumes Initialize has already run. Otherwise pushNotificationClient is
                 // null, and the exception is caught and logged.
                 pushNotificationClient.OnTokenRefresh += PushNotificationManager_OnTokenRefresh;
                 pushNotificationClient.OnNotificationReceived += PushNotificationManager_OnNotificationReceived;
+                initialized = true;
 
                 // No se puede mostrar el Modal maldito hasta que no hay un frame renderizado (la ventana inicial de la app)
                 MainThread.BeginInvokeOnMainThread(() =>

@@ -137,8 +137,8 @@ namespace AppPacientes.Views
                     return;
                 }
 
-                // Setting the current value is a no-op, which keeps the revert in
-                // CambiaEstadoAvisoEmail and the initial load from echoing a second server call.
+                // Setting the current value is a no-op; the revert in CambiaEstadoAvisoEmail and the
+                // initial load write the field directly, so neither is sent back to the server.
                 if (_citasEmail == value)
                     return;
 
@@ -250,9 +250,9 @@ namespace AppPacientes.Views
                 // switch.
                 if (errResult != null && errResult.CodigoRespuesta != 0)
                 {
-                    // Goes through the public setter, which sees a different value and calls this
-                    // method again with the old state, sending a second request.
-                    CitasEmail = !estado;
+                    // Puts the switch back without the setter, so nothing is sent again.
+                    _citasEmail = !estado;
+                    OnPropertyChanged(nameof(CitasEmail));
                     await UIManager.DisplayAlert(errResult.MensajeRespuesta, "", "Ok").ConfigureAwait(true);
                 }
 
@@ -280,9 +280,10 @@ namespace AppPacientes.Views
                 var errResult = await _appManager.ServiceManager.SetEstadoRecibirEncuestas(estado).ConfigureAwait(false);
                 if (errResult != null && errResult.CodigoRespuesta != 0)
                 {
-                    // Like the email revert, this re-enters the setter and sends the opposite
-                    // state back to the server.
-                    RecibirEncuestas = !estado;
+                    // Like the email revert, the switch goes back without the setter.
+                    _recibirEncuestas = !estado;
+                    PreferencesManager.Preferences.RecibirEncuestas = _recibirEncuestas;
+                    OnPropertyChanged(nameof(RecibirEncuestas));
                     await UIManager.DisplayAlert(errResult.MensajeRespuesta, "", "Ok").ConfigureAwait(true);
                 }
 
@@ -381,15 +382,17 @@ namespace AppPacientes.Views
                             // Availability is set before the value because the setter forces false
                             // while unavailable.
                             IsCitasEmailAvailable = true;
-                            // The field starts false, so a server value of true triggers
-                            // CambiaEstadoAvisoEmail and sends that same state back.
-                            CitasEmail = estadoAvisoEmail.Value;
+                            // The server's value goes to the field, not the setter, so it is not sent back.
+                            _citasEmail = estadoAvisoEmail.Value;
+                            OnPropertyChanged(nameof(CitasEmail));
                         }
 
                         if (estadoRecibirEncuestas.HasValue)
                         {
                             IsEncuestasAvailable = true;
-                            RecibirEncuestas = estadoRecibirEncuestas.Value;
+                            _recibirEncuestas = estadoRecibirEncuestas.Value;
+                            PreferencesManager.Preferences.RecibirEncuestas = _recibirEncuestas;
+                            OnPropertyChanged(nameof(RecibirEncuestas));
                         }
                     }
                     catch { }

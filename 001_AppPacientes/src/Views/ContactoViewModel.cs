@@ -236,9 +236,7 @@ namespace AppPacientes.Views
 							string diaFinCallCenter = Helper.GetDiaSemanaFromInt(contactoInfo.DiaFinCallCenter);
 							InformacionHorario = string.Format(CultureInfo.CurrentCulture, AppResources.Llamame_HorarioAtencion, diaInicioCallCenter, diaFinCallCenter, contactoInfo.HoraInicioCallCenter, contactoInfo.HoraFinCallCenter);
 							ListaHoras = new ObservableCollection<DateTime>(PreferencesManager.ListaHoras);
-							// ListaHoras[0] throws when PreferencesManager.ListaHoras is empty;
-							// the catch below logs it and the range stays unset. With values the
-							// default window is the whole list, first to last hour.
+							// The default window is the whole list, first to last hour.
 							SelectedDesde = ListaHoras[0];
 							SelectedHasta = ListaHoras[ListaHoras.Count - 1];
 							

@@ -44,7 +44,6 @@ namespace AppPacientes.Views
         private string _fechaNacimientoDia;
         private string _fechaNacimientoMes;
         private string _fechaNacimientoAno;
-        private ObservableCollection<PaisModel> _listaNacionalidades = new ObservableCollection<PaisModel>();
         private List<CentroDto> _listaCentros = new List<CentroDto>();
         private CentroDto _selectedCentro;
         private List<PagadorDto> _listaPagadores = new List<PagadorDto>();
@@ -65,6 +64,7 @@ namespace AppPacientes.Views
         {
             ResetMensajeValidacion();
             TipoAltaPacientes = Helpers.Extras.Login_TipoAlta;
+            // Without CanExecute on purpose: the button stays enabled so EnviarFormulario can show the validation message.
             OnEnviarCommand = new Command(EnviarFormulario);
             OnVerPoliticaPrivacidad = new Command(VerPoliticaPrivacidad);
 
@@ -361,16 +361,6 @@ namespace AppPacientes.Views
             }
         }
 
-        public ObservableCollection<PaisModel> ListaNacionalidades
-        {
-            get => _listaNacionalidades;
-            set
-            {
-                _listaNacionalidades = value;
-                OnPropertyChanged(nameof(ListaNacionalidades));
-            }
-        }
-
         public List<CentroDto> ListaCentros
         {
             get => _listaCentros;
@@ -417,6 +407,7 @@ namespace AppPacientes.Views
             {
                 _selectedPagador = value;
                 OnPropertyChanged(nameof(SelectedPagador));
+                OnPropertyChanged(nameof(MostrarNumeroTarjeta));
                 (OnEnviarCommand as Command)?.ChangeCanExecute();
                 GetColectivos();
             }
@@ -688,8 +679,7 @@ namespace AppPacientes.Views
             {
                 try
                 {
-                    // An empty or failed payer response leaves the previous list and selection in
-                    // place.
+                    // An empty or failed payer response empties the list and the selection.
                     if (listaPagadoresDisponibles != null && listaPagadoresDisponibles.Any())
                     {
                         ListaPagadores = listaPagadoresDisponibles;
@@ -699,6 +689,11 @@ namespace AppPacientes.Views
                         SelectedPagador = ListaPagadores.FirstOrDefault(
                                               p => p.PagadorId == PreferencesManager.CitaDatos?.CitaParametros?.Pagador
                                                   ?.PagadorId) ?? ListaPagadores[0];
+                    }
+                    else
+                    {
+                        ListaPagadores = new List<PagadorDto>();
+                        SelectedPagador = null;
                     }
                 }
                 catch (Exception ex)
@@ -714,8 +709,9 @@ namespace AppPacientes.Views
 
         private async void GetColectivos()
         {
-            // Groups load only for payers that require one. Otherwise ListaColectivos and
-            // SelectedColectivo keep whatever they held before.
+            // Groups load only for payers that require one; the previous payer's groups are cleared first.
+            ListaColectivos = new List<ColectivoDto>();
+            SelectedColectivo = null;
             if (_selectedPagador == null || (_selectedPagador != null && !_selectedPagador.RequiereColectivo))
             {
                 return;
@@ -981,9 +977,9 @@ namespace AppPacientes.Views
 
                     var pacienteExiste = ExisteAltaPrevia(formularioAlta);
 
-                    // Only portal registration uses the earlier match. A password reminder is sent
-                    // instead of registering again, and the method returns whatever the outcome.
-                    if (TipoAltaPacientes == TipoAltaPaciente.AltaUsuarioPortal && pacienteExiste is not null)
+                    // Only the patient flows, which have the name fields and fill ListaAltasCorrectas, use the earlier
+                    // match. A password reminder is sent instead of registering again, and the method returns whatever the outcome.
+                    if (EsAltaPaciente && pacienteExiste is not null)
                     {
                         // Enviar recordatorio de contraseña al usuario
                         var envioEmail = await EnviarRecordatorioClave(pacienteExiste.Nhc).ConfigureAwait(false);
@@ -1031,6 +1027,7 @@ namespace AppPacientes.Views
                                 // Kept locally so that ExisteAltaPrevia can recognise this person
                                 // in later attempts.
                                 formularioAlta.FechaAlta = DateTime.Now;
+                                formularioAlta.Nhc ??= pacienteId?.ToString();
                                 PreferencesManager.Preferences.ListaAltasCorrectas.Add(formularioAlta);
                             }
 
@@ -1133,13 +1130,7 @@ namespace AppPacientes.Views
                 isValid = isValid && !string.IsNullOrWhiteSpace(_documentoIdentificacion);
             }
 
-            // IsFormularioValido is only ever set to true here. A form that later becomes invalid
-            // does not reset it in this method.
-            if (isValid)
-            {
-                IsFormularioValido = isValid;
-                OnPropertyChanged(nameof(IsFormularioValido));
-            }
+            IsFormularioValido = isValid;
 
             return isValid;
         }

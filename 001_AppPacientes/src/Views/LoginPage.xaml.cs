@@ -472,9 +472,8 @@ namespace AppPacientes.Views
                             await ShowElement(ContinuarButton).ConfigureAwait(true);
                         }
 
-                        // The remind button text is reset to the user variant only for patient
-                        // number, since the Password step overwrites it.
-                        if (TipoUsuario == 0) TextoBotonRecordar = Locale.AppResources.Login_RecordarUsuario;
+                        // The remind button text is reset to the user variant, since the Password step overwrites it.
+                        TextoBotonRecordar = Locale.AppResources.Login_RecordarUsuario;
 
                         UserEntry.Focus();
                         break;

@@ -1,5 +1,7 @@
 #pragma warning disable 1591
 
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("AppPacientes.Droid.Resource", IsApplication=true)]
+
 namespace AppPacientes.Droid {
 	
 	
@@ -9,6 +11,50 @@ namespace AppPacientes.Droid {
 		public partial class Styleable {
 			
 			private Styleable() {
+			}
+		}
+		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f080000
+			public const int ic_stat_appnotification = 2131230720;
+			
+			// aapt resource value: 0x7f080001
+			public const int icon_login = 2131230721;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class String {
+			
+			// aapt resource value: 0x7f130000
+			public const int log_appName = 2131951616;
+			
+			// aapt resource value: 0x7f130001
+			public const int log_tag = 2131951617;
+			
+			// aapt resource value: 0x7f130002
+			public const int notification_channel_description = 2131951618;
+			
+			// aapt resource value: 0x7f130003
+			public const int notification_channel_id = 2131951619;
+			
+			// aapt resource value: 0x7f130004
+			public const int notification_channel_name = 2131951620;
+			
+			// aapt resource value: 0x7f130005
+			public const int preferences_file_key = 2131951621;
+			
+			static String() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private String() {
 			}
 		}
 		

@@ -58,6 +58,7 @@ namespace Servidor
             servidor.DireccionBase = servidor.DireccionRaiz + "Servicios/";
             estado.Buzon.Ruta = buzonPath ?? Path.Combine(Path.GetTempPath(), "AppPacientes.Servidor", $"buzon-{raiz.Port}.txt");
             // Cada arranque empieza con el buzón vacío, como el estado.
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(estado.Buzon.Ruta)));
             File.Delete(estado.Buzon.Ruta);
             return servidor;
         }

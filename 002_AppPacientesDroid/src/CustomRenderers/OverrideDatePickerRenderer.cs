@@ -3,6 +3,8 @@ using Android.Content;
 using Java.Util;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.DatePicker), typeof(AppPacientes.Droid.CustomRenderers.OverrideDatePickerRenderer))]
+
 namespace AppPacientes.Droid.CustomRenderers
 {
     public class OverrideDatePickerRenderer : DatePickerRenderer
@@ -12,7 +14,7 @@ namespace AppPacientes.Droid.CustomRenderers
             try
             {
                 // Uses only the two-letter language of the UI culture, e.g. "es" from "es-ES".
-                var l = new Locale(Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
+                var l = new Java.Util.Locale(Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
                 // Control may still be null before the base handler creates it. The exception is
                 // swallowed, and the locale is then not applied.
                 this.Control.TextLocale = l;
@@ -28,11 +30,10 @@ namespace AppPacientes.Droid.CustomRenderers
 
         protected override void OnElementChanged(Xamarin.Forms.Platform.Android.ElementChangedEventArgs<Xamarin.Forms.DatePicker> e)
         {
-            // Runs before the base call, so on the first element change Control usually does not
-            // exist yet.
-            SetCurrentCulture();
-
             base.OnElementChanged(e);
+
+            // After the base call, which creates Control; before it the locale was never applied.
+            SetCurrentCulture();
         }
     }
 }

@@ -4,6 +4,10 @@ using Xamarin.Forms.Platform.Android;
 using System;
 using System.Linq;
 
+[assembly: ResolutionGroupName(AppPacientes.Effects.TintImageEffect.GroupName)]
+[assembly: ExportEffect(typeof(AppPacientes.Droid.Effects.TintImageEffect), AppPacientes.Effects.TintImageEffect.Name)]
+[assembly: ExportEffect(typeof(AppPacientes.Droid.Effects.LongPressedEffectAndroid), AppPacientes.Effects.LongPressedEffect.Name)]
+
 namespace AppPacientes.Droid.Effects
 {
     /// <summary>

@@ -68,7 +68,8 @@ namespace AppPacientes.Droid.Helpers
                 var preferenceKey = CurrentContext.PackageName + CurrentContext.GetString(Resource.String.preferences_file_key);
                 ISharedPreferences sharedPreferences = CurrentContext.GetSharedPreferences(preferenceKey, FileCreationMode.Private);
                 // A missing key throws, and the catch then returns a default PreferencesModel.
-                string preferences = sharedPreferences.All[TipoPreferencia.PREFERENCES.ToString()] as string;
+                // The key under which PreferencesManager saves the preferences model.
+                string preferences = sharedPreferences.All[TipoPreferencia.Preferencias.ToString()] as string;
 
                 result = JsonParser.Deserialize<PreferencesModel>(preferences, "GetPreferences");
             }

@@ -61,7 +61,7 @@ namespace AppPacientes.Droid.Services {
             catch (Exception ex)
             {
                 // Any exception is logged and the method falls back to returning false.
-                Logger.LogFatal(text: $"Excepcion al comprobar permisos de tipo: {permission}", ex: ex, tag: "CheckPermission");
+                Logger.LogFatal($"Excepcion al comprobar permisos de tipo: {permission}", ex, "CheckPermission");
             }
             return result;
         }
@@ -93,6 +93,15 @@ namespace AppPacientes.Droid.Services {
                 // "04-202401311530451234" (ffff adds four sub-second digits).
                 return "04-" + DateTime.Now.ToString("yyyyMMddHHmmssffff");
             }
+        }
+
+        /// <summary>
+        /// Indica si el dispositivo puede hacer llamadas y recibir SMS
+        /// </summary>
+        /// <returns>TRUE si tiene telefonía</returns>
+        public bool HasTelephony()
+        {
+            return CurrentContext.GetContext.PackageManager.HasSystemFeature(PackageManager.FeatureTelephony);
         }
 
         /// <summary>

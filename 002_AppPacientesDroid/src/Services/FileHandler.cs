@@ -2,7 +2,6 @@ using Android;
 using Android.Content;
 using Android.Net;
 using Android.OS;
-using Android.Webkit;
 using AndroidX.Core.Content;
 using Java.IO;
 using System;

@@ -50,7 +50,9 @@ namespace AppPacientes.Droid.Services
                 ISharedPreferencesEditor preferencesEditor = CurrentContext.GetSharedPreferences(preferenceKey, FileCreationMode.Private).Edit();
                 // Only the latest pending notification is kept; a newer one overwrites the older
                 // one.
-                preferencesEditor.PutString(TipoPreferencia.UltimaNotificacion.ToString(), dataString);
+                // Under the key that PreferencesManager.GetPendingNotifications reads at the next start
+                // (preferences_file_key makes this the Xamarin.Essentials Preferences file).
+                preferencesEditor.PutString(TipoPreferencia.NotificacionPendiente.ToString(), dataString);
                 // Commit writes synchronously, so the value is on disk before the service may be
                 // stopped.
                 preferencesEditor.Commit();

@@ -1,0 +1,7 @@
+// Stand-in for Android.OS.IBinder (Mono.Android): a window token.
+namespace Android.OS
+{
+    public interface IBinder
+    {
+    }
+}

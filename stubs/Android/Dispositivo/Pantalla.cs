@@ -239,7 +239,9 @@ namespace Dispositivo
                     var celda = grupos[g][i];
                     int grupo = g, indice = i;
                     var descripcion = celda is TextCell celdaTexto ? $"{celdaTexto.Text} {celdaTexto.Detail}".Trim() : Textos((celda as ViewCell)?.View ?? (Element)celda);
-                    Anotar(texto, nivel, "(elemento) " + descripcion, celda, _ => Ejecutar(() =>
+                    // Una fila cuyo contenido tiene su propio toque lo recibe él, como en Android (la fila no se toca).
+                    var contenido = (celda as ViewCell)?.View;
+                    Anotar(texto, nivel, "(elemento) " + descripcion, celda, _ => contenido != null && Tocable(contenido) ? Tocar(contenido) : Ejecutar(() =>
                     {
                         if (lista.IsGroupingEnabled)
                             lista.NotifyRowTapped(grupo, indice, celda);

@@ -976,10 +976,13 @@ namespace AppPacientes.Views
                     };
 
                     var pacienteExiste = ExisteAltaPrevia(formularioAlta);
+                    var respuesta = pacienteExiste is null ? await WSUsuario.AltaPaciente(formularioAlta).ConfigureAwait(false) : null;
+                    // The server refuses an already-registered patient with its NHC and phone in the data.
+                    pacienteExiste ??= respuesta is { Ok: false } ? JsonParser.Deserialize<AltaPacienteDTO>(respuesta.DatosRespuesta) : null;
 
-                    // Only the patient flows, which have the name fields and fill ListaAltasCorrectas, use the earlier
-                    // match. A password reminder is sent instead of registering again, and the method returns whatever the outcome.
-                    if (EsAltaPaciente && pacienteExiste is not null)
+                    // An earlier registration kept on the phone (patient flows, which fill ListaAltasCorrectas) or one the
+                    // server knows: a password reminder is sent instead of registering again, and the method returns whatever the outcome.
+                    if (!string.IsNullOrWhiteSpace(pacienteExiste?.Nhc))
                     {
                         // Enviar recordatorio de contraseña al usuario
                         var envioEmail = await EnviarRecordatorioClave(pacienteExiste.Nhc).ConfigureAwait(false);
@@ -996,8 +999,6 @@ namespace AppPacientes.Views
                         return;
                     }
 
-                    var respuesta =
-                        await WSUsuario.AltaPaciente(formularioAlta).ConfigureAwait(false);
                     if (respuesta != null && respuesta.Ok)
                     {
                         int? pacienteId = null;

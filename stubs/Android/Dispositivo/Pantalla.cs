@@ -93,6 +93,9 @@ namespace Dispositivo
             else
             {
                 texto.AppendLine($"== {pagina.Title} [{pagina.GetType().Name}] ==");
+                // La barra de navegación muestra la vista del título de la página, si la página la tiene.
+                if (pagina.Parent is NavigationPage && NavigationPage.GetHasNavigationBar(pagina) && NavigationPage.GetTitleView(pagina) is View barra)
+                    Recorrer(texto, barra, 0);
                 foreach (var item in _visibles.SelectMany(p => p.ToolbarItems).Where(i => i.IsEnabled))
                     Anotar(texto, 0, $"(menú) {item.Text ?? item.IconImageSource?.ToString()}", item, _ => Ejecutar(() => ((IMenuItemController)item).Activate()));
                 if (_visibles.Any(p => p.IsBusy))

@@ -30,6 +30,7 @@ namespace Dispositivo
             new ConditionalWeakTable<DatePicker, Xamarin.Forms.Platform.Android.DatePickerRenderer>();
         static readonly PropertyInfo _plataformaActiva = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
         static List<Page> _visibles = new List<Page>();
+        static List<Page> _enPantalla = new List<Page>();
         static List<Objetivo> _objetivos = new List<Objetivo>();
         static VisualElement _foco;
 
@@ -52,6 +53,19 @@ namespace Dispositivo
             return cadena;
         }
 
+        /// <summary>
+        /// Las páginas en pantalla, de abajo arriba: la principal o la modal de arriba, con las que contiene; un popup
+        /// (Xamarin.CommunityToolkit) es un diálogo de Android, y las páginas de debajo siguen en pantalla.
+        /// </summary>
+        static List<Page> EnPantalla()
+        {
+            var principal = Actividades.Actual == null ? null : Application.Current?.MainPage;
+            var enPantalla = Cadena(principal);
+            foreach (var modal in principal?.Navigation.ModalStack ?? (IReadOnlyList<Page>)Array.Empty<Page>())
+                enPantalla = (modal.GetType().Namespace == "Xamarin.CommunityToolkit.Extensions" ? enPantalla : new List<Page>()).Concat(Cadena(modal)).ToList();
+            return enPantalla;
+        }
+
         /// <summary>La página de delante, si la app está en pantalla.</summary>
         public static Page Arriba() => _visibles.LastOrDefault();
 
@@ -60,15 +74,17 @@ namespace Dispositivo
         {
             var raiz = Raiz();
             var cadena = Cadena(raiz);
-            if (cadena.SequenceEqual(_visibles))
+            var enPantalla = EnPantalla();
+            if (enPantalla.SequenceEqual(_enPantalla))
                 return;
-            var anteriores = _visibles;
+            var anteriores = _enPantalla;
             _visibles = cadena;
+            _enPantalla = enPantalla;
             Enfocar(null);
-            foreach (var pagina in Enumerable.Reverse(anteriores).Where(p => !cadena.Contains(p)))
+            foreach (var pagina in Enumerable.Reverse(anteriores).Where(p => !enPantalla.Contains(p)))
                 ((IPageController)pagina).SendDisappearing();
             raiz?.Layout(new Rectangle(0, 0, 360, 760));
-            foreach (var pagina in cadena.Where(p => !anteriores.Contains(p)))
+            foreach (var pagina in enPantalla.Where(p => !anteriores.Contains(p)))
             {
                 // Como al crear su renderer: las alertas y avisos de ocupado que la página tuviera pendientes se muestran.
                 _plataformaActiva.SetValue(pagina, true);
@@ -93,6 +109,9 @@ namespace Dispositivo
             else
             {
                 texto.AppendLine($"== {pagina.Title} [{pagina.GetType().Name}] ==");
+                // La barra de navegación muestra la vista del título de la página, si la página la tiene.
+                if (pagina.Parent is NavigationPage && NavigationPage.GetHasNavigationBar(pagina) && NavigationPage.GetTitleView(pagina) is View barra)
+                    Recorrer(texto, barra, 0);
                 foreach (var item in _visibles.SelectMany(p => p.ToolbarItems).Where(i => i.IsEnabled))
                     Anotar(texto, 0, $"(menú) {item.Text ?? item.IconImageSource?.ToString()}", item, _ => Ejecutar(() => ((IMenuItemController)item).Activate()));
                 if (_visibles.Any(p => p.IsBusy))

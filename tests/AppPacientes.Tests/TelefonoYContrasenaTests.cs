@@ -1,0 +1,168 @@
+using AppPacientes.Views;
+using Xunit;
+
+namespace AppPacientes.Tests
+{
+    /// <summary>
+    /// Validar el teléfono móvil por SMS; cambiar la contraseña o restablecerla desde el enlace del correo (J13, J14).
+    /// </summary>
+    [Collection(AppEnTelefono.Coleccion)]
+    public class TelefonoYContrasenaTests
+    {
+        /// <summary>Toca un área del menú en cuanto el menú la deja tocar (mientras carga, no).</summary>
+        static void TocarArea(AppEnTelefono app, string area)
+        {
+            app.EsperarPagina(nameof(MenuPrincipalPage));
+            app.EsperarTexto("(toque) " + area);
+            app.Tocar(area);
+        }
+
+        /// <summary>Acepta los términos y toca un área que pide sesión: la app lleva a iniciarla.</summary>
+        static async Task<AppEnTelefono> AbrirLoginAsync(string area = "Mi historial")
+        {
+            var app = await AppEnTelefono.AbrirAsync();
+            app.EsperarPagina(nameof(TerminosUsoPage));
+            app.Tocar("Aceptar");
+            TocarArea(app, area);
+            app.EsperarTexto("Para acceder a esta sección es necesario iniciar sesión.");
+            app.Responder("Ok");
+            app.EsperarPagina(nameof(LoginPage));
+            return app;
+        }
+
+        /// <summary>Inicia sesión con el número de paciente desde el primer paso de LoginPage.</summary>
+        static void IniciarSesion(AppEnTelefono app, string numero, string clave)
+        {
+            app.Tocar("Número de paciente");
+            app.Escribir("Número de paciente", numero);
+            app.Intro();
+            app.Escribir("Contraseña", clave);
+            app.Intro();
+        }
+
+        /// <summary>Con 1001 dentro, abre Cambiar contraseña desde la configuración.</summary>
+        static async Task<AppEnTelefono> AbrirCambioContrasenaAsync()
+        {
+            var app = await AbrirLoginAsync();
+            IniciarSesion(app, "1001", "Ana.2024");
+            app.EsperarPagina(nameof(MiHistorialPage));
+            app.Tocar("ic_configuracion.png");
+            app.EsperarPagina(nameof(ConfiguracionPage));
+            app.Tocar("Cambiar contraseña");
+            app.EsperarPagina(nameof(ModificarPasswordPage));
+            return app;
+        }
+
+        static void Cambiar(AppEnTelefono app, string actual, string nueva, string repetida)
+        {
+            app.Escribir("Contraseña actual", actual);
+            app.Escribir("Contraseña nueva", nueva);
+            app.Escribir("Repita la contraseña nueva", repetida);
+            app.Tocar("(botón) Cambiar contraseña");
+        }
+
+        [Fact]
+        public async Task J13_Validar_el_movil_por_sms()
+        {
+            await using var app = await AppEnTelefono.AbrirAsync();
+            app.EsperarPagina(nameof(TerminosUsoPage));
+            app.Tocar("Aceptar");
+            TocarArea(app, "Pedir ambulancia");
+            app.EsperarTexto("Su teléfono móvil no está validado.");
+            app.Responder("Ok");
+            app.EsperarPagina(nameof(ValidacionSMSPage));
+
+            app.Escribir("Ejemplo", "600333444");
+            app.Tocar("Validar");
+            app.EsperarTexto("+34600333444");
+            app.Responder("Sí");
+            // En las compilaciones que no son de producción la app enseña el código (y lo escribe ella).
+            app.EsperarTexto("MODO DEBUG ACTIVO");
+            app.Responder("Ok");
+            app.Escribir("Escriba el código", "0");
+            app.Tocar("Validar");
+            app.EsperarTexto("El código no es correcto.");
+            app.Responder("Ok");
+            app.Escribir("Escriba el código", app.Servidor.Buzon.Ultimo("34600333444").Codigo);
+            app.Tocar("Validar");
+            app.EsperarTexto("Su teléfono móvil se ha validado correctamente.");
+            app.Responder("Ok");
+
+            app.EsperarPagina(nameof(MenuPrincipalPage));
+            TocarArea(app, "Pedir ambulancia");
+            app.EsperarPagina(nameof(PedirAmbulanciaPage));
+            app.EsperarTexto("34600333444");
+        }
+
+        [Fact]
+        public async Task J14_Cambiar_la_contrasena_sin_espacios_y_entrar_con_la_nueva()
+        {
+            await using var app = await AbrirCambioContrasenaAsync();
+
+            Cambiar(app, "Ana.2024", "Nueva 2025", "Nueva 2025");
+            app.EsperarTexto("Su contraseña se ha cambiado correctamente.");
+            app.Responder("Ok");
+            app.EsperarPagina(nameof(ConfiguracionPage));
+
+            app.Atras();
+            app.EsperarPagina(nameof(MiHistorialPage));
+            app.Tocar("ic_cancelar.png");
+            app.Responder("Sí");
+            app.EsperarPagina(nameof(MenuPrincipalPage));
+            app.Tocar("ic_usuario.png");
+            app.EsperarPagina(nameof(GestionUsuariosPage));
+            app.Tocar("Añadir usuario");
+            app.EsperarPagina(nameof(LoginPage));
+            IniciarSesion(app, "1001", "Nueva2025");
+            app.EsperarTexto("Ana García López");
+        }
+
+        [Fact]
+        public async Task Cambiar_la_contrasena_avisa_de_campo_vacio_de_repeticion_distinta_y_de_contrasena_actual_erronea()
+        {
+            await using var app = await AbrirCambioContrasenaAsync();
+
+            Cambiar(app, "", "Nueva.1", "Nueva.1");
+            app.EsperarTexto("Rellene todos los campos.");
+            app.Responder("Ok");
+            Cambiar(app, "Ana.2024", "Nueva.1", "Nueva.2");
+            app.EsperarTexto("Las contraseñas nuevas no coinciden.");
+            app.Responder("Ok");
+            Cambiar(app, "Mala.1", "Nueva.1", "Nueva.1");
+            app.EsperarTexto("La contraseña actual no es correcta.");
+            app.Responder("Ok");
+
+            Assert.Equal("Ana.2024", app.Servidor.Estado.Paciente(1001).Password);
+        }
+
+        [Fact]
+        public async Task J14_Restablecer_la_contrasena_desde_el_enlace_del_correo()
+        {
+            await using var app = await AbrirLoginAsync();
+            app.Tocar("Alias");
+            app.Escribir("Alias", "luismartin");
+            app.Intro();
+            app.Tocar("Recordar contraseña");
+            app.EsperarPagina(nameof(LoginRecordarPage));
+            app.Tocar("Enviar");
+            app.EsperarTexto("Le hemos enviado un correo electrónico");
+            app.Responder("Ok");
+            app.EsperarPagina(nameof(LoginPage));
+
+            app.Telefono.Enlace(app.Servidor.Buzon.Ultimo("luis.martin@correo.example").Enlace);
+            app.EsperarPagina(nameof(ModificarPasswordPage));
+            app.EsperarTexto("Luis Martín Pérez");
+            Assert.DoesNotContain("Contraseña actual", app.Pantalla);
+            app.Escribir("Contraseña nueva", "Nueva.2025");
+            app.Escribir("Repita la contraseña nueva", "Nueva.2025");
+            app.Tocar("(botón) Cambiar contraseña");
+            app.EsperarTexto("Su contraseña se ha cambiado correctamente.");
+            app.Responder("Ok");
+
+            app.EsperarPagina(nameof(LoginPage));
+            app.Escribir("Contraseña", "Nueva.2025");
+            app.Intro();
+            app.EsperarTexto("Luis Martín Pérez");
+        }
+    }
+}

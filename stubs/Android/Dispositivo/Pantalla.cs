@@ -7,9 +7,11 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -93,6 +95,9 @@ namespace Dispositivo
             else
             {
                 texto.AppendLine($"== {pagina.Title} [{pagina.GetType().Name}] ==");
+                // La barra de navegación muestra la vista del título de la página, si la página la tiene.
+                if (pagina.Parent is NavigationPage && NavigationPage.GetHasNavigationBar(pagina) && NavigationPage.GetTitleView(pagina) is View barra)
+                    Recorrer(texto, barra, 0);
                 foreach (var item in _visibles.SelectMany(p => p.ToolbarItems).Where(i => i.IsEnabled))
                     Anotar(texto, 0, $"(menú) {item.Text ?? item.IconImageSource?.ToString()}", item, _ => Ejecutar(() => ((IMenuItemController)item).Activate()));
                 if (_visibles.Any(p => p.IsBusy))
@@ -146,6 +151,15 @@ namespace Dispositivo
             return string.Join(" ", new[] { propio }.Concat(Hijos(elemento).Select(h => Textos(h, imagenes))).Where(t => !string.IsNullOrWhiteSpace(t)).Select(t => t.Trim()));
         }
 
+        /// <summary>Lo que se lee de una página HTML: su texto, sin cabecera ni etiquetas.</summary>
+        static string TextoHtml(string html)
+        {
+            if (html == null)
+                return "";
+            var cuerpo = Regex.Replace(Regex.Replace(html, "<head.*?</head>", "", RegexOptions.Singleline), "<[^>]+>", " ");
+            return ": " + Regex.Replace(WebUtility.HtmlDecode(cuerpo), "\\s+", " ").Trim();
+        }
+
         static void Recorrer(StringBuilder texto, Element elemento, int nivel)
         {
             if (elemento is VisualElement visual && !visual.IsVisible)
@@ -183,7 +197,7 @@ namespace Dispositivo
                     Anotar(texto, nivel, $"(casilla) {(casilla.IsChecked ? "[x]" : "[ ]")}", casilla, _ => Ejecutar(() => casilla.IsChecked = !casilla.IsChecked));
                     return;
                 case WebView web:
-                    texto.Append(' ', nivel * 2).AppendLine($"(web) {(web.Source as UrlWebViewSource)?.Url ?? "página HTML"}");
+                    texto.Append(' ', nivel * 2).AppendLine($"(web) {(web.Source as UrlWebViewSource)?.Url ?? "página HTML"}{TextoHtml((web.Source as HtmlWebViewSource)?.Html)}");
                     return;
                 case ActivityIndicator indicador:
                     if (indicador.IsRunning)

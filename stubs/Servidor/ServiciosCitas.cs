@@ -44,12 +44,8 @@ namespace Servidor
                 return p.Ok(condiciones.Where(c => medicos.Any(m => m.Condiciones.Contains(c.RecursoTipoConsultaAtiendeId))));
             });
             s.Post("Citas.svc/ObtenerFacultativosEspecialidad", p => p.Ok(p.Estado.Medicos(CentroId(p), EspecialidadId(p), CondicionId(p)).Select(m => p.Estado.RecursoDto(m, CondicionId(p)))));
-            // El aviso de la especialidad, si tiene: una CondicionDto cuyo TextoOpcion es el texto que se muestra.
-            s.Post("Citas.svc/ObtenerCondicionInformativa", p =>
-            {
-                var texto = p.Estado.Especialidad(EspecialidadId(p))?.TextoInformativo;
-                return p.Ok(string.IsNullOrWhiteSpace(texto) ? null : new CondicionDto { RecursoTipoConsultaAtiendeId = CondicionId(p) ?? 0, TextoOpcion = texto });
-            });
+            // El aviso de la especialidad, si tiene: el texto tal cual, que la app muestra.
+            s.Post("Citas.svc/ObtenerCondicionInformativa", p => p.Ok(p.Estado.Especialidad(EspecialidadId(p))?.TextoInformativo));
             // Los días (a las 00:00) con algún hueco libre entre FechaHuecosDesde y FechaHuecosHasta (60 días si no se da).
             s.Post("Citas.svc/ObtenerFechasConHueco", p =>
             {
@@ -284,11 +280,12 @@ namespace Servidor
                 return p.Error("La aseguradora indicada no existe.");
             }
             var tarjeta = (string)(p.Datos?.SelectToken("Pagador.NumeroTarjeta") ?? p.Datos?.SelectToken("NumeroTarjeta"));
-            if (pagador.Concertado && string.IsNullOrWhiteSpace(tarjeta))
+            var paciente = e.Paciente(p.Id("Paciente.PacienteId"));
+            // La tarjeta solo se pide al asociar una aseguradora nueva: la del paciente ya la tiene el hospital.
+            if (pagador.Concertado && string.IsNullOrWhiteSpace(tarjeta) && paciente?.PagadorId != pagador.PagadorId)
             {
                 return p.Error("Indique el número de tarjeta de su aseguradora.");
             }
-            var paciente = e.Paciente(p.Id("Paciente.PacienteId"));
             if (paciente != null)
             {
                 paciente.PagadorId = pagador.PagadorId;

@@ -114,9 +114,9 @@ namespace AppPacientes.Helpers
                 //Si ya existía un evento para esa cita, actualizar. Si no, añadir un nuevo evento al calendario
                 var eventosCalendario = await calendarManager.GetEventsAsync(calendar, horaInicio, horaFin).ConfigureAwait(false);
 
-                // Matches on title alone, and only among events inside the appointment's own time
-                // window. Every match gets updated, not just the first.
-                List<CalendarEvent> eventosSelecionados = eventosCalendario.Where(e => e.Name == titulo).ToList();
+                // The window also returns events that only overlap it, so the event of this
+                // appointment is the one with its title and start. Every match gets updated.
+                List<CalendarEvent> eventosSelecionados = eventosCalendario.Where(e => e.Name == titulo && e.Start == horaInicio).ToList();
 
                 if (eventosSelecionados.Count > 0)
                 {
@@ -147,8 +147,8 @@ namespace AppPacientes.Helpers
         }
 
 
-        // Recibe la hora de inicio de la cita para borrarla del calendario
-        public async Task DeleteEvent(DateTime fechaHora)
+        // Recibe la hora de inicio y el título de la cita para borrarla del calendario
+        public async Task DeleteEvent(DateTime fechaHora, string titulo)
         {
             try
             {
@@ -167,15 +167,14 @@ namespace AppPacientes.Helpers
                     // was created with. For a 10:00 start it covers events from 10:00 to 11:00.
                     var eventos = await calendarManager.GetEventsAsync(calendar, fechaHora, fechaHora.AddHours(1)).ConfigureAwait(false);
 
-                    if (eventos.Count == 0)
+                    //En principio debería haber 1 único evento de la cita en esta fecha y hora como mucho
+                    var evento = eventos.FirstOrDefault(e => e.Name == titulo && e.Start == fechaHora);
+
+                    if (evento == null)
                     {
                         return;
                     }
 
-                    //En principio debería haber 1 único evento en esta fecha y hora como mucho
-                    var evento = eventos[0];
-
-                    // Only the first event returned is removed; any others in the window stay.
                     if (await calendarManager.DeleteEventAsync(calendar, evento).ConfigureAwait(false))
                     {
                         Logger.LogDebug("CitasMisCitasViewModel: Cita eliminada del calendario del dispositivo");
@@ -210,8 +209,9 @@ namespace AppPacientes.Helpers
                 evento.Reminders = new List<CalendarEventReminder>();
             }
 
-            // Added alongside any reminders the event already has; existing ones are kept.
-            evento.Reminders.Add(recordador);
+            // Added alongside any other reminders the event already has; an update does not repeat it.
+            if (!evento.Reminders.Any(r => r.TimeBefore == recordador.TimeBefore))
+                evento.Reminders.Add(recordador);
             await calendarManager.AddOrUpdateEventAsync(calendario, evento).ConfigureAwait(false);
         }
     }

@@ -33,6 +33,7 @@ namespace AppPacientes.Tests
             var telefono = new Telefono(Path.Combine(Path.GetTempPath(), "AppPacientes.Tests", Guid.NewGuid().ToString("N")));
             var servidor = await ServidorApp.ArrancarAsync(datosServidor, buzonPath: Path.Combine(telefono.CarpetaDatos, "..", Path.GetFileName(telefono.CarpetaDatos) + ".buzon.txt")).ConfigureAwait(false);
             Environment.SetEnvironmentVariable("APPPACIENTES_SERVIDOR", servidor.DireccionBase);
+            Environment.SetEnvironmentVariable("APPPACIENTES_GEOCODIFICACION", servidor.DireccionRaiz + "maps/api/geocode/json");
             telefono.Abrir();
             return new AppEnTelefono(servidor, telefono);
         }

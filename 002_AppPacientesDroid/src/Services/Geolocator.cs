@@ -17,6 +17,11 @@ namespace AppPacientes.Droid.Services
 {
     public class Geolocator : Java.Lang.Object, AppPacientes.Services.IGeolocator, ILocationListener
     {
+        /// <summary>
+        /// La posicion pedida al gps o a la red, que llega a OnLocationChanged
+        /// </summary>
+        private TaskCompletionSource<Location> _posicion;
+
         public Geolocator()
         {
             JsonConvert.DefaultSettings = JsonParser.GetJsonDefaultSettings();
@@ -36,9 +41,9 @@ namespace AppPacientes.Droid.Services
                 Location actualLocation = null;
 
                 if (locationManager.IsProviderEnabled(LocationManager.GpsProvider)) //Preferimos el gps
-                    locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 1000, 1, this);
+                    actualLocation = await PedirPosicion(locationManager, LocationManager.GpsProvider).ConfigureAwait(false);
                 else if (locationManager.IsProviderEnabled(LocationManager.NetworkProvider))  //Si no los tenemos activado probamos con el de red
-                    locationManager.RequestLocationUpdates(LocationManager.NetworkProvider, 1000, 1, this);
+                    actualLocation = await PedirPosicion(locationManager, LocationManager.NetworkProvider).ConfigureAwait(false);
                 else if (locationManager.IsProviderEnabled(LocationManager.PassiveProvider)) //Si no el pasivo
                     actualLocation = locationManager.GetLastKnownLocation(LocationManager.PassiveProvider); // Use a cached location instead
 
@@ -52,6 +57,16 @@ namespace AppPacientes.Droid.Services
             }
 
             return address;
+        }
+
+        /// <summary>
+        /// Pide actualizaciones al proveedor y espera la primera posicion, que llega a OnLocationChanged
+        /// </summary>
+        private Task<Location> PedirPosicion(LocationManager locationManager, string proveedor)
+        {
+            _posicion = new TaskCompletionSource<Location>();
+            locationManager.RequestLocationUpdates(proveedor, 1000, 1, this);
+            return _posicion.Task;
         }
 
         /// <summary>
@@ -79,7 +94,8 @@ namespace AppPacientes.Droid.Services
             string address = null;
             try
             {
-                var finalUrl = "http://maps.googleapis.com/maps/api/geocode/json?latlng=" + latitud.ToString(CultureInfo.InvariantCulture) + "," + longitud.ToString(CultureInfo.InvariantCulture) + "&sensor=true_or_false";
+                //El ajuste APPPACIENTES_GEOCODIFICACION (la URL del servicio, sin parametros) sustituye al servicio de mapas
+                var finalUrl = (System.Environment.GetEnvironmentVariable("APPPACIENTES_GEOCODIFICACION") ?? "http://maps.googleapis.com/maps/api/geocode/json") + "?latlng=" + latitud.ToString(CultureInfo.InvariantCulture) + "," + longitud.ToString(CultureInfo.InvariantCulture) + "&sensor=true_or_false";
 
                 var json = await HttpRequest(finalUrl).ConfigureAwait(false);
 
@@ -104,6 +120,7 @@ namespace AppPacientes.Droid.Services
 
         public void OnLocationChanged(Location location)
         {
+            _posicion?.TrySetResult(location);
         }
 
         public void OnProviderDisabled(string provider)

@@ -239,7 +239,9 @@ namespace Dispositivo
                     var celda = grupos[g][i];
                     int grupo = g, indice = i;
                     var descripcion = celda is TextCell celdaTexto ? $"{celdaTexto.Text} {celdaTexto.Detail}".Trim() : Textos((celda as ViewCell)?.View ?? (Element)celda);
-                    Anotar(texto, nivel, "(elemento) " + descripcion, celda, _ => Ejecutar(() =>
+                    // Una fila cuya vista entera se toca (un Frame con su gesto) recibe el toque en esa vista, como en Android.
+                    var raiz = (celda as ViewCell)?.View;
+                    Anotar(texto, nivel, "(elemento) " + descripcion, celda, _ => raiz != null && Tocable(raiz) ? Tocar(raiz) : Ejecutar(() =>
                     {
                         if (lista.IsGroupingEnabled)
                             lista.NotifyRowTapped(grupo, indice, celda);

@@ -27,6 +27,7 @@ if (string.IsNullOrWhiteSpace(Environment.GetEnvironmentVariable("APPPACIENTES_S
 {
     servidor = await ServidorApp.ArrancarAsync();
     Environment.SetEnvironmentVariable("APPPACIENTES_SERVIDOR", servidor.DireccionBase);
+    Environment.SetEnvironmentVariable("APPPACIENTES_GEOCODIFICACION", Environment.GetEnvironmentVariable("APPPACIENTES_GEOCODIFICACION") ?? servidor.DireccionRaiz + "maps/api/geocode/json");
     Console.WriteLine($"Servidor sustituto en {servidor.DireccionBase} (correos y SMS que enviaría: {servidor.Buzon.Ruta})");
 }
 var datos = Environment.GetEnvironmentVariable("APPPACIENTES_DATOS");

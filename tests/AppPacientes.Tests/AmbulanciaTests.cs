@@ -7,6 +7,13 @@ namespace AppPacientes.Tests
     [Collection(AppEnTelefono.Coleccion)]
     public class AmbulanciaTests
     {
+        /// <summary>El menú, cuando sus entradas ya se pueden tocar (mientras hace sus comprobaciones, no).</summary>
+        static void EsperarMenu(AppEnTelefono app)
+        {
+            app.EsperarPagina(nameof(MenuPrincipalPage));
+            app.EsperarTexto("(toque) Pedir ambulancia");
+        }
+
         /// <summary>
         /// Abre la app, acepta los términos y valida el teléfono, que la ambulancia pide antes (el servidor no mueve
         /// las peticiones por sí solo: una hora por estado).
@@ -17,7 +24,7 @@ namespace AppPacientes.Tests
             app.Servidor.Estado.Datos.Configuracion.SegundosEstadoAmbulancia = 3600;
             app.EsperarPagina(nameof(TerminosUsoPage));
             app.Tocar("Aceptar");
-            app.EsperarPagina(nameof(MenuPrincipalPage));
+            EsperarMenu(app);
             app.Tocar("Pedir ambulancia");
             app.EsperarTexto("Su teléfono móvil no está validado");
             app.Responder("Ok");
@@ -33,7 +40,7 @@ namespace AppPacientes.Tests
             app.Tocar("Validar");
             app.EsperarTexto("se ha validado correctamente");
             app.Responder("Ok");
-            app.EsperarPagina(nameof(MenuPrincipalPage));
+            EsperarMenu(app);
             return app;
         }
 
@@ -86,12 +93,12 @@ namespace AppPacientes.Tests
             await using var app = await AbrirConTelefonoValidadoAsync();
             PedirEmergencia(app);
             app.Atras();
-            app.EsperarPagina(nameof(MenuPrincipalPage));
+            EsperarMenu(app);
 
             app.Tocar("Pedir ambulancia");
             app.EsperarPagina(nameof(PedirAmbulanciaEstadoPage));
             app.Atras();
-            app.EsperarPagina(nameof(MenuPrincipalPage));
+            EsperarMenu(app);
             // «Paciente recogido» (estado 5) ya cuenta como terminada.
             Avanzar(app, 2);
             app.Tocar("Pedir ambulancia");

@@ -69,14 +69,24 @@ namespace AppPacientes.Tests
             }
         }
 
-        public void Tocar(string objetivo) => Hecho(Telefono.Tocar(objetivo));
+        public void Tocar(string objetivo) => Hecho(CuandoEste(() => Telefono.Tocar(objetivo)));
 
         /// <summary>Toca un botón del diálogo abierto.</summary>
-        public void Responder(string boton) => Hecho(Telefono.Tocar(boton));
+        public void Responder(string boton) => Hecho(CuandoEste(() => Telefono.Tocar(boton)));
 
-        public void Escribir(string campo, string texto) => Hecho(Telefono.Escribir(campo, texto));
+        public void Escribir(string campo, string texto) => Hecho(CuandoEste(() => Telefono.Escribir(campo, texto)));
 
-        public void Elegir(string campo, string valor) => Hecho(Telefono.Elegir(campo, valor));
+        public void Elegir(string campo, string valor) => Hecho(CuandoEste(() => Telefono.Elegir(campo, valor)));
+
+        /// <summary>Como un usuario, espera (hasta 15 s) a que lo que va a tocar aparezca en la pantalla.</summary>
+        static string CuandoEste(Func<string> accion)
+        {
+            var limite = DateTime.UtcNow.AddSeconds(15);
+            string error;
+            while ((error = accion())?.StartsWith("No hay nada con") == true && DateTime.UtcNow < limite)
+                Thread.Sleep(200);
+            return error;
+        }
 
         /// <summary>La tecla intro del teclado: completa el campo en el que se acaba de escribir.</summary>
         public void Intro() => Hecho(Telefono.Intro());

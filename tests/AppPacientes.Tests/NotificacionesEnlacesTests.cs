@@ -122,6 +122,10 @@ namespace AppPacientes.Tests
             Push(app, "tipo_notificacion=Retraso", "paciente_id=1001", "title=Retraso", "body=Suyo", "alerta=Su cita se retrasa 20 minutos");
 
             app.EsperarTexto("Su cita se retrasa 20 minutos");
+            // La lista se recarga del servidor a la vez que se muestra el aviso.
+            var limite = DateTime.UtcNow.AddSeconds(30);
+            while (app.Pantalla.Contains("Dermatología") && DateTime.UtcNow < limite)
+                Thread.Sleep(100);
             Assert.DoesNotContain("Dermatología", app.Pantalla);
             Assert.DoesNotContain("Retraso de otro paciente", app.Pantalla);
         }
@@ -156,6 +160,7 @@ namespace AppPacientes.Tests
                 ("F0FAA99D-0C42-4A26-B3C8-91BBFCF60A1A", nameof(CitasPruebaAutorizacionPage)),
                 ("02CB638F-0CD0-4C5B-B704-4B86A916BA5B", nameof(CitasParametrosPage)),
                 ("D21AA190-B32C-441D-8EB3-F84FABFE0044", nameof(MiHistorialPage)),
+                ("7B2E4D3C-8F5A-4B7C-AD9E-1F2A3B4C5D6E", nameof(NavegadorWebPage)),
             })
             {
                 app.Telefono.Enlace(Pasarela + referencia);

@@ -8,13 +8,13 @@ namespace AppPacientes.Models.Enums
         LinkRecordatorioCitaFutura = 1,
         LinkAdjuntarArchivo = 3,
         LinkModificarPassword = 5,
-        LinkNavWeb = 6,
         LinkCitaRecitaSMS = 7,
         LinkCitaParametros = 9,
         LinkCitaEdicion = 10,
         LinkAutorizacionInfoPac = 41,
         LinkCorreoPacienteCita = 61,
         LinkContacto = -100,
+        LinkNavWeb = -101,
         TratamientoOncologico = -102
     }
 }

@@ -31,19 +31,22 @@ namespace Dispositivo
         /// <summary>Lo que se hace tras cada trabajo (el teléfono revisa qué página está delante).</summary>
         public Action TrasCadaTrabajo { get; set; }
 
-        public void Encolar(Action accion)
+        /// <summary>Pone el trabajo en la cola; false si el proceso ya ha terminado.</summary>
+        public bool Encolar(Action accion)
         {
             if (_cola.IsAddingCompleted)
-                return;
+                return false;
             Interlocked.Increment(ref _pendientes);
             UltimaActividad = DateTime.UtcNow;
             try
             {
                 _cola.Add(accion);
+                return true;
             }
             catch (InvalidOperationException)
             {
                 Interlocked.Decrement(ref _pendientes);
+                return false;
             }
         }
 
@@ -61,8 +64,11 @@ namespace Dispositivo
             using (var hecho = new ManualResetEventSlim())
             {
                 Exception error = null;
-                Encolar(() => { try { d(state); } catch (Exception ex) { error = ex; } finally { hecho.Set(); } });
-                hecho.Wait();
+                if (!Encolar(() => { try { d(state); } catch (Exception ex) { error = ex; } finally { hecho.Set(); } }))
+                    throw new InvalidOperationException("El proceso de la app ha terminado");
+                // Como Android con una app que no responde (ANR): no se espera para siempre.
+                if (!hecho.Wait(TimeSpan.FromSeconds(60)))
+                    throw new TimeoutException("La app no responde");
                 if (error != null)
                     throw error;
             }

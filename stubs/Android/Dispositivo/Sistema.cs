@@ -63,7 +63,7 @@ namespace Dispositivo
         }
 
         /// <summary>Firebase entrega un mensaje de datos a la app.</summary>
-        public static void EntregarMensaje(IDictionary<string, string> datos) => Mensajeria.Entregar(datos).Wait();
+        public static void EntregarMensaje(IDictionary<string, string> datos) => Mensajeria.Entregar(datos).Wait(TimeSpan.FromSeconds(60));
 
         /// <summary>El token de Firebase de esta instalación.</summary>
         public static string TokenMensajeria() => Mensajeria.Token();

@@ -146,6 +146,28 @@ namespace AppPacientes.WebServices
             return result;
         }
 
+        /// <summary>
+        /// Envía al servicio los datos serializados; devuelve null si la llamada lanza una excepción.
+        /// </summary>
+        public static async Task<RespuestaAppDto> EnviarAsync(string servicio, string metodo, object datos, bool esPublico)
+        {
+            try
+            {
+                return await UseHttpWebApproachAsync(new PeticionAppDto
+                {
+                    EsPublico = esPublico,
+                    Servicio = servicio,
+                    Metodo = metodo,
+                    Datos = JsonParser.Serialize(datos, null, metodo)
+                }).ConfigureAwait(false);
+            }
+            catch (Exception e)
+            {
+                Logger.LogFatal($"Excepción en {metodo}", e, metodo);
+                return null;
+            }
+        }
+
         public static async Task<RespuestaAppDto> UseHttpWebApproachAsync(PeticionAppDto peticion, bool noReport = false)
         {
             RespuestaAppDto respuesta = null;

@@ -1,7 +1,4 @@
-using System;
 using System.Threading.Tasks;
-using AppPacientes.Debug;
-using AppPacientes.Helpers;
 using AppPacientes.Resources.ServicioWeb;
 using DataContracts;
 
@@ -85,24 +82,7 @@ namespace AppPacientes.WebServices
 		public static Task<RespuestaAppDto> SolicitarRetrasoCita(CitaDto cita)
 			=> Llamar(Citas.Metodo.SolicitarRetrasoCita, cita);
 
-		static async Task<RespuestaAppDto> Llamar(Citas.Metodo metodo, object datos)
-		{
-			RespuestaAppDto respuesta = null;
-			try
-			{
-				respuesta = await ServiceHandler.UseHttpWebApproachAsync(new PeticionAppDto
-				{
-					EsPublico = true,
-					Servicio = Citas.UriTemplate,
-					Metodo = metodo.ToString(),
-					Datos = JsonParser.Serialize(datos, null, metodo.ToString())
-				}).ConfigureAwait(false);
-			}
-			catch (Exception e)
-			{
-				Logger.LogFatal($"Excepción en {metodo}", e, metodo.ToString());
-			}
-			return respuesta;
-		}
+		static Task<RespuestaAppDto> Llamar(Citas.Metodo metodo, object datos)
+			=> ServiceHandler.EnviarAsync(Citas.UriTemplate, metodo.ToString(), datos, true);
 	}
 }

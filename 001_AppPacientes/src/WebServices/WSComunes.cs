@@ -1,7 +1,4 @@
-using System;
 using System.Threading.Tasks;
-using AppPacientes.Debug;
-using AppPacientes.Helpers;
 using AppPacientes.Resources.ServicioWeb;
 
 namespace AppPacientes.WebServices
@@ -14,24 +11,7 @@ namespace AppPacientes.WebServices
 		/// <summary>
 		/// Registra la petición de llamada del paciente. Devuelve null si la llamada falla.
 		/// </summary>
-		public static async Task<DataContracts.RespuestaAppDto> RegistrarCallMe(DataContracts.CallMeDto callMe)
-		{
-			DataContracts.RespuestaAppDto respuesta = null;
-			try
-			{
-				respuesta = await ServiceHandler.UseHttpWebApproachAsync(new DataContracts.PeticionAppDto
-				{
-					EsPublico = true,
-					Servicio = CallMe.UriTemplate,
-					Metodo = CallMe.Metodo.RegistrarCallMe.ToString(),
-					Datos = JsonParser.Serialize(callMe, null, nameof(RegistrarCallMe))
-				}).ConfigureAwait(false);
-			}
-			catch (Exception e)
-			{
-				Logger.LogFatal($"Excepción en {nameof(RegistrarCallMe)}", e, nameof(RegistrarCallMe));
-			}
-			return respuesta;
-		}
+		public static Task<DataContracts.RespuestaAppDto> RegistrarCallMe(DataContracts.CallMeDto callMe)
+			=> ServiceHandler.EnviarAsync(CallMe.UriTemplate, CallMe.Metodo.RegistrarCallMe.ToString(), callMe, true);
 	}
 }

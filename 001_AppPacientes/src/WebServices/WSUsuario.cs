@@ -1,6 +1,4 @@
-using System;
 using System.Threading.Tasks;
-using AppPacientes.Debug;
 using AppPacientes.Helpers;
 using AppPacientes.Resources.ServicioWeb;
 
@@ -34,24 +32,7 @@ namespace AppPacientes.WebServices
 			return Enviar(Usuario.Metodo.AltaPaciente, formularioAlta, true);
 		}
 
-		private static async Task<DataContracts.RespuestaAppDto> Enviar(Usuario.Metodo metodo, object datos, bool esPublico)
-		{
-			DataContracts.RespuestaAppDto respuesta = null;
-			try
-			{
-				respuesta = await ServiceHandler.UseHttpWebApproachAsync(new DataContracts.PeticionAppDto
-				{
-					EsPublico = esPublico,
-					Servicio = Usuario.UriTemplate,
-					Metodo = metodo.ToString(),
-					Datos = JsonParser.Serialize(datos, null, metodo.ToString())
-				}).ConfigureAwait(false);
-			}
-			catch (Exception e)
-			{
-				Logger.LogFatal($"Excepción en {metodo}", e, metodo.ToString());
-			}
-			return respuesta;
-		}
+		private static Task<DataContracts.RespuestaAppDto> Enviar(Usuario.Metodo metodo, object datos, bool esPublico)
+			=> ServiceHandler.EnviarAsync(Usuario.UriTemplate, metodo.ToString(), datos, esPublico);
 	}
 }

@@ -78,12 +78,12 @@ namespace AppPacientes.Tests
 
         public void Elegir(string campo, string valor) => Hecho(CuandoEste(() => Telefono.Elegir(campo, valor)));
 
-        /// <summary>Como un usuario, espera (hasta 15 s) a que lo que va a tocar aparezca en la pantalla.</summary>
+        /// <summary>Como un usuario, espera (hasta 15 s) a que lo que va a tocar aparezca en la pantalla y se active.</summary>
         static string CuandoEste(Func<string> accion)
         {
             var limite = DateTime.UtcNow.AddSeconds(15);
             string error;
-            while ((error = accion())?.StartsWith("No hay nada con") == true && DateTime.UtcNow < limite)
+            while ((error = accion()) != null && (error.StartsWith("No hay nada con") || error.EndsWith("desactivado")) && DateTime.UtcNow < limite)
                 Thread.Sleep(200);
             return error;
         }

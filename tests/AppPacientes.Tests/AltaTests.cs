@@ -13,13 +13,8 @@ namespace AppPacientes.Tests
         static async Task<AppEnTelefono> AbrirAltaAsync(string boton)
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarTexto("(toque) Mi medicación");
-            app.Tocar("Mi medicación");
-            app.EsperarPagina(nameof(LoginPage));
-            app.EsperarTexto("es necesario iniciar sesión");
-            app.Responder("Ok");
+            app.AceptarTerminos();
+            app.TocarSeccionSinSesion("Mi medicación");
             app.Tocar(boton);
             app.EsperarPagina(nameof(LoginAltaUsuarioPage));
             app.EsperarTexto("Hospital Central");

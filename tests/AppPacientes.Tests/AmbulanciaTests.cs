@@ -7,13 +7,6 @@ namespace AppPacientes.Tests
     [Collection(AppEnTelefono.Coleccion)]
     public class AmbulanciaTests
     {
-        /// <summary>El menú, cuando sus entradas ya se pueden tocar (mientras hace sus comprobaciones, no).</summary>
-        static void EsperarMenu(AppEnTelefono app)
-        {
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) Pedir ambulancia");
-        }
-
         /// <summary>
         /// Abre la app, acepta los términos y valida el teléfono, que la ambulancia pide antes (el servidor no mueve
         /// las peticiones por sí solo: una hora por estado).
@@ -22,9 +15,7 @@ namespace AppPacientes.Tests
         {
             var app = await AppEnTelefono.AbrirAsync();
             app.Servidor.Estado.Datos.Configuracion.SegundosEstadoAmbulancia = 3600;
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            EsperarMenu(app);
+            app.AceptarTerminos();
             app.Tocar("Pedir ambulancia");
             app.EsperarTexto("Su teléfono móvil no está validado");
             app.Responder("Ok");
@@ -40,7 +31,7 @@ namespace AppPacientes.Tests
             app.Tocar("Validar");
             app.EsperarTexto("se ha validado correctamente");
             app.Responder("Ok");
-            EsperarMenu(app);
+            app.EsperarMenu();
             return app;
         }
 
@@ -93,12 +84,12 @@ namespace AppPacientes.Tests
             await using var app = await AbrirConTelefonoValidadoAsync();
             PedirEmergencia(app);
             app.Atras();
-            EsperarMenu(app);
+            app.EsperarMenu();
 
             app.Tocar("Pedir ambulancia");
             app.EsperarPagina(nameof(PedirAmbulanciaEstadoPage));
             app.Atras();
-            EsperarMenu(app);
+            app.EsperarMenu();
             // «Paciente recogido» (estado 5) ya cuenta como terminada.
             Avanzar(app, 2);
             app.Tocar("Pedir ambulancia");

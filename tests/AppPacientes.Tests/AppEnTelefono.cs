@@ -1,3 +1,4 @@
+using AppPacientes.Views;
 using Lanzador;
 using Servidor;
 using Xunit;
@@ -86,6 +87,57 @@ namespace AppPacientes.Tests
             while ((error = accion()) != null && (error.StartsWith("No hay nada con") || error.EndsWith("desactivado")) && DateTime.UtcNow < limite)
                 Thread.Sleep(200);
             return error;
+        }
+
+        /// <summary>Acepta los términos de una instalación nueva y espera al menú.</summary>
+        public void AceptarTerminos()
+        {
+            EsperarPagina(nameof(TerminosUsoPage));
+            Tocar("Aceptar");
+            EsperarMenu();
+        }
+
+        /// <summary>El menú, cuando sus entradas ya se pueden tocar (mientras hace sus comprobaciones, no).</summary>
+        public void EsperarMenu()
+        {
+            EsperarPagina(nameof(MenuPrincipalPage));
+            EsperarTexto("(toque) Pedir ambulancia");
+        }
+
+        /// <summary>Los pasos de LoginPage: tipo de usuario ("Número de paciente" o "Alias"), usuario y contraseña.</summary>
+        public void IniciarSesion(string usuario, string clave, string tipo = "Número de paciente")
+        {
+            EsperarPagina(nameof(LoginPage));
+            Tocar(tipo);
+            Escribir(tipo, usuario);
+            Intro();
+            EsperarTexto("(campo) Contraseña");
+            Escribir("Contraseña", clave);
+            Intro();
+        }
+
+        /// <summary>Toca en el menú una sección que pide sesión y acepta el aviso: delante queda LoginPage.</summary>
+        public void TocarSeccionSinSesion(string seccion)
+        {
+            EsperarMenu();
+            Tocar(seccion);
+            EsperarTexto("Para acceder a esta sección es necesario iniciar sesión.");
+            Responder("Ok");
+            EsperarPagina(nameof(LoginPage));
+        }
+
+        /// <summary>Espera a que el estado del servidor cumpla la condición.</summary>
+        public void EsperarServidor(Func<Estado, bool> condicion, string que)
+        {
+            var limite = DateTime.UtcNow.AddSeconds(30);
+            while (true)
+            {
+                lock (Servidor.Estado)
+                    if (condicion(Servidor.Estado))
+                        return;
+                Assert.True(DateTime.UtcNow < limite, que);
+                Thread.Sleep(100);
+            }
         }
 
         /// <summary>La tecla intro del teclado: completa el campo en el que se acaba de escribir.</summary>

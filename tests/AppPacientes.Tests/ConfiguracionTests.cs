@@ -13,20 +13,12 @@ namespace AppPacientes.Tests
         static async Task<AppEnTelefono> AbrirAsync(bool conSesion)
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarTexto("(toque) Citas");
+            app.AceptarTerminos();
             if (conSesion)
             {
                 app.Tocar("ic_usuario.png");
-                app.EsperarPagina(nameof(LoginPage));
-                app.Tocar("Número de paciente");
-                app.Escribir("Número de paciente", "1001");
-                app.Intro();
-                app.EsperarTexto("Contraseña");
-                app.Escribir("Contraseña", "Ana.2024");
-                app.Intro();
-                app.EsperarTexto("(toque) Citas");
+                app.IniciarSesion("1001", "Ana.2024");
+                app.EsperarMenu();
             }
             app.Tocar("ic_configuracion.png");
             app.EsperarPagina(nameof(ConfiguracionPage));

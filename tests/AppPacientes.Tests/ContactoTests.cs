@@ -11,18 +11,9 @@ namespace AppPacientes.Tests
         static async Task<AppEnTelefono> AbrirConAnaAsync()
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarTexto("(toque) Mi medicación");
-            app.Tocar("Mi medicación");
-            app.EsperarPagina(nameof(LoginPage));
-            app.EsperarTexto("es necesario iniciar sesión");
-            app.Responder("Ok");
-            app.Tocar("Número de paciente");
-            app.Escribir("Número de paciente", "1001");
-            app.Intro();
-            app.Escribir("Contraseña", "Ana.2024");
-            app.Intro();
+            app.AceptarTerminos();
+            app.TocarSeccionSinSesion("Mi medicación");
+            app.IniciarSesion("1001", "Ana.2024");
             app.EsperarPagina(nameof(MiMedicacionPage));
             app.Atras();
             app.EsperarPagina(nameof(MenuPrincipalPage));

@@ -11,18 +11,9 @@ namespace AppPacientes.Tests
         static async Task<AppEnTelefono> AbrirSeccionAsync(string seccion, string pagina)
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) " + seccion);
-            app.Tocar(seccion);
-            app.EsperarTexto("Para acceder a esta sección");
-            app.Responder("Ok");
-            app.Tocar("Alias");
-            app.Escribir("Alias", "anagarcia");
-            app.Intro();
-            app.Escribir("Contraseña", "Ana.2024");
-            app.Intro();
+            app.AceptarTerminos();
+            app.TocarSeccionSinSesion(seccion);
+            app.IniciarSesion("anagarcia", "Ana.2024", "Alias");
             app.EsperarPagina(pagina);
             return app;
         }

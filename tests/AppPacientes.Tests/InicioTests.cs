@@ -9,40 +9,11 @@ namespace AppPacientes.Tests
     [Collection(AppEnTelefono.Coleccion)]
     public class InicioTests
     {
-        /// <summary>Acepta los términos de una instalación nueva y espera al menú ya inicializado.</summary>
-        static void AceptarTerminos(AppEnTelefono app)
-        {
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) Citas");
-        }
-
         static void IniciarSesionDesdeElMenu(AppEnTelefono app)
         {
             app.Tocar("ic_usuario.png");
-            app.EsperarPagina(nameof(LoginPage));
-            app.Tocar("Número de paciente");
-            app.Escribir("Número de paciente", "1001");
-            app.Intro();
-            app.EsperarTexto("Contraseña");
-            app.Escribir("Contraseña", "Ana.2024");
-            app.Intro();
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) Citas");
-        }
-
-        static void Esperar(AppEnTelefono app, Func<Servidor.Estado, bool> condicion, string que)
-        {
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            while (true)
-            {
-                lock (app.Servidor.Estado)
-                    if (condicion(app.Servidor.Estado))
-                        return;
-                Assert.True(DateTime.UtcNow < limite, que);
-                Thread.Sleep(100);
-            }
+            app.IniciarSesion("1001", "Ana.2024");
+            app.EsperarMenu();
         }
 
         [Fact]
@@ -50,7 +21,7 @@ namespace AppPacientes.Tests
         {
             await using var app = await AppEnTelefono.AbrirAsync();
             app.EsperarPagina(nameof(StartupPage));
-            AceptarTerminos(app);
+            app.AceptarTerminos();
 
             app.Telefono.Matar();
             app.Telefono.Abrir();
@@ -84,7 +55,7 @@ namespace AppPacientes.Tests
         public async Task Cada_area_del_menu_abre_su_pagina_o_pide_antes_iniciar_sesion()
         {
             await using var app = await AppEnTelefono.AbrirAsync();
-            AceptarTerminos(app);
+            app.AceptarTerminos();
 
             app.Tocar("Citas");
             app.EsperarPagina(nameof(CitasNoLoginPage));
@@ -129,14 +100,14 @@ namespace AppPacientes.Tests
         public async Task Al_abrir_el_menu_se_registran_el_dispositivo_y_con_un_usuario_su_token()
         {
             await using var app = await AppEnTelefono.AbrirAsync();
-            AceptarTerminos(app);
-            Esperar(app, e => e.Dispositivos.Values.Any(d => d.Info?.FechaInstalacion.Date == DateTime.Today),
+            app.AceptarTerminos();
+            app.EsperarServidor(e => e.Dispositivos.Values.Any(d => d.Info?.FechaInstalacion.Date == DateTime.Today),
                 "El servidor no tiene el dispositivo con su fecha de instalación");
 
             // El token se registra para los usuarios guardados.
             IniciarSesionDesdeElMenu(app);
             var token = app.Telefono.TokenMensajeria();
-            Esperar(app, e => e.Dispositivos.Values.Any(d => d.Token == token), "El servidor no tiene el token del dispositivo");
+            app.EsperarServidor(e => e.Dispositivos.Values.Any(d => d.Token == token), "El servidor no tiene el token del dispositivo");
         }
 
         [Fact]
@@ -159,7 +130,7 @@ namespace AppPacientes.Tests
         public async Task Al_arrancar_se_vuelve_a_iniciar_la_sesion_guardada_si_el_servidor_la_acepta(bool claveCambiada)
         {
             await using var app = await AppEnTelefono.AbrirAsync();
-            AceptarTerminos(app);
+            app.AceptarTerminos();
             IniciarSesionDesdeElMenu(app);
             Assert.Contains("Ana García López", app.Pantalla);
             if (claveCambiada)
@@ -178,7 +149,7 @@ namespace AppPacientes.Tests
         public async Task La_barra_y_la_cabecera_abren_sus_paginas_y_la_barra_sigue_al_volver()
         {
             await using var app = await AppEnTelefono.AbrirAsync();
-            AceptarTerminos(app);
+            app.AceptarTerminos();
 
             app.Tocar("ic_telefono.png");
             app.EsperarPagina(nameof(ContactoPage));
@@ -200,7 +171,7 @@ namespace AppPacientes.Tests
         public async Task La_pagina_de_depuracion_abre_sus_enlaces_de_prueba()
         {
             await using var app = await AppEnTelefono.AbrirAsync();
-            AceptarTerminos(app);
+            app.AceptarTerminos();
 
             app.Tocar("Debug");
             app.EsperarPagina(nameof(DebugTestPage));

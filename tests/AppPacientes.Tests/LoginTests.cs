@@ -13,34 +13,13 @@ namespace AppPacientes.Tests
         const string CredencialesErroneas = "El usuario o la contraseña no son correctos.";
         const string AyudaLogin = "¿Problemas para acceder?";
 
-        /// <summary>Toca un área del menú en cuanto el menú la deja tocar (mientras carga, no).</summary>
-        static void TocarArea(AppEnTelefono app, string area)
-        {
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) " + area);
-            app.Tocar(area);
-        }
-
         /// <summary>Acepta los términos y toca un área que pide sesión: la app lleva a iniciarla.</summary>
         static async Task<AppEnTelefono> AbrirLoginAsync(string area = "Mi medicación")
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            TocarArea(app, area);
-            app.EsperarTexto("Para acceder a esta sección es necesario iniciar sesión.");
-            app.Responder("Ok");
-            app.EsperarPagina(nameof(LoginPage));
+            app.AceptarTerminos();
+            app.TocarSeccionSinSesion(area);
             return app;
-        }
-
-        /// <summary>Los pasos de LoginPage: tipo de usuario, usuario y contraseña.</summary>
-        static void IniciarSesion(AppEnTelefono app, string tipo, string usuario, string clave)
-        {
-            app.Tocar(tipo);
-            app.Escribir(tipo, usuario);
-            app.Intro();
-            Contrasena(app, clave);
         }
 
         static void Contrasena(AppEnTelefono app, string clave)
@@ -56,20 +35,6 @@ namespace AppPacientes.Tests
             app.Telefono.EsperarQuieto();
         }
 
-        /// <summary>Espera a que el estado del servidor cumpla la condición.</summary>
-        static void EsperarServidor(AppEnTelefono app, Func<Estado, bool> condicion, string que)
-        {
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            while (true)
-            {
-                lock (app.Servidor.Estado)
-                    if (condicion(app.Servidor.Estado))
-                        return;
-                Assert.True(DateTime.UtcNow < limite, que);
-                Thread.Sleep(100);
-            }
-        }
-
         static void CerrarSesion(AppEnTelefono app)
         {
             app.Tocar("ic_cancelar.png");
@@ -82,7 +47,7 @@ namespace AppPacientes.Tests
         {
             await using var app = await AbrirLoginAsync();
 
-            IniciarSesion(app, "Número de paciente", "1001", "Mala.1");
+            app.IniciarSesion("1001", "Mala.1");
             app.EsperarTexto(CredencialesErroneas);
             Contrasena(app, "Ana.2024");
 
@@ -134,11 +99,12 @@ namespace AppPacientes.Tests
         public async Task J9_Usuarios_guardados_entrar_borrar_y_anadir()
         {
             await using var app = await AbrirLoginAsync("Mis documentos");
-            IniciarSesion(app, "Alias", "luismartin", "Luis.2024");
+            app.IniciarSesion("luismartin", "Luis.2024", "Alias");
             app.EsperarPagina(nameof(MisDocumentosPage));
             CerrarSesion(app);
 
-            TocarArea(app, "Mis documentos");
+            app.EsperarMenu();
+            app.Tocar("Mis documentos");
             app.EsperarPagina(nameof(GestionUsuariosPage));
             app.EsperarTexto("Para acceder a esta sección es necesario iniciar sesión.");
             app.Responder("Ok");
@@ -147,14 +113,15 @@ namespace AppPacientes.Tests
             app.EsperarTexto("Luis Martín Pérez");
             CerrarSesion(app);
 
-            TocarArea(app, "Mis documentos");
+            app.EsperarMenu();
+            app.Tocar("Mis documentos");
             app.EsperarPagina(nameof(GestionUsuariosPage));
             app.EsperarTexto("Para acceder a esta sección es necesario iniciar sesión.");
             app.Responder("Ok");
-            EsperarServidor(app, e => e.Claves.Keys.Any(k => k.PacienteId == 1002), "El dispositivo no está ligado a 1002");
+            app.EsperarServidor(e => e.Claves.Keys.Any(k => k.PacienteId == 1002), "El dispositivo no está ligado a 1002");
             app.Tocar("Borrar");
             app.Responder("Sí");
-            EsperarServidor(app, e => !e.Claves.Keys.Any(k => k.PacienteId == 1002), "El servidor aún liga el dispositivo a 1002");
+            app.EsperarServidor(e => !e.Claves.Keys.Any(k => k.PacienteId == 1002), "El servidor aún liga el dispositivo a 1002");
             Assert.DoesNotContain("Luis Martín Pérez", app.Pantalla);
 
             app.Tocar("Añadir usuario");
@@ -165,13 +132,14 @@ namespace AppPacientes.Tests
         public async Task J10_Cerrar_sesion()
         {
             await using var app = await AbrirLoginAsync("Mi historial");
-            IniciarSesion(app, "Número de paciente", "1001", "Ana.2024");
+            app.IniciarSesion("1001", "Ana.2024");
             app.EsperarPagina(nameof(MiHistorialPage));
 
             CerrarSesion(app);
 
             Assert.DoesNotContain("Ana García López", app.Pantalla);
-            TocarArea(app, "Mi historial");
+            app.EsperarMenu();
+            app.Tocar("Mi historial");
             app.EsperarTexto("Para acceder a esta sección es necesario iniciar sesión.");
         }
 
@@ -191,17 +159,17 @@ namespace AppPacientes.Tests
                 Assert.True(i < 10, "La app sigue registrando el dispositivo");
             }
 
-            IniciarSesion(app, "Número de paciente", "1001", "Ana.2024");
+            app.IniciarSesion("1001", "Ana.2024");
 
             app.EsperarPagina(nameof(MiMedicacionPage));
-            EsperarServidor(app, e => e.Dispositivos.Count == 1, "El dispositivo no se ha registrado");
+            app.EsperarServidor(e => e.Dispositivos.Count == 1, "El dispositivo no se ha registrado");
         }
 
         [Fact]
         public async Task Tras_mas_de_dos_fallos_se_abre_la_ayuda_y_se_sigue_al_area_pedida()
         {
             await using var app = await AbrirLoginAsync();
-            IniciarSesion(app, "Número de paciente", "1001", "Mala.1");
+            app.IniciarSesion("1001", "Mala.1");
             EsperarFallo(app);
             Contrasena(app, "Mala.2");
             EsperarFallo(app);

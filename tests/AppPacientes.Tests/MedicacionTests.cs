@@ -12,18 +12,9 @@ namespace AppPacientes.Tests
         {
             var app = await AppEnTelefono.AbrirAsync();
             preparar?.Invoke(app);
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) Mi medicación");
-            app.Tocar("Mi medicación");
-            app.EsperarTexto("Para acceder a esta sección");
-            app.Responder("Ok");
-            app.Tocar("Alias");
-            app.Escribir("Alias", "anagarcia");
-            app.Intro();
-            app.Escribir("Contraseña", "Ana.2024");
-            app.Intro();
+            app.AceptarTerminos();
+            app.TocarSeccionSinSesion("Mi medicación");
+            app.IniciarSesion("anagarcia", "Ana.2024", "Alias");
             app.EsperarPagina(nameof(MiMedicacionPage));
             app.EsperarTexto("Ibuprofeno");
             return app;

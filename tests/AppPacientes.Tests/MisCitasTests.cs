@@ -158,20 +158,12 @@ namespace AppPacientes.Tests
             {
                 app.Servidor.Estado.Datos.Citas.AddRange(citas);
             }
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarTexto("(toque) Citas");
+            app.AceptarTerminos();
             app.Tocar("Citas");
             app.EsperarPagina(nameof(CitasNoLoginPage));
             app.Tocar("Soy paciente y tengo acceso online");
-            app.EsperarPagina(nameof(LoginPage));
-            app.Tocar("Alias");
-            app.Escribir("Alias", "anagarcia");
-            app.Intro();
-            app.EsperarTexto("(campo) Contraseña");
-            app.Escribir("Contraseña", "Ana.2024");
-            app.Intro();
-            app.EsperarTexto("(toque) Citas");
+            app.IniciarSesion("anagarcia", "Ana.2024", "Alias");
+            app.EsperarMenu();
             app.Tocar("Citas");
             app.EsperarPagina(nameof(MisCitasPage));
             app.EsperarTexto("Cardiología");

@@ -9,19 +9,10 @@ namespace AppPacientes.Tests
     {
         const string Pasarela = "https://online.portalpacientes.example/public/pasarela.aspx?ReferenciaId=";
 
-        /// <summary>El menú, cuando sus entradas ya se pueden tocar (mientras hace sus comprobaciones, no).</summary>
-        static void EsperarMenu(AppEnTelefono app)
-        {
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) Pedir ambulancia");
-        }
-
         static async Task<AppEnTelefono> AbrirEnMenuAsync()
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            EsperarMenu(app);
+            app.AceptarTerminos();
             return app;
         }
 
@@ -31,21 +22,9 @@ namespace AppPacientes.Tests
             app.Tocar("Citas");
             app.EsperarPagina(nameof(CitasNoLoginPage));
             app.Tocar("Soy paciente y tengo acceso online");
-            IniciarSesion(app, "1001", "Ana.2024");
-            EsperarMenu(app);
+            app.IniciarSesion("1001", "Ana.2024");
+            app.EsperarMenu();
             return app;
-        }
-
-        /// <summary>Desde la página de inicio de sesión: con el número de paciente y la contraseña.</summary>
-        static void IniciarSesion(AppEnTelefono app, string numero, string clave)
-        {
-            app.EsperarPagina(nameof(LoginPage));
-            app.Tocar("Número de paciente");
-            app.Escribir("Número de paciente", numero);
-            app.Intro();
-            app.EsperarTexto("Contraseña:");
-            app.Escribir("Contraseña", clave);
-            app.Intro();
         }
 
         static void Push(AppEnTelefono app, params string[] claveValor) =>
@@ -136,12 +115,12 @@ namespace AppPacientes.Tests
             await using var app = await AbrirEnMenuAsync();
 
             app.Telefono.Enlace(Pasarela + "5A1D3C2B-7E4F-4A6B-9C8D-0E1F2A3B4C5D");
-            IniciarSesion(app, "1001", "Ana.2024");
+            app.IniciarSesion("1001", "Ana.2024");
 
             app.EsperarPagina(nameof(EdicionCitaPage));
             app.EsperarTexto("Traumatología");
             app.Atras();
-            EsperarMenu(app);
+            app.EsperarMenu();
         }
 
         [Fact]
@@ -152,7 +131,7 @@ namespace AppPacientes.Tests
             app.Telefono.Enlace(Pasarela + "00000000-0000-0000-0000-000000000000");
             app.EsperarTexto("El enlace no es válido o ha caducado.");
             app.Responder("Ok");
-            EsperarMenu(app);
+            app.EsperarMenu();
             foreach (var (referencia, pagina) in new[]
             {
                 ("63C23D43-DF61-4D08-BFF5-128A7B672A11", nameof(ModificarPasswordPage)),

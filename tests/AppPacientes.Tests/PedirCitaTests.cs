@@ -255,9 +255,7 @@ namespace AppPacientes.Tests
         static async Task<AppEnTelefono> AbrirCitasAsync()
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarTexto("(toque) Citas");
+            app.AceptarTerminos();
             app.Tocar("Citas");
             app.EsperarPagina(nameof(CitasNoLoginPage));
             return app;
@@ -267,14 +265,8 @@ namespace AppPacientes.Tests
         static void IniciarSesionAna(AppEnTelefono app)
         {
             app.Tocar("Soy paciente y tengo acceso online");
-            app.EsperarPagina(nameof(LoginPage));
-            app.Tocar("Alias");
-            app.Escribir("Alias", "anagarcia");
-            app.Intro();
-            app.EsperarTexto("(campo) Contraseña");
-            app.Escribir("Contraseña", "Ana.2024");
-            app.Intro();
-            app.EsperarTexto("(toque) Citas");
+            app.IniciarSesion("anagarcia", "Ana.2024", "Alias");
+            app.EsperarMenu();
             app.Tocar("Citas");
             app.EsperarPagina(nameof(MisCitasPage));
         }

@@ -13,18 +13,9 @@ namespace AppPacientes.Tests
         static async Task<AppEnTelefono> AbrirSalaConLuisAsync()
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) Mi historial");
-            app.Tocar("Mi historial");
-            app.EsperarTexto("Para acceder a esta sección");
-            app.Responder("Ok");
-            app.Tocar("Alias");
-            app.Escribir("Alias", "luismartin");
-            app.Intro();
-            app.Escribir("Contraseña", "Luis.2024");
-            app.Intro();
+            app.AceptarTerminos();
+            app.TocarSeccionSinSesion("Mi historial");
+            app.IniciarSesion("luismartin", "Luis.2024", "Alias");
             app.EsperarPagina(nameof(MiHistorialPage));
             app.Atras();
             AbrirSala(app);

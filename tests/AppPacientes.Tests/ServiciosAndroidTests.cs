@@ -10,20 +10,11 @@ namespace AppPacientes.Tests
     [Collection(AppEnTelefono.Coleccion)]
     public class ServiciosAndroidTests
     {
-        /// <summary>El menú, cuando sus entradas ya se pueden tocar (mientras hace sus comprobaciones, no).</summary>
-        static void EsperarMenu(AppEnTelefono app)
-        {
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) Pedir ambulancia");
-        }
-
         [Fact]
         public async Task Dispositivo_teclado_registro_e_idioma_llegan_a_los_servicios_de_Android()
         {
             await using var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            EsperarMenu(app);
+            app.AceptarTerminos();
 
             // DeviceInfo y Networking: el dispositivo queda registrado con el id que llevan las peticiones.
             var limite = DateTime.UtcNow.AddSeconds(30);

@@ -9,42 +9,20 @@ namespace AppPacientes.Tests
     [Collection(AppEnTelefono.Coleccion)]
     public class TelefonoYContrasenaTests
     {
-        /// <summary>Toca un área del menú en cuanto el menú la deja tocar (mientras carga, no).</summary>
-        static void TocarArea(AppEnTelefono app, string area)
-        {
-            app.EsperarPagina(nameof(MenuPrincipalPage));
-            app.EsperarTexto("(toque) " + area);
-            app.Tocar(area);
-        }
-
         /// <summary>Acepta los términos y toca un área que pide sesión: la app lleva a iniciarla.</summary>
         static async Task<AppEnTelefono> AbrirLoginAsync(string area = "Mi historial")
         {
             var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            TocarArea(app, area);
-            app.EsperarTexto("Para acceder a esta sección es necesario iniciar sesión.");
-            app.Responder("Ok");
-            app.EsperarPagina(nameof(LoginPage));
+            app.AceptarTerminos();
+            app.TocarSeccionSinSesion(area);
             return app;
-        }
-
-        /// <summary>Inicia sesión con el número de paciente desde el primer paso de LoginPage.</summary>
-        static void IniciarSesion(AppEnTelefono app, string numero, string clave)
-        {
-            app.Tocar("Número de paciente");
-            app.Escribir("Número de paciente", numero);
-            app.Intro();
-            app.Escribir("Contraseña", clave);
-            app.Intro();
         }
 
         /// <summary>Con 1001 dentro, abre Cambiar contraseña desde la configuración.</summary>
         static async Task<AppEnTelefono> AbrirCambioContrasenaAsync()
         {
             var app = await AbrirLoginAsync();
-            IniciarSesion(app, "1001", "Ana.2024");
+            app.IniciarSesion("1001", "Ana.2024");
             app.EsperarPagina(nameof(MiHistorialPage));
             app.Tocar("ic_configuracion.png");
             app.EsperarPagina(nameof(ConfiguracionPage));
@@ -65,9 +43,8 @@ namespace AppPacientes.Tests
         public async Task J13_Validar_el_movil_por_sms()
         {
             await using var app = await AppEnTelefono.AbrirAsync();
-            app.EsperarPagina(nameof(TerminosUsoPage));
-            app.Tocar("Aceptar");
-            TocarArea(app, "Pedir ambulancia");
+            app.AceptarTerminos();
+            app.Tocar("Pedir ambulancia");
             app.EsperarTexto("Su teléfono móvil no está validado.");
             app.Responder("Ok");
             app.EsperarPagina(nameof(ValidacionSMSPage));
@@ -89,7 +66,8 @@ namespace AppPacientes.Tests
             app.Responder("Ok");
 
             app.EsperarPagina(nameof(MenuPrincipalPage));
-            TocarArea(app, "Pedir ambulancia");
+            app.EsperarMenu();
+            app.Tocar("Pedir ambulancia");
             app.EsperarPagina(nameof(PedirAmbulanciaPage));
             app.EsperarTexto("34600333444");
         }
@@ -113,7 +91,7 @@ namespace AppPacientes.Tests
             app.EsperarPagina(nameof(GestionUsuariosPage));
             app.Tocar("Añadir usuario");
             app.EsperarPagina(nameof(LoginPage));
-            IniciarSesion(app, "1001", "Nueva2025");
+            app.IniciarSesion("1001", "Nueva2025");
             app.EsperarTexto("Ana García López");
         }
 

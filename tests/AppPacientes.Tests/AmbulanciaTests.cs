@@ -21,14 +21,14 @@ namespace AppPacientes.Tests
             app.Responder("Ok");
             app.EsperarPagina(nameof(ValidacionSMSPage));
             app.Escribir("Ejemplo", "600111222");
-            app.Tocar("Validar");
+            app.Tocar("(botón) Validar");
             app.Responder("Sí");
             app.EsperarTexto("Escriba el código");
             app.Telefono.EsperarQuieto();
             if (app.Pantalla.Contains("MODO DEBUG ACTIVO"))
                 app.Responder("Ok");
             app.Escribir("Escriba el código", app.Servidor.Buzon.Ultimo("34600111222").Codigo);
-            app.Tocar("Validar");
+            app.Tocar("(botón) Validar");
             app.EsperarTexto("se ha validado correctamente");
             app.Responder("Ok");
             app.EsperarMenu();

@@ -55,12 +55,12 @@ namespace AppPacientes.Tests
             app.Tocar("Validar teléfono móvil");
             app.EsperarPagina(nameof(ValidacionSMSPage));
             app.Escribir("Ejemplo", "600111222");
-            app.Tocar("Validar");
+            app.Tocar("(botón) Validar");
             app.Responder("Sí");
             app.EsperarTexto("Código de validación");
             app.Responder("Ok");
             app.Escribir("Escriba el código", app.Servidor.Buzon.Ultimo("34600111222").Codigo);
-            app.Tocar("Validar");
+            app.Tocar("(botón) Validar");
             app.EsperarTexto("se ha validado correctamente");
             app.Responder("Ok");
             app.EsperarPagina(nameof(MenuPrincipalPage));

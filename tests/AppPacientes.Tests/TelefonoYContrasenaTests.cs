@@ -50,18 +50,18 @@ namespace AppPacientes.Tests
             app.EsperarPagina(nameof(ValidacionSMSPage));
 
             app.Escribir("Ejemplo", "600333444");
-            app.Tocar("Validar");
+            app.Tocar("(botón) Validar");
             app.EsperarTexto("+34600333444");
             app.Responder("Sí");
             // En las compilaciones que no son de producción la app enseña el código (y lo escribe ella).
             app.EsperarTexto("MODO DEBUG ACTIVO");
             app.Responder("Ok");
             app.Escribir("Escriba el código", "0");
-            app.Tocar("Validar");
+            app.Tocar("(botón) Validar");
             app.EsperarTexto("El código no es correcto.");
             app.Responder("Ok");
             app.Escribir("Escriba el código", app.Servidor.Buzon.Ultimo("34600333444").Codigo);
-            app.Tocar("Validar");
+            app.Tocar("(botón) Validar");
             app.EsperarTexto("Su teléfono móvil se ha validado correctamente.");
             app.Responder("Ok");
 

@@ -90,6 +90,13 @@ namespace Servidor
             p.PacienteAutenticado != null && p.PacienteAutenticado != pacienteId
                 ? p.Error("No tiene acceso a los datos de este paciente.", (int)CodigoRespuestaApp.ErrorAutenticacion) : null;
 
+        /// <summary>La cita sin anular de la petición, si es del paciente que la pide; si no, la respuesta de error.</summary>
+        static RespuestaAppDto CitaDelPaciente(Peticion p, out Datos.Cita cita)
+        {
+            cita = p.Estado.Datos.Citas.FirstOrDefault(c => c.CitaId == CitaId(p) && !c.Anulada);
+            return cita == null ? p.Error("No se encuentra la cita.") : Ajeno(p, cita.PacienteId);
+        }
+
         /// <summary>Los huecos libres que piden unos parámetros de cita, dentro de HoraDesde-HoraHasta si se dan.</summary>
         static List<HuecoCitaDto> HuecosDe(Peticion p, CitaParametrosDto c, int diasPorDefecto)
         {
@@ -198,14 +205,9 @@ namespace Servidor
         static RespuestaAppDto AnularCita(Peticion p)
         {
             var e = p.Estado;
-            var cita = e.Datos.Citas.FirstOrDefault(c => c.CitaId == CitaId(p) && !c.Anulada);
-            if (cita == null)
+            if (CitaDelPaciente(p, out var cita) is { } error)
             {
-                return p.Error("No se encuentra la cita.");
-            }
-            if (Ajeno(p, cita.PacienteId) is { } ajeno)
-            {
-                return ajeno;
+                return error;
             }
             if (cita.FechaHora < e.Ahora)
             {
@@ -220,14 +222,9 @@ namespace Servidor
         static RespuestaAppDto SolicitarRetrasoCita(Peticion p)
         {
             var e = p.Estado;
-            var cita = e.Datos.Citas.FirstOrDefault(c => c.CitaId == CitaId(p) && !c.Anulada);
-            if (cita == null)
+            if (CitaDelPaciente(p, out var cita) is { } error)
             {
-                return p.Error("No se encuentra la cita.");
-            }
-            if (Ajeno(p, cita.PacienteId) is { } ajeno)
-            {
-                return ajeno;
+                return error;
             }
             if (e.CitaDto(cita).PermitirRetraso != true)
             {

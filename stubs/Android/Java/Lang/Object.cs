@@ -5,8 +5,6 @@ namespace Java.Lang
 {
     public class Object : IDisposable
     {
-        public IntPtr Handle => IntPtr.Zero;
-
         public void Dispose()
         {
             Dispose(true);

@@ -22,7 +22,19 @@ namespace AppPacientes.Tests
             }
             app.Tocar("ic_configuracion.png");
             app.EsperarPagina(nameof(ConfiguracionPage));
+            EsperarCarga(app);
             return app;
+        }
+
+        /// <summary>Como un usuario, espera a que la página acabe de leer sus valores del servidor: mientras, no cambia el idioma.</summary>
+        static void EsperarCarga(AppEnTelefono app)
+        {
+            var limite = DateTime.UtcNow.AddSeconds(30);
+            while (app.Pantalla.Contains("(cargando...)"))
+            {
+                Assert.True(DateTime.UtcNow < limite, $"La página no acaba de cargar\n{app.Pantalla}");
+                Thread.Sleep(100);
+            }
         }
 
         /// <summary>Espera a que el interruptor que sigue a la etiqueta muestre el valor ("sí" o "no").</summary>
@@ -70,6 +82,7 @@ namespace AppPacientes.Tests
 
             app.Tocar("ic_configuracion.png");
             app.EsperarPagina("Settings");
+            EsperarCarga(app);
             app.Elegir("Language", "Español");
             app.EsperarPagina("Inicio");
             Assert.True(EnServidor(app, e => e.Dispositivos.Values.Any(d => d.Idioma == "es")), "El servidor no sabe del español");

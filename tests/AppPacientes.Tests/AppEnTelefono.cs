@@ -70,6 +70,18 @@ namespace AppPacientes.Tests
             }
         }
 
+        /// <summary>Espera a que la pantalla deje de mostrar el texto.</summary>
+        public void EsperarSinTexto(string texto, int segundos = 30)
+        {
+            var limite = DateTime.UtcNow.AddSeconds(segundos);
+            while (Pantalla.Contains(texto, StringComparison.OrdinalIgnoreCase))
+            {
+                if (DateTime.UtcNow > limite)
+                    Fallar($"La pantalla sigue mostrando «{texto}»");
+                Thread.Sleep(100);
+            }
+        }
+
         public void Tocar(string objetivo) => Hecho(CuandoEste(() => Telefono.Tocar(objetivo)));
 
         /// <summary>Toca un botón del diálogo abierto.</summary>

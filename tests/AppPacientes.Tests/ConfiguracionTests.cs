@@ -22,19 +22,9 @@ namespace AppPacientes.Tests
             }
             app.Tocar("ic_configuracion.png");
             app.EsperarPagina(nameof(ConfiguracionPage));
-            EsperarCarga(app);
+            // Como un usuario, espera a que la página lea sus valores del servidor: mientras, no cambia el idioma.
+            app.EsperarSinTexto("(cargando...)");
             return app;
-        }
-
-        /// <summary>Como un usuario, espera a que la página acabe de leer sus valores del servidor: mientras, no cambia el idioma.</summary>
-        static void EsperarCarga(AppEnTelefono app)
-        {
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            while (app.Pantalla.Contains("(cargando...)"))
-            {
-                Assert.True(DateTime.UtcNow < limite, $"La página no acaba de cargar\n{app.Pantalla}");
-                Thread.Sleep(100);
-            }
         }
 
         /// <summary>Espera a que el interruptor que sigue a la etiqueta muestre el valor ("sí" o "no").</summary>
@@ -82,7 +72,7 @@ namespace AppPacientes.Tests
 
             app.Tocar("ic_configuracion.png");
             app.EsperarPagina("Settings");
-            EsperarCarga(app);
+            app.EsperarSinTexto("(cargando...)");
             app.Elegir("Language", "Español");
             app.EsperarPagina("Inicio");
             Assert.True(EnServidor(app, e => e.Dispositivos.Values.Any(d => d.Idioma == "es")), "El servidor no sabe del español");

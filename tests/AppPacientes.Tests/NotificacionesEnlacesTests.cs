@@ -102,10 +102,7 @@ namespace AppPacientes.Tests
 
             app.EsperarTexto("Su cita se retrasa 20 minutos");
             // La lista se recarga del servidor a la vez que se muestra el aviso.
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            while (app.Pantalla.Contains("Dermatología") && DateTime.UtcNow < limite)
-                Thread.Sleep(100);
-            Assert.DoesNotContain("Dermatología", app.Pantalla);
+            app.EsperarSinTexto("Dermatología");
             Assert.DoesNotContain("Retraso de otro paciente", app.Pantalla);
         }
 

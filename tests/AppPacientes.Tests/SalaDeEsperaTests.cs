@@ -112,8 +112,7 @@ namespace AppPacientes.Tests
             app.EsperarTexto("Ver mis citas");
             app.Tocar("Ver mis citas");
             app.EsperarTexto("X090");
-            for (var limite = DateTime.UtcNow.AddSeconds(30); app.Pantalla.Contains("X091"); Thread.Sleep(100))
-                Assert.True(DateTime.UtcNow < limite, "La cita caducada sigue en la sala");
+            app.EsperarSinTexto("X091");
 
             Assert.False(Turno(app, "90", "X090", "", activo: "false").Avisa);
             Assert.Equal((false, "Notificación procesada pero no se mostrará alerta: El usuario ha deshabilitado las alertas para esta cita. "),

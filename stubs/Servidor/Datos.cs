@@ -129,7 +129,7 @@ namespace Servidor
             public DateTime FechaHora { get; set; }
             public bool Anulada { get; set; }
             public short? Retraso { get; set; }
-            /// <summary>El paciente ya está en la sala de espera.</summary>
+            /// <summary>El paciente ya ha llegado: no puede avisar de un retraso.</summary>
             public bool Llegada { get; set; }
         }
 

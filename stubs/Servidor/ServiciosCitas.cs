@@ -1,4 +1,4 @@
-// Stand-in for the hospital backend's Citas.svc (booking, my appointments, waiting room), CallMe.svc and
+// Stand-in for the hospital backend's Citas.svc (booking, my appointments), CallMe.svc and
 // Citacion.svc.
 using System.Globalization;
 using DataContracts;
@@ -8,7 +8,7 @@ namespace Servidor
 {
     /// <summary>
     /// Citas: centros, pagadores, especialidades y médicos; huecos libres calculados de las agendas; reservas,
-    /// citas, anulaciones y retrasos; sala de espera; peticiones de llamada y recordatorios por correo.
+    /// citas, anulaciones y retrasos; peticiones de llamada y recordatorios por correo.
     /// </summary>
     static class ServiciosCitas
     {
@@ -65,7 +65,6 @@ namespace Servidor
                 return p.Ok();
             });
             s.Post("Citas.svc/DarCita", DarCita);
-            s.Post("Citas.svc/ObtenerSalaEspera", ObtenerSalaEspera);
             // Las citas de hoy en adelante, por fecha.
             s.Post("Citas.svc/ObtenerCitasPaciente", p =>
             {
@@ -233,39 +232,6 @@ namespace Servidor
             cita.Retraso = (short)Math.Clamp(p.Id("Retraso") ?? 15, 5, 120);
             var dto = e.CitaDto(cita);
             return p.Ok(dto, $"Hemos avisado en {dto.NomCentro} de que llegará unos {cita.Retraso} minutos tarde.");
-        }
-
-        /// <summary>Las citas de hoy ya en sala de espera de los pacientes dados (ListaPacientesApp, un paciente o la sesión).</summary>
-        static RespuestaAppDto ObtenerSalaEspera(Peticion p)
-        {
-            var e = p.Estado;
-            var ids = p.Leer<SalaEsperaDto>()?.ListaPacientesApp?.Select(x => x.PacienteId).ToList();
-            if (ids == null || ids.Count == 0)
-            {
-                ids = new List<int?> { PacienteId(p) };
-            }
-            var lista = e.Datos.Citas
-                .Where(c => ids.Contains(c.PacienteId) && !c.Anulada && c.Llegada && c.FechaHora.Date == e.Ahora.Date)
-                .Select(c =>
-                {
-                    var medico = e.Medico(c.RecursoId);
-                    return new CitaEsperaDto
-                    {
-                        Activo = true,
-                        RefCita = string.Create(CultureInfo.InvariantCulture, $"C{c.CitaId:000}"),
-                        EpisodioId = c.CitaId.ToString(CultureInfo.InvariantCulture),
-                        Consulta = medico.Consulta,
-                        Especialidad = e.Especialidad(medico.EspecialidadId).NomEspecialidad,
-                        Especialista = medico.NomRecurso,
-                        FechaCita = c.FechaHora.ToString("dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture),
-                        MensajeTurno = "Espere a ser llamado.",
-                        PacienteId = c.PacienteId,
-                        PacienteNombre = e.Paciente(c.PacienteId).NombreApellidos,
-                        Timestamp = e.Ahora,
-                        FechaCaducidad = e.Ahora.Date.AddDays(1),
-                    };
-                });
-            return p.Ok(new SalaEsperaDto { ListaCitasEspera = lista.ToArray(), MostrarBotonRefrescar = true });
         }
 
         static RespuestaAppDto ValidarAsociarPagador(Peticion p)

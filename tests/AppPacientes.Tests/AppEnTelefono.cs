@@ -139,14 +139,18 @@ namespace AppPacientes.Tests
         }
 
         /// <summary>Espera a que el estado del servidor cumpla la condición.</summary>
-        public void EsperarServidor(Func<Estado, bool> condicion, string que)
+        public void EsperarServidor(Func<Estado, bool> condicion, string que) => Esperar(() =>
+        {
+            lock (Servidor.Estado)
+                return condicion(Servidor.Estado);
+        }, que);
+
+        /// <summary>Espera (hasta 30 s) a que se cumpla la condición.</summary>
+        public static void Esperar(Func<bool> condicion, string que)
         {
             var limite = DateTime.UtcNow.AddSeconds(30);
-            while (true)
+            while (!condicion())
             {
-                lock (Servidor.Estado)
-                    if (condicion(Servidor.Estado))
-                        return;
                 Assert.True(DateTime.UtcNow < limite, que);
                 Thread.Sleep(100);
             }

@@ -46,20 +46,6 @@ namespace AppPacientes.Tests
             return i < 0 || i + 1 >= lineas.Length ? null : lineas[i + 1].Trim().Split(' ').Last();
         }
 
-        static bool EnServidor(AppEnTelefono app, Func<Servidor.Estado, bool> condicion)
-        {
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            while (true)
-            {
-                lock (app.Servidor.Estado)
-                    if (condicion(app.Servidor.Estado))
-                        return true;
-                if (DateTime.UtcNow > limite)
-                    return false;
-                Thread.Sleep(100);
-            }
-        }
-
         [Fact]
         public async Task Cambiar_el_idioma_avisa_al_servidor_y_recarga_la_app_en_ese_idioma()
         {
@@ -67,7 +53,7 @@ namespace AppPacientes.Tests
 
             app.Elegir("Idioma", "English");
             app.EsperarPagina("Home");
-            Assert.True(EnServidor(app, e => e.Dispositivos.Values.Any(d => d.Idioma == "gb")), "El servidor no sabe del inglés");
+            app.EsperarServidor(e => e.Dispositivos.Values.Any(d => d.Idioma == "gb"), "El servidor no sabe del inglés");
             app.EsperarTexto("(toque) My medication");
 
             app.Tocar("ic_configuracion.png");
@@ -75,7 +61,7 @@ namespace AppPacientes.Tests
             app.EsperarSinTexto("(cargando...)");
             app.Elegir("Language", "Español");
             app.EsperarPagina("Inicio");
-            Assert.True(EnServidor(app, e => e.Dispositivos.Values.Any(d => d.Idioma == "es")), "El servidor no sabe del español");
+            app.EsperarServidor(e => e.Dispositivos.Values.Any(d => d.Idioma == "es"), "El servidor no sabe del español");
         }
 
         [Fact]
@@ -87,7 +73,7 @@ namespace AppPacientes.Tests
 
             app.Tocar("interruptor"); // el del recordatorio por correo
             app.Tocar("Recibir encuestas");
-            Assert.True(EnServidor(app, e => !e.Paciente(1001).AvisoCitasEmail && !e.Paciente(1001).RecibirEncuestas), "El servidor no tiene los cambios");
+            app.EsperarServidor(e => !e.Paciente(1001).AvisoCitasEmail && !e.Paciente(1001).RecibirEncuestas, "El servidor no tiene los cambios");
 
             lock (app.Servidor.Estado)
                 app.Servidor.Estado.Paciente(1001).RecibirEncuestas = true;

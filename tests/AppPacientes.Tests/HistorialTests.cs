@@ -35,8 +35,7 @@ namespace AppPacientes.Tests
         static void EsperarVisor(AppEnTelefono app, string fichero)
         {
             var aviso = $"Visor de ficheros abre {Path.Combine(app.Telefono.CarpetaDatos, "cache", fichero)} (application/pdf)";
-            for (var limite = DateTime.UtcNow.AddSeconds(30); !app.Telefono.Avisos.ToArray().Contains(aviso); Thread.Sleep(100))
-                Assert.True(DateTime.UtcNow < limite, "El teléfono no abre " + fichero);
+            AppEnTelefono.Esperar(() => app.Telefono.Avisos.ToArray().Contains(aviso), "El teléfono no abre " + fichero);
         }
 
         [Fact]

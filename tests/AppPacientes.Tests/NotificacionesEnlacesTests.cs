@@ -30,26 +30,16 @@ namespace AppPacientes.Tests
         static void Push(AppEnTelefono app, params string[] claveValor) =>
             app.Telefono.Push(claveValor.Select(c => c.Split('=', 2)).ToDictionary(c => c[0], c => c[1]));
 
-        static void Esperar(Func<bool> condicion, string que)
-        {
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            while (!condicion())
-            {
-                Assert.True(DateTime.UtcNow < limite, que);
-                Thread.Sleep(100);
-            }
-        }
-
         [Fact]
         public async Task El_token_se_registra_y_un_aviso_llega_con_la_app_abierta_y_con_la_app_cerrada()
         {
             await using var app = await AbrirConSesionAsync();
-            Esperar(() => app.Servidor.Estado.Dispositivos.Values.Any(d => d.Token == app.Telefono.TokenMensajeria()), "El token no llega al servidor");
+            app.EsperarServidor(e => e.Dispositivos.Values.Any(d => d.Token == app.Telefono.TokenMensajeria()), "El token no llega al servidor");
 
             Push(app, "tipo_notificacion=General", "notificacionpush_id=71", "title=Aviso", "body=Aviso abierta", "alerta=Aviso con la app abierta");
             app.EsperarTexto("Aviso con la app abierta");
-            Esperar(() => app.Servidor.Estado.Notificaciones.Any(n => n.NotificacionPushId == 71), "No se informa del aviso al servidor");
-            Esperar(() => app.Telefono.Avisos.Contains("Notificación en la bandeja: Aviso - Aviso abierta"), "El aviso no se ve en la bandeja");
+            app.EsperarServidor(e => e.Notificaciones.Any(n => n.NotificacionPushId == 71), "No se informa del aviso al servidor");
+            AppEnTelefono.Esperar(() => app.Telefono.Avisos.Contains("Notificación en la bandeja: Aviso - Aviso abierta"), "El aviso no se ve en la bandeja");
             app.Responder("Ok");
 
             app.Telefono.Matar();

@@ -45,8 +45,7 @@ namespace AppPacientes.Tests
                 ["activo"] = activo, ["fecha_cita"] = Hoy + " 09:20", ["fecha_caducidad"] = caducidad, ["especialidad"] = especialidad,
                 ["consulta"] = "Consulta 3", ["especialista"] = "Dr. Javier Ramos", ["mensaje"] = mensaje, ["title"] = "Sala de espera", ["body"] = mensaje,
             });
-            for (var limite = DateTime.UtcNow.AddSeconds(30); informes.Count == antes; Thread.Sleep(100))
-                Assert.True(DateTime.UtcNow < limite, "La app no informa del mensaje de turno");
+            app.EsperarServidor(e => e.Notificaciones.Count > antes, "La app no informa del mensaje de turno");
             app.Telefono.EsperarQuieto();
             return (informes[^1].MostrarNotificacion == true, informes[^1].MensajeProcesadaDispositivo);
         }

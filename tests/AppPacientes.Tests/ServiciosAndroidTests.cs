@@ -17,9 +17,7 @@ namespace AppPacientes.Tests
             app.AceptarTerminos();
 
             // DeviceInfo y Networking: el dispositivo queda registrado con el id que llevan las peticiones.
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            while (app.Servidor.Estado.Dispositivos.Values.All(d => d.Info == null) && DateTime.UtcNow < limite)
-                Thread.Sleep(100);
+            app.EsperarServidor(e => e.Dispositivos.Values.Any(d => d.Info != null), "El dispositivo no se registra");
             var (id, dispositivo) = Assert.Single(app.Servidor.Estado.Dispositivos);
             Assert.Equal(id, dispositivo.Info?.DispositivoId);
             Assert.False(string.IsNullOrWhiteSpace(dispositivo.Info.DeviceModel));

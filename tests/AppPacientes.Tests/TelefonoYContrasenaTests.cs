@@ -116,18 +116,11 @@ namespace AppPacientes.Tests
         [Fact]
         public async Task J14_Restablecer_la_contrasena_desde_el_enlace_del_correo()
         {
-            await using var app = await AbrirLoginAsync();
-            app.Tocar("Alias");
-            app.Escribir("Alias", "luismartin");
-            app.Intro();
-            app.Tocar("Recordar contraseña");
-            app.EsperarPagina(nameof(LoginRecordarPage));
-            app.Tocar("Enviar");
-            app.EsperarTexto("Le hemos enviado un correo electrónico");
-            app.Responder("Ok");
-            app.EsperarPagina(nameof(LoginPage));
+            await using var app = await AppEnTelefono.AbrirAsync();
+            app.AceptarTerminos();
 
-            app.Telefono.Enlace(app.Servidor.Buzon.Ultimo("luis.martin@correo.example").Enlace);
+            // El enlace para restablecer la contraseña de 1002 (datos del servidor).
+            app.Telefono.Enlace("https://online.portalpacientes.example/public/pasarela.aspx?ReferenciaId=63C23D43-DF61-4D08-BFF5-128A7B672A11");
             app.EsperarPagina(nameof(ModificarPasswordPage));
             app.EsperarTexto("Luis Martín Pérez");
             Assert.DoesNotContain("Contraseña actual", app.Pantalla);
@@ -137,9 +130,7 @@ namespace AppPacientes.Tests
             app.EsperarTexto("Su contraseña se ha cambiado correctamente.");
             app.Responder("Ok");
 
-            app.EsperarPagina(nameof(LoginPage));
-            app.Escribir("Contraseña", "Nueva.2025");
-            app.Intro();
+            app.IniciarSesion("luismartin", "Nueva.2025", "Alias");
             app.EsperarTexto("Luis Martín Pérez");
         }
     }

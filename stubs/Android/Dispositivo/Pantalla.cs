@@ -162,7 +162,7 @@ namespace Dispositivo
         {
             if (elemento is VisualElement visual && !visual.IsVisible)
                 return "";
-            var propio = (elemento as Label)?.FormattedText?.ToString() ?? (elemento as Label)?.Text ?? (elemento as Button)?.Text
+            var propio = (elemento is Label etiqueta ? TextoDe(etiqueta) : null) ?? (elemento as Button)?.Text
                 ?? (imagenes ? ((elemento as Image)?.Source as FileImageSource)?.File : null);
             return string.Join(" ", new[] { propio }.Concat(Hijos(elemento).Select(h => Textos(h, imagenes))).Where(t => !string.IsNullOrWhiteSpace(t)).Select(t => t.Trim()));
         }
@@ -171,10 +171,22 @@ namespace Dispositivo
         static string TextoHtml(string html)
         {
             if (html == null)
-                return "";
+                return null;
             var cuerpo = Regex.Replace(Regex.Replace(html, "<head.*?</head>", "", RegexOptions.Singleline), "<[^>]+>", " ");
-            return ": " + Regex.Replace(WebUtility.HtmlDecode(cuerpo), "\\s+", " ").Trim();
+            return Regex.Replace(WebUtility.HtmlDecode(cuerpo), "\\s+", " ").Trim();
         }
+
+        /// <summary>El texto de una etiqueta como se lee (el de una etiqueta HTML, sin etiquetas).</summary>
+        static string TextoDe(Label etiqueta) => etiqueta.FormattedText?.ToString() ?? (etiqueta.TextType == TextType.Html ? TextoHtml(etiqueta.Text) : etiqueta.Text);
+
+        /// <summary>
+        /// Un botón de otro color que los desactivados de su rejilla: así marca un calendario sus días
+        /// (los de fuera del mes, desactivados, llevan el fondo de los demás días).
+        /// </summary>
+        static bool Marcado(Button boton) => boton.IsEnabled && boton.Parent is Grid rejilla
+            && rejilla.Children.OfType<Button>().FirstOrDefault(b => !b.IsEnabled) is Button apagado && boton.BackgroundColor != apagado.BackgroundColor;
+
+        static string Desactivado(VisualElement elemento) => elemento.IsEnabled ? "" : " (desactivado)";
 
         static void Recorrer(StringBuilder texto, Element elemento, int nivel)
         {
@@ -183,7 +195,7 @@ namespace Dispositivo
             switch (elemento)
             {
                 case Button boton:
-                    Anotar(texto, nivel, $"(botón) {boton.Text ?? (boton.ImageSource as FileImageSource)?.File}{(boton.IsEnabled ? "" : " (desactivado)")}", boton,
+                    Anotar(texto, nivel, $"(botón) {boton.Text ?? (boton.ImageSource as FileImageSource)?.File}{Desactivado(boton)}{(Marcado(boton) ? " (marcado)" : "")}", boton,
                         _ => boton.IsEnabled ? Ejecutar(() => ((IButtonController)boton).SendClicked()) : "El botón está desactivado");
                     return;
                 case ImageButton imagen:
@@ -197,14 +209,14 @@ namespace Dispositivo
                     Anotar(texto, nivel, $"(texto) {editor.Placeholder}: «{editor.Text}»", editor, valor => Escribir(editor, valor));
                     return;
                 case Picker lista:
-                    Anotar(texto, nivel, $"(lista) {lista.Title}: {(lista.SelectedIndex >= 0 && lista.SelectedIndex < lista.Items.Count ? lista.Items[lista.SelectedIndex] : "-")}  {{{string.Join(" | ", lista.Items)}}}",
+                    Anotar(texto, nivel, $"(lista) {lista.Title}: {(lista.SelectedIndex >= 0 && lista.SelectedIndex < lista.Items.Count ? lista.Items[lista.SelectedIndex] : "-")}  {{{string.Join(" | ", lista.Items)}}}{Desactivado(lista)}",
                         lista, valor => Elegir(lista, valor));
                     return;
                 case DatePicker fecha:
-                    Anotar(texto, nivel, $"(fecha) {fecha.Date.ToString("dd/MM/yyyy")} [calendario en {RendererDe(fecha).Control.TextLocale}]", fecha, valor => Elegir(fecha, valor));
+                    Anotar(texto, nivel, $"(fecha) {fecha.Date.ToString("dd/MM/yyyy")} [calendario en {RendererDe(fecha).Control.TextLocale}]{Desactivado(fecha)}", fecha, valor => Elegir(fecha, valor));
                     return;
                 case TimePicker hora:
-                    Anotar(texto, nivel, $"(hora) {DateTime.Today.Add(hora.Time):HH:mm}", hora, valor => Elegir(hora, valor));
+                    Anotar(texto, nivel, $"(hora) {DateTime.Today.Add(hora.Time):HH:mm}{Desactivado(hora)}", hora, valor => Elegir(hora, valor));
                     return;
                 case Switch interruptor:
                     Anotar(texto, nivel, $"(interruptor) {(interruptor.IsToggled ? "sí" : "no")}", interruptor, _ => Ejecutar(() => interruptor.IsToggled = !interruptor.IsToggled));
@@ -213,7 +225,7 @@ namespace Dispositivo
                     Anotar(texto, nivel, $"(casilla) {(casilla.IsChecked ? "[x]" : "[ ]")}", casilla, _ => Ejecutar(() => casilla.IsChecked = !casilla.IsChecked));
                     return;
                 case WebView web:
-                    texto.Append(' ', nivel * 2).AppendLine($"(web) {(web.Source as UrlWebViewSource)?.Url ?? "página HTML"}{TextoHtml((web.Source as HtmlWebViewSource)?.Html)}");
+                    texto.Append(' ', nivel * 2).AppendLine($"(web) {(web.Source as UrlWebViewSource)?.Url ?? "página HTML"}{(TextoHtml((web.Source as HtmlWebViewSource)?.Html) is string html ? ": " + html : "")}");
                     return;
                 case ActivityIndicator indicador:
                     if (indicador.IsRunning)
@@ -230,7 +242,7 @@ namespace Dispositivo
                     RecorrerInteriores(texto, vista, nivel + 1);
                     return;
                 case Label etiqueta:
-                    var contenido = etiqueta.FormattedText?.ToString() ?? etiqueta.Text;
+                    var contenido = TextoDe(etiqueta);
                     if (!string.IsNullOrWhiteSpace(contenido))
                         texto.Append(' ', nivel * 2).AppendLine(contenido.Trim());
                     return;
@@ -362,6 +374,8 @@ namespace Dispositivo
 
         static string Elegir(VisualElement elemento, string valor)
         {
+            if (!elemento.IsEnabled)
+                return "El selector está desactivado";
             Enfocar(null);
             switch (elemento)
             {

@@ -244,11 +244,7 @@ namespace Servidor
             }
             var tarjeta = (string)(p.Datos?.SelectToken("Pagador.NumeroTarjeta") ?? p.Datos?.SelectToken("NumeroTarjeta"));
             var paciente = e.Paciente(p.Id("Paciente.PacienteId"));
-            // La tarjeta solo se pide al asociar una aseguradora nueva: la del paciente ya la tiene el hospital.
-            if (pagador.Concertado && string.IsNullOrWhiteSpace(tarjeta) && paciente?.PagadorId != pagador.PagadorId)
-            {
-                return p.Error("Indique el número de tarjeta de su aseguradora.");
-            }
+            // No se pide la tarjeta: ninguna página de pedir cita la pregunta; se guarda si llega.
             if (paciente != null)
             {
                 paciente.PagadorId = pagador.PagadorId;

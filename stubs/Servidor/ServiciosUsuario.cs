@@ -28,8 +28,9 @@ namespace Servidor
             s.Get("Comun.svc/ObtenerPaises", p => p.OkB(new { ListaPaises = p.Estado.Datos.Paises }));
             s.Get("Comun.svc/ObtenerCentrosAsociados", p => p.OkB(new
             {
-                ListaCentros = p.Estado.Datos.Centros.Where(c => c.CentroBd == p.QInt("centroId")).Select(c => p.Estado.CentroLegado(c, c.Telefono)),
-            }), privado: true);
+                // Sin centro (nadie ha iniciado sesión), todos los centros con teléfono.
+                ListaCentros = p.Estado.Datos.Centros.Where(c => p.QInt("centroId") is int id ? c.CentroBd == id : !string.IsNullOrEmpty(c.Telefono)).Select(c => p.Estado.CentroLegado(c, c.Telefono)),
+            }));
             s.Get("Comun.svc/DesvincularDispositivoPaciente", p =>
             {
                 var pacienteId = p.QInt("pacienteId") ?? 0;

@@ -12,12 +12,17 @@ namespace AppPacientes.Tests
         {
             var app = await AppEnTelefono.AbrirAsync();
             app.AceptarTerminos();
+            EntrarComoAna(app);
+            return app;
+        }
+
+        static void EntrarComoAna(AppEnTelefono app)
+        {
             app.TocarSeccionSinSesion("Mi medicación");
             app.IniciarSesion("1001", "Ana.2024");
             app.EsperarPagina(nameof(MiMedicacionPage));
             app.Atras();
             app.EsperarPagina(nameof(MenuPrincipalPage));
-            return app;
         }
 
         static void AbrirContacto(AppEnTelefono app)
@@ -30,18 +35,30 @@ namespace AppPacientes.Tests
         [Fact]
         public async Task Contacto_muestra_el_horario_del_servidor_y_los_telefonos_de_los_centros()
         {
-            await using var app = await AbrirConAnaAsync();
+            await using var app = await AppEnTelefono.AbrirAsync();
+            app.AceptarTerminos();
             app.Servidor.Estado.Datos.Configuracion.Contacto.DiaFinCallCenter = 6;
             app.Servidor.Estado.Datos.Configuracion.Contacto.HoraInicioCallCenter = "09:00";
 
+            // Sin sesión, los teléfonos de todos los centros.
             AbrirContacto(app);
-
             app.EsperarTexto("de lunes a sábado, de 09:00 a 20:00");
+            app.Tocar("Teléfono");
+            app.EsperarPagina(nameof(ListaCentrosUrgenciasPage));
+            app.Tocar("HOSPITAL SUR (910000004)");
+            Assert.Contains("Marcador de teléfono: tel:910000004", app.Telefono.Avisos);
+            app.Atras();
+            app.Atras();
+
+            // Con sesión, los de los centros del paciente.
+            EntrarComoAna(app);
+            AbrirContacto(app);
             Assert.Contains("Su teléfono móvil no está validado", app.Pantalla);
             Assert.Contains("Llámame (desactivado)", app.Pantalla);
             app.Tocar("Teléfono");
             app.EsperarPagina(nameof(ListaCentrosUrgenciasPage));
             app.EsperarTexto("HOSPITAL CENTRAL (910000001)");
+            Assert.DoesNotContain("HOSPITAL SUR", app.Pantalla);
         }
 
         /// <summary>Con el teléfono validado se pide una franja (el horario acaba a las 23: la lista llega a las 23:00);

@@ -76,7 +76,13 @@ namespace AppPacientes.Tests
             app.EsperarTexto("Los días marcados tienen horas libres");
             app.Tocar(">");
             app.EsperarTexto(mes.ToString("MMMM yyyy", new CultureInfo("es-ES")));
-            app.EsperarTexto("Los días marcados tienen horas libres");
+            app.EsperarTexto($"(botón) {laborable.Day} (marcado)");
+
+            // Los días marcados siguen a la franja: sin horas en ella se desmarcan; al ampliarla, vuelven.
+            app.Elegir("00:00", "15:00");
+            app.EsperarSinTexto("(marcado)");
+            app.Elegir("15:00", "09:00");
+            app.EsperarTexto($"(botón) {laborable.Day} (marcado)");
 
             TocarDia(app, domingo.Day);
             app.EsperarTexto("No hay horas libres para el día seleccionado.");
@@ -127,13 +133,14 @@ namespace AppPacientes.Tests
             await using var app = await AbrirCitasAsync();
             IniciarSesionAna(app);
             app.Tocar("Pedir cita");
-            ElegirTraumatologia(app);
+            // Con otra aseguradora que la suya: no se pide tarjeta.
+            ElegirTraumatologia(app, "Mutua General");
             BuscarHoras(app, Dia);
 
             app.Tocar("11:00 Dr. Javier Ramos");
             app.EsperarPagina(nameof(CitasDetalleCitaPage));
             app.EsperarTexto("Ana García López");
-            app.EsperarTexto("Privado");
+            app.EsperarTexto("Mutua General");
             app.EsperarTexto("Hospital Central");
             app.EsperarTexto("Traumatología");
             app.EsperarTexto("Dr. Javier Ramos");
@@ -271,14 +278,14 @@ namespace AppPacientes.Tests
             app.EsperarPagina(nameof(MisCitasPage));
         }
 
-        /// <summary>Hospital Central, Privado, Traumatología, revisión, cualquier facultativo; abre el calendario.</summary>
-        static void ElegirTraumatologia(AppEnTelefono app)
+        /// <summary>Hospital Central, la compañía (Privado), Traumatología, revisión, cualquier facultativo; abre el calendario.</summary>
+        static void ElegirTraumatologia(AppEnTelefono app, string compania = "Privado")
         {
             app.EsperarPagina(nameof(CitasParametrosPage));
             app.EsperarTexto("{Hospital Central | Clínica Norte | Hospital Sur}");
             app.Elegir("Centro", "Hospital Central");
             app.EsperarTexto("{Privado | Aseguradora Salud Plus | Mutua General}");
-            app.Elegir("Compañía", "Privado");
+            app.Elegir("Compañía", compania);
             app.Elegir("Especialidad", "Traumatología");
             app.EsperarTexto("{Primera consulta | Revisión}");
             app.Elegir("Tipo de consulta", "Revisión");
@@ -290,7 +297,7 @@ namespace AppPacientes.Tests
         /// <summary>Toca el día del mes que muestra el calendario (por su número en pantalla: un número solo es eso).</summary>
         static void TocarDia(AppEnTelefono app, int dia)
         {
-            var linea = app.Pantalla.Split('\n').Single(l => l.EndsWith($"] (botón) {dia}", StringComparison.Ordinal));
+            var linea = app.Pantalla.Split('\n').Single(l => l.EndsWith($"] (botón) {dia}", StringComparison.Ordinal) || l.EndsWith($"] (botón) {dia} (marcado)", StringComparison.Ordinal));
             app.Tocar(linea.Substring(1, linea.IndexOf(']') - 1));
         }
 

@@ -150,12 +150,9 @@ namespace AppPacientes.Helpers
 				if (granted && permiso == Permiso.Calendar)
 				{
 					// Al pedir el permiso para el calendario, también pedimos el de recordatorios.
-					permiso = Permiso.Reminders;
-					// Calendar counts as granted only if Reminders is also granted. Because
-					// permiso is reassigned, the status is saved under Reminders, which
-					// UpdatePermissionPreference ignores, and Calendar's own preference is not
-					// written here.
-					status = await RequestPermissionAsync(permiso);
+					// Calendar counts as granted only if Reminders is also granted; that status is
+					// saved under Calendar.
+					status = await RequestPermissionAsync(Permiso.Reminders);
 					granted = status == PermissionStatus.Granted;
 				}
 

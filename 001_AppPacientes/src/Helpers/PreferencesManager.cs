@@ -92,8 +92,8 @@ namespace AppPacientes.Helpers
             await Task.Run(() =>
             {
 
-                // Both ends are parsed as hour and minute only; the loop below compares whole
-                // hours, so any minutes on either end have no effect on the list length.
+                // Both ends are parsed as hour and minute only; the end is pushed to the next whole
+                // hour below, so any minutes on either end have no effect on the list length.
                 var inicio = Helper.StringToDateTime(Preferences.ContactoInfo.HoraInicioCallCenter, "HH\\:mm");
                 var fin = Helper.StringToDateTime(Preferences.ContactoInfo.HoraFinCallCenter, "HH\\:mm");
                 // A missing bound, or a start hour later than the end hour, falls back to 08:00 to

@@ -417,17 +417,18 @@ namespace AppPacientes.Helpers
         }
 
         /// <summary>
-        /// Requires a logged user. Without one, the null dereference is caught and an empty list is
-        /// returned. This method never returns null.
+        /// Centros del usuario logado; sin usuario (la página de contacto no pide sesión) va con el par
+        /// público y sin centro, y el servidor devuelve todos. This method never returns null.
         /// </summary>
         public async Task<List<Models.legacy.CentroModel>> GetCentrosAsociados()
         {
             var centros = new List<Models.legacy.CentroModel>();
             try
             {
-                string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
-                    + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&centroId=" + GestorUsuarios.UsuarioLogado.CentroId
+                bool logado = GestorUsuarios.HayUsuarioLogado;
+                string parametros = "?usuarioServicio=" + (logado ? GetUsuarioServicioPrivado() : GetUsuarioServicioPublico())
+                    + "&passwordServicio=" + (logado ? GetClaveServicioPrivado() : GetClaveServicioPublico())
+                    + "&centroId=" + GestorUsuarios.UsuarioLogado?.CentroId
                     + "&idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
 

@@ -146,8 +146,7 @@ namespace AppPacientes.Views
 
         /// <summary>
         /// Called on the main thread when CitasPedirCitaUpdateCalendar is received. With a null or
-        /// empty list the highlighted days are left as they are, but the selection is still cleared
-        /// and the calendar redrawn.
+        /// empty list no day is highlighted; the selection is cleared and the calendar redrawn.
         /// </summary>
         private void UpdateCalendar(List<DateTime> fechas = null)
         {
@@ -184,6 +183,7 @@ namespace AppPacientes.Views
                     _mesesCache.Clear();
 
                 }
+                else citasCalendar.SpecialDates = null;
                 // The previous selection is removed so that no day from an earlier result stays
                 // marked after a reload.
                 citasCalendar.SelectedDate = null;

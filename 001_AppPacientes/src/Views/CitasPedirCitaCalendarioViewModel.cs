@@ -43,16 +43,19 @@ namespace AppPacientes.Views
             set { _diaSeleccionadoSelector = value; OnPropertyChanged(nameof(DiaSeleccionadoSelector)); }
         }
 
+        /// <summary>
+        /// Franja horaria: los días marcados la siguen; cambiada con la página cargada, se vuelven a pedir.
+        /// </summary>
         public TimeSpan HoraDesde
         {
             get { return _horaDesde; }
-            set { _horaDesde = value; OnPropertyChanged(nameof(HoraDesde)); }
+            set { if (_horaDesde == value) return; _horaDesde = value; OnPropertyChanged(nameof(HoraDesde)); if (_initialized) _ = CargarHuecos(); }
         }
 
         public TimeSpan HoraHasta
         {
             get { return _horaHasta; }
-            set { _horaHasta = value; OnPropertyChanged(nameof(HoraHasta)); }
+            set { if (_horaHasta == value) return; _horaHasta = value; OnPropertyChanged(nameof(HoraHasta)); if (_initialized) _ = CargarHuecos(); }
         }
 
         /// <summary>
@@ -126,12 +129,12 @@ namespace AppPacientes.Views
 
             if (!_initialized)
             {
-                _initialized = true;
                 if (parametros.HoraHasta > parametros.HoraDesde)
                 {
                     HoraDesde = parametros.HoraDesde;
                     HoraHasta = parametros.HoraHasta;
                 }
+                _initialized = true;
             }
 
             _ = CargarHuecos();
@@ -139,7 +142,7 @@ namespace AppPacientes.Views
 
         /// <summary>
         /// Pide los días con hueco desde FechaInicioCalendario hasta el final de su mes. Si mientras
-        /// tanto se ha cambiado de mes, la respuesta se descarta.
+        /// tanto se ha cambiado de mes o de franja horaria, la respuesta se descarta.
         /// </summary>
         public async Task CargarHuecos()
         {
@@ -147,6 +150,7 @@ namespace AppPacientes.Views
             if (parametros == null) return;
 
             var desde = FechaInicioCalendario.Date;
+            var franja = (HoraDesde, HoraHasta);
             var fechas = new List<DateTime>();
             string mensajeUsuario = null;
             IsBusy = true;
@@ -169,7 +173,7 @@ namespace AppPacientes.Views
                 Logger.LogFatal("Excepción al obtener las fechas con hueco", ex);
             }
 
-            if (FechaInicioCalendario.Date != desde) return;
+            if (FechaInicioCalendario.Date != desde || franja != (HoraDesde, HoraHasta)) return;
 
             ListaHuecos = fechas.Select(f => f.Date).Distinct().ToList();
             if (!ErrorControlCalendario)

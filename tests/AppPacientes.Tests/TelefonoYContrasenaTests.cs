@@ -56,6 +56,8 @@ namespace AppPacientes.Tests
             // En las compilaciones que no son de producción la app enseña el código (y lo escribe ella).
             app.EsperarTexto("MODO DEBUG ACTIVO");
             app.Responder("Ok");
+            // Tras el aviso escribe el código y vuelve a mostrar «Validar»: se escribe otro después.
+            app.EsperarTexto("(botón) Validar");
             app.Escribir("Escriba el código", "0");
             app.Tocar("(botón) Validar");
             app.EsperarTexto("El código no es correcto.");

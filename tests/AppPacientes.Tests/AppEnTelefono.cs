@@ -59,25 +59,21 @@ namespace AppPacientes.Tests
         }
 
         /// <summary>Espera a que la pantalla muestre el texto.</summary>
-        public void EsperarTexto(string texto, int segundos = 30)
-        {
-            var limite = DateTime.UtcNow.AddSeconds(segundos);
-            while (!Pantalla.Contains(texto, StringComparison.OrdinalIgnoreCase))
-            {
-                if (DateTime.UtcNow > limite)
-                    Fallar($"La pantalla no muestra «{texto}»");
-                Thread.Sleep(100);
-            }
-        }
+        public void EsperarTexto(string texto, int segundos = 30) =>
+            Esperar(() => Pantalla.Contains(texto, StringComparison.OrdinalIgnoreCase), $"La pantalla no muestra «{texto}»", segundos);
 
         /// <summary>Espera a que la pantalla deje de mostrar el texto.</summary>
-        public void EsperarSinTexto(string texto, int segundos = 30)
+        public void EsperarSinTexto(string texto, int segundos = 30) =>
+            Esperar(() => !Pantalla.Contains(texto, StringComparison.OrdinalIgnoreCase), $"La pantalla sigue mostrando «{texto}»", segundos);
+
+        /// <summary>Espera (30 s si no se dice) a que se cumpla la condición; si no, falla con el motivo y la pantalla.</summary>
+        public void Esperar(Func<bool> condicion, string motivo, int segundos = 30)
         {
             var limite = DateTime.UtcNow.AddSeconds(segundos);
-            while (Pantalla.Contains(texto, StringComparison.OrdinalIgnoreCase))
+            while (!condicion())
             {
                 if (DateTime.UtcNow > limite)
-                    Fallar($"La pantalla sigue mostrando «{texto}»");
+                    Fallar(motivo);
                 Thread.Sleep(100);
             }
         }
@@ -144,17 +140,6 @@ namespace AppPacientes.Tests
             lock (Servidor.Estado)
                 return condicion(Servidor.Estado);
         }, que);
-
-        /// <summary>Espera (hasta 30 s) a que se cumpla la condición.</summary>
-        public static void Esperar(Func<bool> condicion, string que)
-        {
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            while (!condicion())
-            {
-                Assert.True(DateTime.UtcNow < limite, que);
-                Thread.Sleep(100);
-            }
-        }
 
         /// <summary>La tecla intro del teclado: completa el campo en el que se acaba de escribir.</summary>
         public void Intro() => Hecho(Telefono.Intro());

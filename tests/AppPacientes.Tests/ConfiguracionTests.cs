@@ -28,16 +28,8 @@ namespace AppPacientes.Tests
         }
 
         /// <summary>Espera a que el interruptor que sigue a la etiqueta muestre el valor ("sí" o "no").</summary>
-        static void EsperarInterruptor(AppEnTelefono app, string etiqueta, string valor)
-        {
-            var limite = DateTime.UtcNow.AddSeconds(30);
-            string actual;
-            while ((actual = Interruptor(app.Pantalla, etiqueta)) != valor)
-            {
-                Assert.True(DateTime.UtcNow < limite, $"El interruptor de «{etiqueta}» muestra «{actual}»\n{app.Pantalla}");
-                Thread.Sleep(100);
-            }
-        }
+        static void EsperarInterruptor(AppEnTelefono app, string etiqueta, string valor) =>
+            app.Esperar(() => Interruptor(app.Pantalla, etiqueta) == valor, $"El interruptor de «{etiqueta}» no muestra «{valor}»");
 
         static string Interruptor(string pantalla, string etiqueta)
         {

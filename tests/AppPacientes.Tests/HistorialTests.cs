@@ -35,7 +35,7 @@ namespace AppPacientes.Tests
         static void EsperarVisor(AppEnTelefono app, string fichero)
         {
             var aviso = $"Visor de ficheros abre {Path.Combine(app.Telefono.CarpetaDatos, "cache", fichero)} (application/pdf)";
-            AppEnTelefono.Esperar(() => app.Telefono.Avisos.ToArray().Contains(aviso), "El teléfono no abre " + fichero);
+            app.Esperar(() => app.Telefono.Avisos.ToArray().Contains(aviso), "El teléfono no abre " + fichero);
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace AppPacientes.Tests
             Push(app, "tipo_notificacion=General", "notificacionpush_id=71", "title=Aviso", "body=Aviso abierta", "alerta=Aviso con la app abierta");
             app.EsperarTexto("Aviso con la app abierta");
             app.EsperarServidor(e => e.Notificaciones.Any(n => n.NotificacionPushId == 71), "No se informa del aviso al servidor");
-            AppEnTelefono.Esperar(() => app.Telefono.Avisos.Contains("Notificación en la bandeja: Aviso - Aviso abierta"), "El aviso no se ve en la bandeja");
+            app.Esperar(() => app.Telefono.Avisos.Contains("Notificación en la bandeja: Aviso - Aviso abierta"), "El aviso no se ve en la bandeja");
             app.Responder("Ok");
 
             app.Telefono.Matar();

@@ -94,6 +94,14 @@ namespace AppPacientes.Tests
             app.EsperarTexto("Su teléfono móvil no está validado.");
             app.Responder("Ok");
             app.EsperarPagina(nameof(ValidacionSMSPage));
+
+            // Validar el teléfono desde Configuración vuelve a esa misma página, no abre otra encima.
+            app.Tocar("ic_configuracion.png");
+            app.EsperarPagina(nameof(ConfiguracionPage));
+            app.Tocar("Validar teléfono móvil");
+            app.EsperarPagina(nameof(ValidacionSMSPage));
+            app.Atras();
+            app.EsperarPagina(nameof(MenuPrincipalPage));
         }
 
         [Fact]

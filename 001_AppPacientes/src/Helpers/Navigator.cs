@@ -161,6 +161,7 @@ namespace AppPacientes.Helpers
 				if (Application.Current.MainPage == null)
 				{
 					Application.Current.MainPage = new NavigationPage();
+					stack = Application.Current.MainPage.Navigation.NavigationStack;
 				}
 
 				// Comprobamos si el usuario está logado.
@@ -193,7 +194,7 @@ namespace AppPacientes.Helpers
 				// Comes after the login redirect, so the same-page check compares against the page
 				// actually opened: a signed-out user asking for a protected page is compared as
 				// Login or GestionUsuarios.
-				var expage = stack[stack.Count - 1] as ExtendedContentPage;
+				var expage = stack.LastOrDefault() as ExtendedContentPage;
 				if (expage != null)
 				{
 					// Dejamos de hacer la navegación si estamos yendo a la misma página que estamos ahora
@@ -263,6 +264,7 @@ namespace AppPacientes.Helpers
 						bool validado = await CheckPhoneValidated().ConfigureAwait(false);
 						if (!validado)
 						{
+							tipoPagina = Pagina.ValidacionSMS;
 							newPage = new ValidacionSMSPage();
 						}
 						else
@@ -385,7 +387,7 @@ namespace AppPacientes.Helpers
 					{
 						// The type is stored on the page so later same-page checks and
 						// BuscarPagina can find it. With a GestionUsuarios to Login fallback, the
-						// page is tagged Login.
+						// page is tagged Login; with an unvalidated phone, ValidacionSMS.
 						exPage.TipoPagina = tipoPagina;
 					}
 

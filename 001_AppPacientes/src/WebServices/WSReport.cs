@@ -33,17 +33,16 @@ namespace AppPacientes.WebServices
 
 			DateTime? fechaUltimaActualizacion = PreferencesManager.Preferences.FechaActualizacion;
 			DateTime? fechaInstalacion = PreferencesManager.Preferences.FechaPrimeraInstalacion;
-			// Value throws when both dates are null; the comparison with null is never true
-			// because ToString always returns a string.
-			if ((fechaUltimaActualizacion?.ToString("yyyy-MM-dd HH:mm:ss.fff", Culture.InvariantCulture) ?? fechaInstalacion.Value.ToString("yyyy-MM-dd HH:mm:ss.fff", Culture.InvariantCulture)) == null)
+			// With neither date stored yet, both take the current time.
+			if ((fechaUltimaActualizacion ?? fechaInstalacion) == null)
 			{
 				fechaUltimaActualizacion = DateTime.Now;
 				fechaInstalacion = fechaUltimaActualizacion;
 			}
 
-			// The device's FechaInstalacion takes the last-update date, not the first-install
-			// date.
-			PreferencesManager.Preferences.DispositivoInformacion.FechaInstalacion = fechaUltimaActualizacion.Value;
+			// The device's FechaInstalacion takes the last-update date, or the first-install date
+			// while there is no update date.
+			PreferencesManager.Preferences.DispositivoInformacion.FechaInstalacion = (fechaUltimaActualizacion ?? fechaInstalacion).Value;
 
 			PreferencesManager.Preferences.DispositivoInformacion.InformacionAdicional =
 				$"Descarga/Almacenamiento documentos: {miPref?.PermissionStatus_Storage}, Geolocalización (Ambulancia): {miPref?.PermissionStatus_Location}, Calendario (Recordatorios de citas): {miPref?.PermissionStatus_Calendar}, Notificaciones Emergentes: {miPref?.PermissionStatus_PushNotification}";
@@ -213,8 +212,8 @@ namespace AppPacientes.WebServices
 			DataContracts.RespuestaAppDto respuesta = null;
 			try
 			{				
-				// Throws if any user has a null CentroId; the catch logs it and returns null.
-				var centrosBd = GestorUsuarios.Usuarios?.Select(u => u.CentroId.Value).Distinct().ToList()?.ToArray();
+				// Users with no CentroId are left out.
+				var centrosBd = GestorUsuarios.Usuarios?.Where(u => u.CentroId.HasValue).Select(u => u.CentroId.Value).Distinct().ToList()?.ToArray();
 				// With no centre the token is not sent at all and null is returned.
 				if (centrosBd == null || !centrosBd.Any())
 				{

@@ -156,8 +156,12 @@ namespace AppPacientes.Helpers
         }
 
         /// <summary>
-        /// The 0.1 second delay means StopCargando called right after can run first, leaving the
-        /// indicator on.
+        /// The page waiting to show the indicator; StopCargando clears it.
+        /// </summary>
+        static ExtendedContentPage _paginaCargando;
+
+        /// <summary>
+        /// The indicator shows after 0.1 seconds, unless StopCargando has run in the meantime.
         /// </summary>
         public static void StartCargando()
         {
@@ -167,10 +171,12 @@ namespace AppPacientes.Helpers
 
                 if (page is ExtendedContentPage paginaActual)
                 {
+                    _paginaCargando = paginaActual;
                     Device.StartTimer(TimeSpan.FromSeconds(0.1), () =>
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
+                            if (_paginaCargando != paginaActual) return;
                             paginaActual.IsLoading = true;
 
                             if (paginaActual.BindingContext is BaseViewModel viewModel)
@@ -197,6 +203,7 @@ namespace AppPacientes.Helpers
         {
             try
             {
+                _paginaCargando = null;
                 var page = Navigator.GetCurrentPage();
 
                 if (page is ExtendedContentPage paginaActual)

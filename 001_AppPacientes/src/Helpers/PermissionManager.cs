@@ -116,9 +116,7 @@ namespace AppPacientes.Helpers
 				else
 				{
 					var status = await GetPermissionStatus(permiso);
-					// Unknown is counted as allowed, so a status the platform cannot report does
-					// not block the feature.
-					allowed = (status == PermissionStatus.Granted) || (status == PermissionStatus.Unknown);
+					allowed = status == PermissionStatus.Granted;
 
 					UpdatePermissionPreference(permiso, status.ToString());
 				}

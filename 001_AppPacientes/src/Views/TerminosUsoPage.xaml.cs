@@ -102,7 +102,7 @@ namespace AppPacientes.Views
                 IsLoading = true;
                 // Set before the save, so the accepted terms are on disk when the menu shows.
                 PreferencesManager.Preferences.LicenciaAceptada = true;
-                await PreferencesManager.SavePreference(TipoPreferencia.Preferencias, "AceptarLicencia").ConfigureAwait(false);
+                await PreferencesManager.SavePreference(TipoPreferencia.Preferencias, "AceptarLicencia").ConfigureAwait(true);
                 Continuar();
             }
             catch (Exception ex)

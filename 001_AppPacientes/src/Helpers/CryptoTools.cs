@@ -78,9 +78,7 @@ namespace AppPacientes.Helpers
 
             try
             {
-                // ASCII encoding turns every character outside ASCII into '?', so such text does
-                // not round-trip.
-                byte[] buffer = Encoding.ASCII.GetBytes(cadena);
+                byte[] buffer = Encoding.UTF8.GetBytes(cadena);
                 cadenaB64 = Convert.ToBase64String(buffer);
             }
             catch { }
@@ -96,7 +94,7 @@ namespace AppPacientes.Helpers
             try
             {
                 byte[] buffer = Convert.FromBase64String(b64);
-                cadena = Encoding.ASCII.GetString(buffer);
+                cadena = Encoding.UTF8.GetString(buffer);
             }
             catch { }
 

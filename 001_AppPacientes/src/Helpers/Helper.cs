@@ -738,7 +738,7 @@ namespace AppPacientes.Helpers
             var buffer = new byte[256];
             var byteArrays = new List<byte[]>();
             int count = 0, total = 0;
-            using (var inflate = new DeflateStream(new MemoryStream(data), CompressionMode.Decompress))
+            using (var inflate = new GZipStream(new MemoryStream(data), CompressionMode.Decompress))
             {
                 // Read can return fewer than 256 bytes before the end of the stream, so every
                 // chunk is stored at its real length and the loop stops only when Read returns 0.

@@ -233,6 +233,17 @@ namespace AppPacientes.Tests
             app.EsperarPagina(nameof(CitasPedirCitaHorasPage));
             app.EsperarTexto("11:00 Dr. Javier Ramos");
             Assert.Empty(app.Servidor.Estado.Reservas);
+
+            // Si otro paciente se la lleva antes de tocarla, no se guarda: se avisa y se sigue en las horas.
+            lock (app.Servidor.Estado)
+            {
+                app.Servidor.Estado.Datos.Citas.Add(new Datos.Cita { CitaId = 100, PacienteId = 1002, RecursoId = Ramos, FechaHora = Dia.AddHours(11) });
+            }
+            app.Tocar("11:00 Dr. Javier Ramos");
+            app.EsperarTexto("La hora elegida ya no está libre. Elija otra, por favor.");
+            app.Responder("Ok");
+            Assert.Equal(nameof(CitasPedirCitaHorasPage), app.Telefono.Pagina().Split('|')[0]);
+            Assert.Empty(app.Servidor.Estado.Reservas);
         }
 
         [Fact]

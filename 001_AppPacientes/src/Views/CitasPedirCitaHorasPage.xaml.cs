@@ -123,9 +123,14 @@ namespace AppPacientes.Views
                     ListaHuecos = listHuecosReservar.ToArray(),
                 };
 
-                // The response is used only for its user message. A null response leaves
-                // Extras.MensajeReservaHueco null.
+                // Only a reservation the server made goes on to sign-up; otherwise its message (or a
+                // generic one) is shown and the user stays on the hours to pick another.
                 RespuestaAppDto respuestaReservar = await WebServices.WSCitas.ReservarHuecoCita(huecosReservados);
+                if (respuestaReservar == null || !respuestaReservar.Ok)
+                {
+                    await UIManager.DisplayAlert(string.IsNullOrWhiteSpace(respuestaReservar?.MensajeUsuario) ? AppResources.ErrorPeticion : respuestaReservar.MensajeUsuario);
+                    return;
+                }
 
                 // Guardamos los huecos reservados
                 PreferencesManager.CitaDatos.HuecosReservados = huecosReservados;
@@ -212,7 +217,7 @@ namespace AppPacientes.Views
                 mensajeUsuario = respuesta?.MensajeUsuario;
 
                 // Si la operación ha terminado correctamente        
-                if (respuesta.Ok)
+                if (respuesta != null && respuesta.Ok)
                 {
                     // The whole parameter object is replaced by the server's copy. HoraDesde,
                     // HoraHasta and HuecosLibres are read from that copy from here on.

@@ -186,14 +186,14 @@ namespace AppPacientes.Views
                     await UIManager.DisplayAlert(AppResources.CitasPedirCitaCalendario_CitaCreada, "", "Ok", "").ConfigureAwait(true);
                     await Navigator.GoHome();
                 }
-                // Runs only after navigation has completed, and is skipped when an exception is
-                // caught.
+                // Runs only after navigation has completed; the catch resets it too.
                 IsBusy = false;
 
             }
             catch (Exception ex)
             {
                 Logger.LogFatal("Excepcion al pedir cita CitasDetalleCitaViewModel", ex);
+                IsBusy = false;
             }
 
         }

@@ -183,7 +183,7 @@ namespace AppPacientes.Views
                         try
                         {
                             if (this.Cita.FechaHora != null)
-                                await _appManager.Calendar.DeleteEvent(this.Cita.FechaHora.Value, this.Cita.NomEspecialidad ?? AppResources.Cita).ConfigureAwait(false);
+                                await _appManager.Calendar.DeleteEvent(this.Cita.FechaHora.Value, this.Cita.NomEspecialidad ?? AppResources.Cita);
                         }
                         catch (Exception eCalendar)
                         {

@@ -193,8 +193,8 @@ namespace AppPacientes.Views
         }
 
         /// <summary>
-        /// Async void because a command runs it; the catch only logs, so after a failure IsBusy
-        /// stays true and no page opens.
+        /// Async void because a command runs it; after a failure the catch logs it and clears
+        /// IsBusy, and no page opens.
         /// </summary>
         private async void IrCalcularDosis()
         {
@@ -225,8 +225,8 @@ namespace AppPacientes.Views
 
                 // Both preference groups are saved before navigating so the next page reads the
                 // updated values.
-                await PreferencesManager.SavePreference(TipoPreferencia.Usuarios, "IrCalcularDosis").ConfigureAwait(false);
-                await PreferencesManager.SavePreference(TipoPreferencia.Preferencias, "IrCalcularDosis").ConfigureAwait(false);
+                await PreferencesManager.SavePreference(TipoPreferencia.Usuarios, "IrCalcularDosis");
+                await PreferencesManager.SavePreference(TipoPreferencia.Preferencias, "IrCalcularDosis");
 
                 // ConfigureAwait(true) brings the code back to the captured context so IsBusy is
                 // set there after navigation.
@@ -237,6 +237,7 @@ namespace AppPacientes.Views
             catch (Exception ex)
             {
                 Logger.LogError(ex.ToString(), null, "IrCalcularDosis");
+                IsBusy = false;
             }
         }
     }

@@ -133,6 +133,7 @@ namespace AppPacientes.Views
             catch (Exception ex)
             {
                 Logger.LogError(ex.ToString());
+                IsBusy = false;
             }
         }
     }

@@ -62,11 +62,9 @@ namespace AppPacientes.Views
                 {
                     UIManager.DisplayAlert(AppResources.CitasPrueba_NoPosibleDarCita, "", "Ok", "");
                     Salir();
+                    return;
                 }
 
-                // The null branch above calls Salir but does not return, so execution reaches this
-                // line; if AppLink.ParametrosCita was empty, any exception here is caught below
-                // and Salir runs again.
                 if(_appLink.MostrarAvisoClaustrofobia)
                 {
                     // The checkbox starts with the value the link sends;

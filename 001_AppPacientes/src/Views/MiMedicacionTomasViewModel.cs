@@ -61,11 +61,15 @@ namespace AppPacientes.Views
                     // opens again.
                     PreferencesManager.MedicacionParametros.ActualizaRangoFechas = false;
                     bool corecto = false;
-                    // With an empty list nothing is sent, corecto stays false and the user is sent
-                    // back with the error alert.
+                    // With an empty list the dose calculation has already shown its error and gone
+                    // back, so nothing is sent and no second alert follows.
                     if (ListaTomas.Count > 0)
                     {
                         corecto = await AppManager.Instance.ServiceManager.ActualizarFechasMedicacion(ListaTomas[0].FechaHora, ListaTomas[ListaTomas.Count - 1].FechaHora);
+                    }
+                    else
+                    {
+                        return;
                     }
                     if (!corecto)
                     {

@@ -245,7 +245,7 @@ namespace AppPacientes.Views
             try
             {
                 IsBusy = true;
-                var errResult = await _appManager.ServiceManager.SetEstadoAvisoEmail(estado).ConfigureAwait(false);
+                var errResult = await _appManager.ServiceManager.SetEstadoAvisoEmail(estado);
                 // A null result counts as success; only a non-zero CodigoRespuesta reverts the
                 // switch.
                 if (errResult != null && errResult.CodigoRespuesta != 0)
@@ -256,12 +256,12 @@ namespace AppPacientes.Views
                     await UIManager.DisplayAlert(errResult.MensajeRespuesta, "", "Ok").ConfigureAwait(true);
                 }
 
-                // Not reached when an exception is thrown, so IsBusy stays true after a failure.
                 IsBusy = false;
             }
             catch (Exception ex)
             {
                 Logger.LogError(ex.ToString(), callerName: nameof(CambiaEstadoAvisoEmail));
+                IsBusy = false;
             }
         }
 
@@ -277,7 +277,7 @@ namespace AppPacientes.Views
                     //Reinicio las encuestas con el nuevo estado
                     try { PreferencesManager.Preferences.Encuestas.Clear(); } catch { }
                 }
-                var errResult = await _appManager.ServiceManager.SetEstadoRecibirEncuestas(estado).ConfigureAwait(false);
+                var errResult = await _appManager.ServiceManager.SetEstadoRecibirEncuestas(estado);
                 if (errResult != null && errResult.CodigoRespuesta != 0)
                 {
                     // Like the email revert, the switch goes back without the setter.
@@ -292,6 +292,7 @@ namespace AppPacientes.Views
             catch (Exception ex)
             {
                 Logger.LogError(ex.ToString(), callerName: nameof(CambiaEstadoRecibirEncuestas));
+                IsBusy = false;
             }
         }
 

@@ -117,7 +117,7 @@ namespace AppPacientes.Views
                             IsPeticionActualizando = true;
                             PreferencesManager.PeticionAmbulancia = null;
                             await PreferencesManager.SavePreference(TipoPreferencia.PeticionAmbulancia,
-                                    nameof(GetEstadoPeticion)).ConfigureAwait(false);
+                                    nameof(GetEstadoPeticion));
 
                             SolicitarNuevaAmbulancia();
                         }

@@ -51,7 +51,7 @@ namespace AppPacientes.Views
             {
                 // Once hours are loaded, a null from the picker is ignored so SolicitarLlamada can
                 // read SelectedDesde.Value. Before loading, null is accepted.
-                if (ListaHoras.Count > 0 && value == null)
+                if (ListaHoras?.Count > 0 && value == null)
                     return;
 
                 _selectedDesde = value;
@@ -66,7 +66,7 @@ namespace AppPacientes.Views
         {
             set
             {
-                if (ListaHoras.Count > 0 && value == null)
+                if (ListaHoras?.Count > 0 && value == null)
                     return;
 
                 _selectedHasta = value;

@@ -47,6 +47,9 @@ namespace AppPacientes.Droid.Services
                 else if (locationManager.IsProviderEnabled(LocationManager.PassiveProvider)) //Si no el pasivo
                     actualLocation = locationManager.GetLastKnownLocation(LocationManager.PassiveProvider); // Use a cached location instead
 
+                //Con una posicion basta: se dejan de pedir actualizaciones
+                locationManager.RemoveUpdates(this);
+
                 //Si hemos obtenido una posicion, pasamos su direccion
                 if (actualLocation != null)
                     address = await ReverseGeocoding(actualLocation.Latitude, actualLocation.Longitude).ConfigureAwait(false);

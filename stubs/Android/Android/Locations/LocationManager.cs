@@ -20,6 +20,11 @@ namespace Android.Locations
             Dispositivo.Proceso.Hilo.Encolar(() => listener.OnLocationChanged(location));
         }
 
+        /// <summary>Stops the updates to the listener; each request above sends a single position, so nothing is left to stop.</summary>
+        public void RemoveUpdates(ILocationListener listener)
+        {
+        }
+
         public Location GetLastKnownLocation(string provider) => null;
     }
 

@@ -96,8 +96,9 @@ namespace AppPacientes.Droid.Services
         }
 
         /// <summary>
-        /// Returns the saved path, or null if no external storage is mounted. With open=true it
-        /// returns OpenFile's result instead: null on success, or an error message.
+        /// Returns the saved path, or null if no external storage is mounted or the file could not
+        /// be written. With open=true it returns OpenFile's result instead: null on success, or an
+        /// error message.
         /// </summary>
         public async Task<string> SaveFile(string filename, byte[] bytes, bool open = false)
         {
@@ -122,6 +123,8 @@ namespace AppPacientes.Droid.Services
             catch (Exception ex)
             {
                 Console.WriteLine("Excepcion al guarda el fichero: " + ex);
+                // Nothing is saved: no path, or with open=true the error message.
+                filepath = open ? "Excepcion al guarda el fichero: " + ex : null;
             }
 
             return filepath;

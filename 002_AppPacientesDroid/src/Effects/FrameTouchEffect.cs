@@ -11,7 +11,7 @@ using System.Linq;
 namespace AppPacientes.Droid.Effects
 {
     /// <summary>
-    /// Runs the bound command once on the first touch event of any kind.
+    /// Runs the bound command once a touch, on its first event.
     /// </summary>
     public class LongPressedEffectAndroid : PlatformEffect
     {
@@ -55,8 +55,16 @@ namespace AppPacientes.Droid.Effects
 
         private void Control_Click(object sender, EventArgs e)
         {
-            // After the first touch the command never runs again for this instance, even after
-            // detach and reattach.
+            // The touch ends when the finger lifts or the touch is cancelled: the next one runs the
+            // command again.
+            var accion = (e as global::Android.Views.View.TouchEventArgs)?.Event?.Action;
+            if (accion == global::Android.Views.MotionEventActions.Up || accion == global::Android.Views.MotionEventActions.Cancel)
+            {
+                _touchInitialized = false;
+                return;
+            }
+
+            // The later events of the same touch (move) do not run it again.
             if (_touchInitialized)
             {
                 return;

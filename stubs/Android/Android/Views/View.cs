@@ -27,6 +27,7 @@ namespace Android.Views
 
         public class TouchEventArgs : EventArgs
         {
+            public MotionEvent Event { get; internal set; }
         }
     }
 

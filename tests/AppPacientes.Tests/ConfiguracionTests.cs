@@ -89,6 +89,14 @@ namespace AppPacientes.Tests
             app.EsperarTexto("Paciente no encontrado.");
             app.Responder("Ok");
             EsperarInterruptor(app, "Recordatorio de citas por e-mail", "sí");
+
+            // Lo mismo con las encuestas: vuelve una vez, sin reenviar el estado contrario (otro aviso).
+            app.Tocar("Recibir encuestas");
+            app.EsperarTexto("Paciente no encontrado.");
+            app.Responder("Ok");
+            EsperarInterruptor(app, "Recibir encuestas", "sí");
+            app.Telefono.EsperarQuieto();
+            Assert.DoesNotContain("Paciente no encontrado.", app.Pantalla);
         }
 
         [Fact]

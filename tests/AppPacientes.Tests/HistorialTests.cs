@@ -58,6 +58,16 @@ namespace AppPacientes.Tests
             EsperarVisor(app, "documento_4_1.pdf");
             Assert.Equal(File.ReadAllBytes(Path.Combine(app.Servidor.Estado.Directorio, "documentos", "informe-alta.pdf")),
                 File.ReadAllBytes(Path.Combine(app.Telefono.CarpetaDatos, "cache", "documento_4_1.pdf")));
+
+            // Con la app en inglés y el teléfono en español, el calendario de la fecha se abre en inglés.
+            app.Tocar("ic_configuracion.png");
+            app.EsperarPagina(nameof(ConfiguracionPage));
+            app.EsperarSinTexto("(cargando...)");
+            app.Elegir("Idioma", "English");
+            app.EsperarPagina("Home");
+            app.Tocar("My history");
+            app.EsperarPagina(nameof(MiHistorialPage));
+            app.EsperarTexto("[calendario en en]");
         }
 
         [Fact]

@@ -67,6 +67,14 @@ namespace AppPacientes.Tests
             var pacientes = app.Servidor.Estado.Datos.Pacientes.Count;
             RellenarPacienteNuevo(app);
 
+            // Con un prefijo que no es el 34, el móvil vacío tampoco se envía.
+            app.Elegir("Seleccione el país", "FRANCIA +33");
+            app.Escribir("Teléfono móvil", "");
+            app.Tocar("Enviar");
+            app.EsperarTexto(CamposIncorrectos);
+            Assert.Equal(pacientes, app.Servidor.Estado.Datos.Pacientes.Count);
+            app.Escribir("Teléfono móvil", "611222333");
+
             foreach (var (campo, valor) in new[] { ("Nombre", "Pedro"), ("Primer apellido", "López"), ("Año", "1980"), ("Teléfono móvil", "611222333") })
             {
                 app.Escribir(campo, "");

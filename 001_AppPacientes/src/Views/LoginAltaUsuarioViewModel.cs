@@ -599,7 +599,7 @@ namespace AppPacientes.Views
                     }
                     else
                     {
-                        _telefonoCompleto = prefijo.PadLeft(4, '0') + _telefono;
+                        _telefonoCompleto = string.IsNullOrWhiteSpace(_telefono) ? _telefono : prefijo.PadLeft(4, '0') + _telefono;
                     }
                 }
             }

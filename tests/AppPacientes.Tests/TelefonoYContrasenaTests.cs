@@ -48,6 +48,11 @@ namespace AppPacientes.Tests
             app.EsperarTexto("Su teléfono móvil no está validado.");
             app.Responder("Ok");
             app.EsperarPagina(nameof(ValidacionSMSPage));
+            // Ir a la configuración y volver: el prefijo del país sigue en el teléfono.
+            app.Tocar("ic_configuracion.png");
+            app.EsperarPagina(nameof(ConfiguracionPage));
+            app.Atras();
+            app.EsperarPagina(nameof(ValidacionSMSPage));
 
             app.Escribir("Ejemplo", "600333444");
             app.Tocar("(botón) Validar");

@@ -175,7 +175,7 @@ namespace AppPacientes.Views
         {
             try
             {
-                Telefono = new TelefonoModel();
+                Telefono = new TelefonoModel() { Prefijo = SelectedPais?.Prefijo };
                 if (Preferences?.EstadoValidacionSMS?.IsValidacionIniciada == true)
                 {
                     IsBusy = true;

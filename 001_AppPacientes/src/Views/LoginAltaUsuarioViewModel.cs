@@ -568,9 +568,8 @@ namespace AppPacientes.Views
             GetCentros();
             GetIdiomas();
             // Only the country list is awaited. GetCentros and GetIdiomas run without being
-            // awaited, and because of ConfigureAwait(false) the steps after this one may run off
-            // the UI thread. That is why the busy flag is cleared through the main thread.
-            await GetPaises().ConfigureAwait(false);
+            // awaited.
+            await GetPaises();
             GetSexo();
             GetIdentificacion();
             Device.BeginInvokeOnMainThread(() => { IsBusy = false; });
@@ -813,7 +812,7 @@ namespace AppPacientes.Views
         private async Task GetPaises()
         {
             // Obtenemos la lista de paises en segundo plano
-            var listado = await _appManager.ServiceManager.GetListaPaises().ConfigureAwait(false);
+            var listado = await _appManager.ServiceManager.GetListaPaises();
 
             ListaPaises = new ObservableCollection<PaisModel>(listado);
 

@@ -975,7 +975,7 @@ namespace AppPacientes.Views
                     };
 
                     var pacienteExiste = ExisteAltaPrevia(formularioAlta);
-                    var respuesta = pacienteExiste is null ? await WSUsuario.AltaPaciente(formularioAlta).ConfigureAwait(false) : null;
+                    var respuesta = pacienteExiste is null ? await WSUsuario.AltaPaciente(formularioAlta) : null;
                     // The server refuses an already-registered patient with its NHC and phone in the data.
                     pacienteExiste ??= respuesta is { Ok: false } ? JsonParser.Deserialize<AltaPacienteDTO>(respuesta.DatosRespuesta) : null;
 
@@ -984,7 +984,7 @@ namespace AppPacientes.Views
                     if (!string.IsNullOrWhiteSpace(pacienteExiste?.Nhc))
                     {
                         // Enviar recordatorio de contraseña al usuario
-                        var envioEmail = await EnviarRecordatorioClave(pacienteExiste.Nhc).ConfigureAwait(false);
+                        var envioEmail = await EnviarRecordatorioClave(pacienteExiste.Nhc);
                         if (envioEmail)
                         {
                             var mensajeInfo = string.Format(AppResources.AltaPaciente_PacienteExiste, pacienteExiste.Nhc, pacienteExiste.Telefono);

@@ -195,7 +195,7 @@ namespace AppPacientes.Views
 
                     // Assumes PacienteId has a value; if null, Value throws, the catch logs it and
                     // the finally still clears IsBusy.
-                    bool eliminado = await GestorUsuarios.DeleteUsuario(usuario.PacienteId.Value).ConfigureAwait(false);
+                    bool eliminado = await GestorUsuarios.DeleteUsuario(usuario.PacienteId.Value);
 
                     // When local deletion fails, the device is not unlinked and the list keeps the
                     // patient.

@@ -145,11 +145,11 @@ namespace AppPacientes.Views
                 Respuesta respuesta;
                 if (_isRecordarClave)
                 {
-                    respuesta = await _appManager.ServiceManager.RecordarPassword(LoginText, Extras.Login_TipoUsuario).ConfigureAwait(false);
+                    respuesta = await _appManager.ServiceManager.RecordarPassword(LoginText, Extras.Login_TipoUsuario);
                 }
                 else
                 {
-                    respuesta = await _appManager.ServiceManager.RecordarUsuario(LoginText).ConfigureAwait(false);
+                    respuesta = await _appManager.ServiceManager.RecordarUsuario(LoginText);
                 }
                 // This message stays unless CodigoRespuesta is 0. A code of 0 with Estado false
                 // means the value was not found.

@@ -179,7 +179,7 @@ namespace AppPacientes.Views
                 if (Preferences?.EstadoValidacionSMS?.IsValidacionIniciada == true)
                 {
                     IsBusy = true;
-                    var respuesta= await _appManager.ServiceManager.EstaTelefonoValidado(Preferences.EstadoValidacionSMS.Telefono).ConfigureAwait(false);
+                    var respuesta= await _appManager.ServiceManager.EstaTelefonoValidado(Preferences.EstadoValidacionSMS.Telefono);
                     if(respuesta != null)
                     {
                         if(respuesta.Estado)
@@ -191,7 +191,7 @@ namespace AppPacientes.Views
                 
                 if(ListaPaises==null || ListaPaises.Count==0)
                 {
-                    await GetPaises().ConfigureAwait(false);
+                    await GetPaises();
                 }
                 
 
@@ -266,7 +266,7 @@ namespace AppPacientes.Views
                     return;
                 }
 
-                Respuesta respuestaSMS = await _appManager.ServiceManager.SolicitaValidacionTelefono(telefonoCompleto).ConfigureAwait(false);
+                Respuesta respuestaSMS = await _appManager.ServiceManager.SolicitaValidacionTelefono(telefonoCompleto);
                 
                 if (respuestaSMS.Estado)
                 {
@@ -276,7 +276,7 @@ namespace AppPacientes.Views
                         Preferences.EstadoValidacionSMS.CodigoDispositivo = respuestaSMS.SolicitaValidacionTelefonoCodigoDispositivo;
                         Preferences.EstadoValidacionSMS.IsValidacionIniciada = true;
                         Preferences.EstadoValidacionSMS.HoraInicioValidacion = DateTime.Now;
-                        await SavePreference(TipoPreferencia.Preferencias, "EnviarSMS").ConfigureAwait(false);
+                        await SavePreference(TipoPreferencia.Preferencias, "EnviarSMS");
                         IsValidarCodigo = true;
                         SetTemporizador();
 
@@ -308,7 +308,7 @@ namespace AppPacientes.Views
             {
                 if (Preferences.EstadoValidacionSMS.CodigoValidacion == CodigoValidacion)
                 {
-                    var resultado = await _appManager.ServiceManager.ValidarTelefono(Preferences.EstadoValidacionSMS.Telefono, CodigoValidacion, Preferences.EstadoValidacionSMS.CodigoDispositivo).ConfigureAwait(false);
+                    var resultado = await _appManager.ServiceManager.ValidarTelefono(Preferences.EstadoValidacionSMS.Telefono, CodigoValidacion, Preferences.EstadoValidacionSMS.CodigoDispositivo);
                     if (resultado.Estado)
                     {
                         ConfirmarValidacion();
@@ -337,7 +337,7 @@ namespace AppPacientes.Views
             try
             {
                 Preferences.EstadoValidacionSMS = new ValidacionSmsModel();
-                await SavePreference(TipoPreferencia.Preferencias, "VolverIntentar").ConfigureAwait(false);
+                await SavePreference(TipoPreferencia.Preferencias, "VolverIntentar");
                 IsValidarCodigo = false;
                 IsBusy = false;
             }

@@ -184,8 +184,10 @@ namespace AppPacientes.Views
             }
             catch (Exception ex)
             {
-                // Exceptions are logged only; no message is shown to the user.
+                // Exceptions are logged, the form comes back and the user gets the request error.
                 Logger.LogError(ex.ToString(), null, nameof(ContinuarExecute));
+                IsBusy = false;
+                await UIManager.DisplayAlert(AppResources.ErrorPeticion, "", "Ok", "").ConfigureAwait(true);
             }
         }
 

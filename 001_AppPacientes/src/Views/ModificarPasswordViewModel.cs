@@ -251,11 +251,10 @@ namespace AppPacientes.Views
                     }
                 }
 
-                // A null response leaves the form open with no alert. IsBusy is only cleared on
-                // paths that do not throw.
+                // A null response leaves the form open with no alert.
                 this.IsBusy = false;
             }
-            catch (Exception ex) { Debug.Logger.LogError(ex.ToString(), callerName: nameof(ModificarPasswordExecute)); }
+            catch (Exception ex) { Debug.Logger.LogError(ex.ToString(), callerName: nameof(ModificarPasswordExecute)); this.IsBusy = false; await UIManager.DisplayAlert(AppResources.ErrorPeticion); }
         }
         #endregion
     }

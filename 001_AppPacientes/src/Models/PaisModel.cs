@@ -35,6 +35,7 @@ namespace AppPacientes.Models
             set
             {
                 _paisNom = value;
+                this.PaisNomPrefijo = _paisNom + " +" + _prefijo;
             }
         }
 
@@ -50,9 +51,8 @@ namespace AppPacientes.Models
             {
                 _prefijo = value;
 
-                // PaisNomPrefijo is rebuilt only here, so PaisNom must be set first. For example,
-                // "España" and "34" give "España +34". Json.NET assigns properties in JSON order,
-                // so PaisNom must come before Prefijo in the payload.
+                // PaisNomPrefijo is rebuilt here and in PaisNom, in either order. For example,
+                // "España" and "34" give "España +34".
                 this.PaisNomPrefijo = _paisNom + " +" + _prefijo;
             }
         }

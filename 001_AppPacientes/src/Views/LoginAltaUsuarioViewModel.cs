@@ -568,9 +568,8 @@ namespace AppPacientes.Views
             GetCentros();
             GetIdiomas();
             // Only the country list is awaited. GetCentros and GetIdiomas run without being
-            // awaited, and because of ConfigureAwait(false) the steps after this one may run off
-            // the UI thread. That is why the busy flag is cleared through the main thread.
-            await GetPaises().ConfigureAwait(false);
+            // awaited.
+            await GetPaises();
             GetSexo();
             GetIdentificacion();
             Device.BeginInvokeOnMainThread(() => { IsBusy = false; });
@@ -599,7 +598,7 @@ namespace AppPacientes.Views
                     }
                     else
                     {
-                        _telefonoCompleto = prefijo.PadLeft(4, '0') + _telefono;
+                        _telefonoCompleto = string.IsNullOrWhiteSpace(_telefono) ? _telefono : prefijo.PadLeft(4, '0') + _telefono;
                     }
                 }
             }
@@ -813,7 +812,7 @@ namespace AppPacientes.Views
         private async Task GetPaises()
         {
             // Obtenemos la lista de paises en segundo plano
-            var listado = await _appManager.ServiceManager.GetListaPaises().ConfigureAwait(false);
+            var listado = await _appManager.ServiceManager.GetListaPaises();
 
             ListaPaises = new ObservableCollection<PaisModel>(listado);
 
@@ -976,7 +975,7 @@ namespace AppPacientes.Views
                     };
 
                     var pacienteExiste = ExisteAltaPrevia(formularioAlta);
-                    var respuesta = pacienteExiste is null ? await WSUsuario.AltaPaciente(formularioAlta).ConfigureAwait(false) : null;
+                    var respuesta = pacienteExiste is null ? await WSUsuario.AltaPaciente(formularioAlta) : null;
                     // The server refuses an already-registered patient with its NHC and phone in the data.
                     pacienteExiste ??= respuesta is { Ok: false } ? JsonParser.Deserialize<AltaPacienteDTO>(respuesta.DatosRespuesta) : null;
 
@@ -985,7 +984,7 @@ namespace AppPacientes.Views
                     if (!string.IsNullOrWhiteSpace(pacienteExiste?.Nhc))
                     {
                         // Enviar recordatorio de contraseña al usuario
-                        var envioEmail = await EnviarRecordatorioClave(pacienteExiste.Nhc).ConfigureAwait(false);
+                        var envioEmail = await EnviarRecordatorioClave(pacienteExiste.Nhc);
                         if (envioEmail)
                         {
                             var mensajeInfo = string.Format(AppResources.AltaPaciente_PacienteExiste, pacienteExiste.Nhc, pacienteExiste.Telefono);

@@ -145,11 +145,11 @@ namespace AppPacientes.Views
                 Respuesta respuesta;
                 if (_isRecordarClave)
                 {
-                    respuesta = await _appManager.ServiceManager.RecordarPassword(LoginText, Extras.Login_TipoUsuario).ConfigureAwait(false);
+                    respuesta = await _appManager.ServiceManager.RecordarPassword(LoginText, Extras.Login_TipoUsuario);
                 }
                 else
                 {
-                    respuesta = await _appManager.ServiceManager.RecordarUsuario(LoginText).ConfigureAwait(false);
+                    respuesta = await _appManager.ServiceManager.RecordarUsuario(LoginText);
                 }
                 // This message stays unless CodigoRespuesta is 0. A code of 0 with Estado false
                 // means the value was not found.
@@ -184,8 +184,10 @@ namespace AppPacientes.Views
             }
             catch (Exception ex)
             {
-                // Exceptions are logged only; no message is shown to the user.
+                // Exceptions are logged, the form comes back and the user gets the request error.
                 Logger.LogError(ex.ToString(), null, nameof(ContinuarExecute));
+                IsBusy = false;
+                await UIManager.DisplayAlert(AppResources.ErrorPeticion, "", "Ok", "").ConfigureAwait(true);
             }
         }
 

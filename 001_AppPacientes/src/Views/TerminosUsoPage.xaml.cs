@@ -108,6 +108,7 @@ namespace AppPacientes.Views
             catch (Exception ex)
             {
                 Logger.LogError(ex.ToString(), null, "AceptarLicencia");
+                IsLoading = false;
             }
         }
 

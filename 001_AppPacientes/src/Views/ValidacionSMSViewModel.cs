@@ -268,7 +268,7 @@ namespace AppPacientes.Views
 
                 Respuesta respuestaSMS = await _appManager.ServiceManager.SolicitaValidacionTelefono(telefonoCompleto);
                 
-                if (respuestaSMS.Estado)
+                if (respuestaSMS?.Estado == true)
                 {
                     if (!string.IsNullOrWhiteSpace(respuestaSMS.SolicitaValidacionTelefonoCodigoSMS.ToString()))
                     {

@@ -65,8 +65,6 @@ namespace Servidor
         public List<Ambulancia> Ambulancias { get; } = new();
         public List<CallMeDto> Llamadas { get; } = new();
         public List<NotificacionPushDto> Notificaciones { get; } = new();
-        /// <summary>Métodos ("Servicio.svc/Metodo") que no responden: el servidor corta la conexión, como una red caída.</summary>
-        public HashSet<string> Caidos { get; } = new(StringComparer.OrdinalIgnoreCase);
 
         readonly Dictionary<(int, DateTime), int> _idsHueco = new();
 

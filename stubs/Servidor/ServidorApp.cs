@@ -105,8 +105,6 @@ namespace Servidor
             {
                 return Results.NotFound();
             }
-            if (Cortar(contexto, servicio, metodo))
-                return Results.Empty;
             var cuerpo = await new StreamReader(contexto.Request.Body).ReadToEndAsync().ConfigureAwait(false);
             RespuestaAppDto respuesta;
             lock (Estado)
@@ -123,8 +121,6 @@ namespace Servidor
             {
                 return Results.NotFound();
             }
-            if (Cortar(contexto, servicio, metodo))
-                return Results.Empty;
             JObject resultado;
             lock (Estado)
             {
@@ -132,16 +128,6 @@ namespace Servidor
                 resultado = peticion.AutenticarGet(atender.Privado) ?? Ejecutar(servicio, metodo, () => atender.Metodo(peticion), m => peticion.ErrorB("Error del servidor: " + m));
             }
             return Results.Text(new JObject { [metodo + "Result"] = resultado }.ToString(Formatting.None), "application/json; charset=utf-8");
-        }
-
-        /// <summary>Si el método está entre los caídos, corta la conexión sin responder.</summary>
-        bool Cortar(HttpContext contexto, string servicio, string metodo)
-        {
-            lock (Estado)
-                if (!Estado.Caidos.Contains(servicio + "/" + metodo))
-                    return false;
-            contexto.Abort();
-            return true;
         }
 
         static T Ejecutar<T>(string servicio, string metodo, Func<T> atender, Func<string, T> error)

@@ -14,10 +14,10 @@ namespace AppPacientes.Droid.CustomRenderers
             try
             {
                 // Uses only the two-letter language of the UI culture, e.g. "es" from "es-ES".
-                var l = new Java.Util.Locale(Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
+                var locale = new Java.Util.Locale(Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
                 // Control may still be null before the base handler creates it. The exception is
                 // swallowed, and the locale is then not applied.
-                this.Control.TextLocale = l;
+                this.Control.TextLocale = locale;
             }
             catch
             {

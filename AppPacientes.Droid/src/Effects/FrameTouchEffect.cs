@@ -25,11 +25,11 @@ namespace AppPacientes.Droid.Effects
                 if (Control != null)
                 {
                     // Without a native control, the handler attaches to the container view.
-                    Control.Touch += Control_Click;
+                    Control.Touch += Control_Touch;
                 }
                 else
                 {
-                    Container.Touch += Control_Click;
+                    Container.Touch += Control_Touch;
                 }
 
                 _attached = true;
@@ -42,18 +42,18 @@ namespace AppPacientes.Droid.Effects
             {
                 if (Control != null)
                 {
-                    Control.Touch -= Control_Click;
+                    Control.Touch -= Control_Touch;
                 }
                 else
                 {
-                    Container.Touch -= Control_Click;
+                    Container.Touch -= Control_Touch;
                 }
 
                 _attached = false;
             }
         }
 
-        private void Control_Click(object sender, EventArgs e)
+        private void Control_Touch(object sender, EventArgs e)
         {
             // The touch ends when the finger lifts or the touch is cancelled: the next one runs the
             // command again.

@@ -1,4 +1,5 @@
 using AppPacientes.Debug;
+using AppPacientes.Models.Enums;
 using AppPacientes.Services;
 using Android.Content.PM;
 using AndroidX.Core.App;
@@ -6,7 +7,7 @@ using AndroidX.Core.Content;
 using Java.Util;
 using System;
 using Xamarin.Essentials;
-using AndroidObjo = Android.OS;
+using AndroidOs = Android.OS;
 
 namespace AppPacientes.Droid.Services {
     /// <summary>
@@ -19,7 +20,7 @@ namespace AppPacientes.Droid.Services {
         /// Permission type that is answered through the notification manager instead of a runtime
         /// permission.
         /// </summary>
-        private const int NOTIFICATIONS_PERMISSION = 4;
+        private const int NOTIFICATIONS_PERMISSION = (int)Permiso.PushNotification;
 
         /// <summary>
         /// Obtiene la cadena con el permiso Android necesario para el tipo de permiso (ningún tipo tiene permiso asociado)
@@ -30,8 +31,7 @@ namespace AppPacientes.Droid.Services {
         {
             // No type maps to an Android permission, so every type except notifications reports
             // false.
-            string result = null;
-            return result;
+            return null;
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace AppPacientes.Droid.Services {
             try
             {
                 // Ends the whole process at once; nothing after this call runs if it succeeds.
-                AndroidObjo.Process.KillProcess(AndroidObjo.Process.MyPid());
+                AndroidOs.Process.KillProcess(AndroidOs.Process.MyPid());
             }
             catch (Exception ex)
             {

@@ -109,8 +109,8 @@ namespace AppPacientes.Droid.Services
                 {
                     return null;
                 }
-                var pictureDirectory = Android.App.Application.Context.GetExternalFilesDir(null).AbsolutePath;
-                filepath = Path.Combine(pictureDirectory, filename);
+                var filesDirectory = Android.App.Application.Context.GetExternalFilesDir(null).AbsolutePath;
+                filepath = Path.Combine(filesDirectory, filename);
                 // Any existing file with the same name is replaced.
                 if (System.IO.File.Exists(filepath))
                     System.IO.File.Delete(filepath);

@@ -119,7 +119,7 @@ namespace AppPacientes.Droid.Services
             return address;
         }
 
-        #region IlocationListenter
+        #region ILocationListener
 
         public void OnLocationChanged(Location location)
         {

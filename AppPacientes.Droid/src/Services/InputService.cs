@@ -14,7 +14,7 @@ namespace AppPacientes.Droid.Services
             if (inputMethodManager != null && context is Activity activity)
             {
                 // With nothing focused the token is null, and the hide call then has no effect.
-                var token = (context as Activity).CurrentFocus?.WindowToken;
+                var token = activity.CurrentFocus?.WindowToken;
                 inputMethodManager.HideSoftInputFromWindow(token, Android.Views.InputMethods.HideSoftInputFlags.None);
 
                 // Clearing focus stops the focused view from bringing the keyboard back.

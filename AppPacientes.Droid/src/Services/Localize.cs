@@ -53,20 +53,18 @@ namespace AppPacientes.Droid.Services
 
         private string AndroidToDotnetLanguage(string androidLanguage)
         {
-            var netLanguage = androidLanguage;
-
-            return GetEquivalentNeLanguage(netLanguage);
+            return GetEquivalentNetLanguage(androidLanguage);
 
         }
 
         private string ToDotnetFallbackLanguage(PlatformCulture platCulture)
         {
             string netLanguage = platCulture.LanguageCode; // use the first part of the country code
-            return GetEquivalentNeLanguage(netLanguage);
+            return GetEquivalentNetLanguage(netLanguage);
 
         }
 
-        string GetEquivalentNeLanguage(string languageCode)
+        string GetEquivalentNetLanguage(string languageCode)
         {
             //netLanguage will have value of language code in c# format
             string netLanguage = languageCode;

@@ -24,15 +24,15 @@ namespace AppPacientes.Droid.Services
             get { return global::Android.App.Application.Context; }
         }
 
-        public override void OnNewToken(string p0)
+        public override void OnNewToken(string token)
         {
-            base.OnNewToken(p0);
-            LogUtils.LogInfo("OnNewToken: " + p0);
+            base.OnNewToken(token);
+            LogUtils.LogInfo("OnNewToken: " + token);
             try
             {
                 // Resolved through DependencyService, so Xamarin.Forms must already be
                 // initialised; failures are only logged.
-                DependencyService.Get<IPushNotification>().RefreshToken(p0);
+                DependencyService.Get<IPushNotification>().RefreshToken(token);
             }
             catch (Exception ex)
             {

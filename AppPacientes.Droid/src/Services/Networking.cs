@@ -4,7 +4,7 @@ using AppPacientes.Services;
 using System;
 using System.IO;
 using Xamarin.Android.Net;
-using AndroidObjo = Android.OS;
+using AndroidOs = Android.OS;
 using HttpClient = System.Net.Http.HttpClient;
 using HttpMessageHandler = System.Net.Http.HttpMessageHandler;
 
@@ -23,7 +23,7 @@ namespace AppPacientes.Droid.Services
         {
             // Returns null in development builds or below Lollipop, and the caller then uses its
             // default handler.
-            if (!AppManager.IsDesarrollo && AndroidObjo.Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
+            if (!AppManager.IsDesarrollo && AndroidOs.Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                 return new AndroidClientHandler();
 
             return null;

@@ -44,7 +44,7 @@ namespace AppPacientes.Views
         #region Public Helpers
 
 
-        public bool _initialized { get; set; }
+        public bool Initialized { get; set; }
         public string VersionName
         {
             get => _versionName;
@@ -319,7 +319,7 @@ namespace AppPacientes.Views
         #region Helpers
 
         /// <summary>
-        /// async void: callers cannot await it, and _initialized becomes true only when the queued
+        /// async void: callers cannot await it, and Initialized becomes true only when the queued
         /// main-thread block runs.
         /// </summary>
         public async void Initialize()
@@ -327,7 +327,7 @@ namespace AppPacientes.Views
             try
             {
                 IsBusy = true;
-                this._initialized = false;
+                this.Initialized = false;
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsAndroid = Device.RuntimePlatform == "Android";
@@ -345,7 +345,7 @@ namespace AppPacientes.Views
                         _idiomaselected = _listaIdiomas[0];
                     SelectedIdioma = _idiomaselected;
                     VersionName = DeviceManager.GetVersionName() + " - Build " + DeviceManager.GetBuildNumber().ToString() + " (" + Device.RuntimePlatform + ")";
-                    _initialized = true;
+                    Initialized = true;
                 });
                 // Started without waiting for the block above, so it can run before the UI fields
                 // are set.
@@ -354,7 +354,7 @@ namespace AppPacientes.Views
             catch (Exception ex)
             {
                 Logger.LogFatal("Excepcion inicializando las preferencias (ConfiguracionViewModel.Initialize)", ex);
-                _initialized = true;
+                Initialized = true;
             }
         }
 

@@ -338,12 +338,12 @@ namespace AppPacientes.Views
                     Telefono = "[" + PreferencesManager.Preferences.Telefono + "]";
                     ValidacionTelefonoDescripcion = string.IsNullOrWhiteSpace(PreferencesManager.Preferences.Telefono) ? AppResources.Configuracion_ValidacionTelefono_Descripcion : AppResources.Configuracion_ValidacionTelefono_DescripcionValidado;
                     ListaIdiomas = new System.Collections.ObjectModel.ObservableCollection<IdiomaModel>(Helper.Idiomas);
-                    var _idiomaselected = this.ListaIdiomas.Where(idi => idi.Codigo == PreferencesManager.Preferences?.IdiomaSelector?.Codigo)?.FirstOrDefault();
+                    var idiomaSeleccionado = this.ListaIdiomas.Where(idi => idi.Codigo == PreferencesManager.Preferences?.IdiomaSelector?.Codigo)?.FirstOrDefault();
                     // Falls back to the first language when the stored one is missing or not in
                     // the list; an empty Helper.Idiomas throws here.
-                    if (_idiomaselected == null)
-                        _idiomaselected = _listaIdiomas[0];
-                    SelectedIdioma = _idiomaselected;
+                    if (idiomaSeleccionado == null)
+                        idiomaSeleccionado = _listaIdiomas[0];
+                    SelectedIdioma = idiomaSeleccionado;
                     VersionName = DeviceManager.GetVersionName() + " - Build " + DeviceManager.GetBuildNumber().ToString() + " (" + Device.RuntimePlatform + ")";
                     Initialized = true;
                 });

@@ -332,8 +332,8 @@ namespace AppPacientes.Views
 
 				// Link data wins over the logged-in user, field by field, so a link without
 				// Paciente falls back to the session user.
-				int? PacienteId = _appLinkData?.Paciente?.PacienteId ?? GestorUsuarios.UsuarioLogado?.PacienteId;
-				int? PacienteCentroId = _appLinkData?.Paciente?.CentroId ?? GestorUsuarios.UsuarioLogado?.CentroId;
+				int? pacienteId = _appLinkData?.Paciente?.PacienteId ?? GestorUsuarios.UsuarioLogado?.PacienteId;
+				int? pacienteCentroId = _appLinkData?.Paciente?.CentroId ?? GestorUsuarios.UsuarioLogado?.CentroId;
 				var centroCitaPeticionId = _appLinkData?.CentroCitaPeticionEmailId;
 
 				// Only hour, minute and second of the picked DateTime are sent; its date part is
@@ -348,8 +348,8 @@ namespace AppPacientes.Views
 					PeticionCitaCentroId = centroCitaPeticionId,
 					NoPresentado = _appLinkData?.NoPresentado ?? false,
 					CitaPeticion = _appLinkData?.CitaPeticion ?? false,
-					PacienteId = PacienteId,
-					PacienteCentroId = PacienteCentroId,
+					PacienteId = pacienteId,
+					PacienteCentroId = pacienteCentroId,
 					Nombre = _appLinkData?.Paciente?.NombreApellidos
 				};
 

@@ -29,33 +29,33 @@ namespace AppPacientes.Views
             // Aquí estamos usando enlaces al servidor de desarrollo que pueden estar "caducados" en cuanto
             // uno de los sistemas cambie.
             string enlace = null;
-            string ip = "https://devserver.example:44444";
+            string servidor = "https://devserver.example:44444";
 
-            // On iOS the host is replaced by a fixed address and port; links built from ip follow
+            // On iOS the host is replaced by a fixed address and port; links built from servidor follow
             // it.
-            if (DeviceInfo.Platform == DevicePlatform.iOS) ip = "https://10.10.91.14:44444";
+            if (DeviceInfo.Platform == DevicePlatform.iOS) servidor = "https://10.10.91.14:44444";
 
             // Keys must match the XAML CommandParameter values exactly, since the comparison is
             // case-sensitive.
             switch (tipo)
             {
                 case "CallMe":
-                    enlace = $"{ip}/public/CallMe.aspx?ReferenciaId=B116DF0F-124B-46E2-B8A6-FB3D1B4A88DD&w=4&citapeticion=1";
+                    enlace = $"{servidor}/public/CallMe.aspx?ReferenciaId=B116DF0F-124B-46E2-B8A6-FB3D1B4A88DD&w=4&citapeticion=1";
                     break;
                 case "Informe":
-                    enlace = $"{ip}/Direct.aspx?Id=D21AA190-B32C-441D-8EB3-F84FABFE0044&CentroId=4";
+                    enlace = $"{servidor}/Direct.aspx?Id=D21AA190-B32C-441D-8EB3-F84FABFE0044&CentroId=4";
                     break;
                 case "Cita":
-                    enlace = $"{ip}/public/pasarela.aspx?ReferenciaId=02CB638F-0CD0-4C5B-B704-4B86A916BA5B&w=4";
+                    enlace = $"{servidor}/public/pasarela.aspx?ReferenciaId=02CB638F-0CD0-4C5B-B704-4B86A916BA5B&w=4";
                     break;
                 case "CitaRX":
-                    enlace = $"{ip}/public/pasarela.aspx?ReferenciaId=F0FAA99D-0C42-4A26-B3C8-91BBFCF60A1A&w=4";
+                    enlace = $"{servidor}/public/pasarela.aspx?ReferenciaId=F0FAA99D-0C42-4A26-B3C8-91BBFCF60A1A&w=4";
                     break;
                 case "CitaMamografia":
-                    enlace = $"{ip}/public/pasarela.aspx?ReferenciaId=EB3CAA7B-BE3D-4C64-9072-5FD0A6A3D165&w=4";
+                    enlace = $"{servidor}/public/pasarela.aspx?ReferenciaId=EB3CAA7B-BE3D-4C64-9072-5FD0A6A3D165&w=4";
                     break;
                 case "ReestablecerClave":
-                    enlace = $"{ip}/altas/setPassword.aspx?id=63C23D43-DF61-4D08-BFF5-128A7B672A11";
+                    enlace = $"{servidor}/altas/setPassword.aspx?id=63C23D43-DF61-4D08-BFF5-128A7B672A11";
                     break;
                 // This link and the next use fixed hosts, so the platform switch above never
                 // changes them.

@@ -169,7 +169,7 @@ namespace AppPacientes.Views
                 var respuesta = await WSCitas.DarCita(PreferencesManager.CitaDatos.CitaParametros);
                 // A null response counts as a failure, the same as any non-zero code. Either way
                 // the user is sent back to the calendar.
-                if (respuesta == null || respuesta.CodigoRespuesta != 0)
+                if (respuesta == null || respuesta.CodigoRespuesta != (int)DataContracts.CodigoRespuestaApp.Ok)
                 {
                     // The server message is shown only when it is not blank; otherwise navigation
                     // happens without an alert.

@@ -44,7 +44,7 @@ namespace AppPacientes.Views
         #region Public Helpers
 
 
-        public bool _initialized { get; set; }
+        public bool Initialized { get; set; }
         public string VersionName
         {
             get => _versionName;
@@ -319,7 +319,7 @@ namespace AppPacientes.Views
         #region Helpers
 
         /// <summary>
-        /// async void: callers cannot await it, and _initialized becomes true only when the queued
+        /// async void: callers cannot await it, and Initialized becomes true only when the queued
         /// main-thread block runs.
         /// </summary>
         public async void Initialize()
@@ -327,7 +327,7 @@ namespace AppPacientes.Views
             try
             {
                 IsBusy = true;
-                this._initialized = false;
+                this.Initialized = false;
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsAndroid = Device.RuntimePlatform == "Android";
@@ -338,14 +338,14 @@ namespace AppPacientes.Views
                     Telefono = "[" + PreferencesManager.Preferences.Telefono + "]";
                     ValidacionTelefonoDescripcion = string.IsNullOrWhiteSpace(PreferencesManager.Preferences.Telefono) ? AppResources.Configuracion_ValidacionTelefono_Descripcion : AppResources.Configuracion_ValidacionTelefono_DescripcionValidado;
                     ListaIdiomas = new System.Collections.ObjectModel.ObservableCollection<IdiomaModel>(Helper.Idiomas);
-                    var _idiomaselected = this.ListaIdiomas.Where(idi => idi.Codigo == PreferencesManager.Preferences?.IdiomaSelector?.Codigo)?.FirstOrDefault();
+                    var idiomaSeleccionado = this.ListaIdiomas.Where(idi => idi.Codigo == PreferencesManager.Preferences?.IdiomaSelector?.Codigo)?.FirstOrDefault();
                     // Falls back to the first language when the stored one is missing or not in
                     // the list; an empty Helper.Idiomas throws here.
-                    if (_idiomaselected == null)
-                        _idiomaselected = _listaIdiomas[0];
-                    SelectedIdioma = _idiomaselected;
+                    if (idiomaSeleccionado == null)
+                        idiomaSeleccionado = _listaIdiomas[0];
+                    SelectedIdioma = idiomaSeleccionado;
                     VersionName = DeviceManager.GetVersionName() + " - Build " + DeviceManager.GetBuildNumber().ToString() + " (" + Device.RuntimePlatform + ")";
-                    _initialized = true;
+                    Initialized = true;
                 });
                 // Started without waiting for the block above, so it can run before the UI fields
                 // are set.
@@ -354,7 +354,7 @@ namespace AppPacientes.Views
             catch (Exception ex)
             {
                 Logger.LogFatal("Excepcion inicializando las preferencias (ConfiguracionViewModel.Initialize)", ex);
-                _initialized = true;
+                Initialized = true;
             }
         }
 

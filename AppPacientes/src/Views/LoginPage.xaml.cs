@@ -30,7 +30,7 @@ namespace AppPacientes.Views
         private bool _isCargandoPaso;
         private bool _isVariosIntentosLogin;
         private bool _variosIntentos;
-        private DataContracts.AppLinkDataDto _apl;
+        private DataContracts.AppLinkDataDto _appLink;
 
         public bool PrimeraVez { get; set; }
 
@@ -370,7 +370,7 @@ namespace AppPacientes.Views
                 // only once, after a successful sign-in.
                 if (Helpers.Extras.AppLink != null)
                 {
-                    _apl = Helpers.Extras.AppLink;
+                    _appLink = Helpers.Extras.AppLink;
                     Helpers.Extras.AppLink = null;
                 }
 
@@ -630,7 +630,7 @@ namespace AppPacientes.Views
         {
             IsLoading = true;
 
-            int? numAfilicadoPaciente = null;
+            int? numAfiliadoPaciente = null;
             string alias = null;
 
             try
@@ -641,7 +641,7 @@ namespace AppPacientes.Views
                     // to the sign-in service.
                     if (int.TryParse(Usuario, out int numeroAfiliadoParse))
                     {
-                        numAfilicadoPaciente = numeroAfiliadoParse;
+                        numAfiliadoPaciente = numeroAfiliadoParse;
                     }
                 }
                 else
@@ -649,7 +649,7 @@ namespace AppPacientes.Views
                     alias = Usuario;
                 }
 
-                DataContracts.RespuestaAppDto respuesta = await Helpers.GestorUsuarios.IniciarSesion(numAfilicadoPaciente, alias, Password, encripta);
+                DataContracts.RespuestaAppDto respuesta = await Helpers.GestorUsuarios.IniciarSesion(numAfiliadoPaciente, alias, Password, encripta);
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -676,10 +676,10 @@ namespace AppPacientes.Views
                         await Helpers.Navigator.GoHome();
                     }
 
-                    if (_apl != null)
+                    if (_appLink != null)
                     {
-                        Helpers.Extras.AppLinkPendiente = new System.Uri(_apl.Url);
-                        _apl = null;
+                        Helpers.Extras.AppLinkPendiente = new System.Uri(_appLink.Url);
+                        _appLink = null;
                         Helpers.AppLinkService.CheckAppLinks(); 
                     }
 

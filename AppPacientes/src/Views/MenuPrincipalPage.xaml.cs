@@ -29,9 +29,9 @@ namespace AppPacientes.Views
 
             // A new view model is bound on each appearance, so the menu's state is rebuilt on
             // every return.
-            var _currentViewModel = new MenuPrincipalViewModel();
-            BindingContext = _currentViewModel;
-            _currentViewModel.Initialize();
+            var viewModel = new MenuPrincipalViewModel();
+            BindingContext = viewModel;
+            viewModel.Initialize();
         }
         #endregion
     }

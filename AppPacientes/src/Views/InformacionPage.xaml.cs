@@ -54,9 +54,7 @@ namespace AppPacientes.Views
             {
                 Device.BeginInvokeOnMainThread(() => IsBusy = true);
 
-                var paginaInformacion = Extras.PaginaInformacion;
-
-                if (paginaInformacion is Pagina.InformacionLicencia)
+                if (Extras.PaginaInformacion is Pagina.InformacionLicencia)
                 {
                     // Cleared before the first await, so this text loads once per request; any
                     // later OnAppearing finds None and goes back instead.
@@ -74,8 +72,7 @@ namespace AppPacientes.Views
                     {
                         // ConfigureAwait(false) can resume off the UI thread, which is why the
                         // property is set through BeginInvokeOnMainThread below.
-                        var textoLicencia = await ResourceHelper.CargaTextoDesdeFicheroAsync("AppPacientes.Locale.Licencia.txt").ConfigureAwait(false);
-                        cargaLicencia = textoLicencia;
+                        cargaLicencia = await ResourceHelper.CargaTextoDesdeFicheroAsync("AppPacientes.Locale.Licencia.txt").ConfigureAwait(false);
                     }
 
                     Device.BeginInvokeOnMainThread(() =>

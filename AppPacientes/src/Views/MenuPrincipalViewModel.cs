@@ -341,7 +341,7 @@ namespace AppPacientes.Views
                                     PreferencesManager.PeticionAmbulancia.NomEstadoPeticion = response.PeticionAmbulancia.NomEstadoPeticion;
 
                                     //Si ya está registrado y no ha finalizado, mostrar página de estado.
-                                    if (PreferencesManager.PeticionAmbulancia.EstadoPeticionAmbulanciaId < 3)
+                                    if (PreferencesManager.PeticionAmbulancia.EstadoPeticionAmbulanciaId < (int)PeticionAmbulanciaEstado.Cerrada)
                                         pagina = Pagina.PedirAmbulanciaEstado;
                                 }
                             }

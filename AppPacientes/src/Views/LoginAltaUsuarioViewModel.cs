@@ -36,7 +36,7 @@ namespace AppPacientes.Views
         private string _documentoIdentificacion;
         private string _nombre;
         private string _apellido1;
-        private string _apellidos2;
+        private string _apellido2;
         private string _email;
         private string _prefijoTelefono;
         private string _telefonoCompleto;
@@ -283,10 +283,10 @@ namespace AppPacientes.Views
 
         public string Apellido2
         {
-            get => _apellidos2;
+            get => _apellido2;
             set
             {
-                _apellidos2 = value?.Replace("  ", " ")?.ToUpper();
+                _apellido2 = value?.Replace("  ", " ")?.ToUpper();
                 OnPropertyChanged(nameof(Apellido2));
                 (OnEnviarCommand as Command)?.ChangeCanExecute();
             }
@@ -962,7 +962,7 @@ namespace AppPacientes.Views
                         TipoDocumentoId = (short?) SelectedTipoIdentificacion.TipoDocumentoId,
                         Nombre = _nombre?.Trim(),
                         Apellido1 = _apellido1?.Trim(),
-                        Apellido2 = _apellidos2?.Trim(),
+                        Apellido2 = _apellido2?.Trim(),
                         FechaNacimiento = FechaNacimientoCompleta,
                         SexoId = _selectedSexo?.SexoId,
                         IdiomaId = _selectedIdioma?.IdiomaId,

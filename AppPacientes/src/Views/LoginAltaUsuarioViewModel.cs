@@ -944,8 +944,7 @@ namespace AppPacientes.Views
                 // Establecemos la fecha de nacimiento completa
                 SetFechaNacimientoCompleta();
 
-                var formularioValido = ValidarFormulario();
-                if (formularioValido)
+                if (ValidarFormulario())
                 {
                     ResetMensajeValidacion();
                     // Falls back to the language with id 1 when none is selected.
@@ -1036,8 +1035,7 @@ namespace AppPacientes.Views
                                 // Assumes the booking flow has left CitaParametros in preferences.
                                 // The new patient is attached to it before moving on to the
                                 // appointment detail.
-                                var citaDatos = PreferencesManager.CitaDatos.CitaParametros;
-                                citaDatos.Paciente = new PacienteDto
+                                PreferencesManager.CitaDatos.CitaParametros.Paciente = new PacienteDto
                                 {
                                     PacienteId = pacienteId,
                                     CentroId = (int) formularioAlta.CentroBDId,

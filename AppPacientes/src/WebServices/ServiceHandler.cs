@@ -64,7 +64,7 @@ namespace AppPacientes.WebServices
             }
             _httpClient = new HttpClient(messageHandler)
             {
-                Timeout = TimeSpan.FromSeconds(30)
+                Timeout = TimeSpan.FromSeconds(Resources.Constantes.Servidor.TiempoTimeout)
             };
             if (AppManager.ModoPublicacion != ModoPublicacion.Produccion)
             {

@@ -87,7 +87,7 @@ namespace AppPacientes.WebServices
             {
                 if (response == null)
                 {
-                    respuesta.CodigoRespuesta = 1;
+                    respuesta.CodigoRespuesta = (int)CodigoRespuestaApp.Error;
                 }
                 else
                 {
@@ -205,14 +205,14 @@ namespace AppPacientes.WebServices
                 {
                     throw new ArgumentNullException("El objeto de respuesta es nulo.\nLlamada: " + JsonParser.Serialize(peticion, null, nameof(UseHttpWebApproachAsync)) + "\nCadena de respuesta recibida: " + respuestaString);
                 }
-                if (respuesta.CodigoRespuesta == 2 && peticion.Redirect)
+                if (respuesta.CodigoRespuesta == (int)CodigoRespuestaApp.ErrorAutenticacion && peticion.Redirect)
                 {
                     GestorUsuarios.UsuarioLogado = null;
                     //Volvemos a guardar las preferencias para que se sobreescriba el usuario logado
                     await PreferencesManager.SavePreference(TipoPreferencia.Usuarios, nameof(UseHttpWebApproachAsync)).ConfigureAwait(false);
                     await _appManager.Navigator.GoToPage(Pagina.Login, false, false).ConfigureAwait(true);
                 }
-                else if (respuesta.CodigoRespuesta == 15 && peticion.Redirect)
+                else if (respuesta.CodigoRespuesta == (int)CodigoRespuestaApp.ErrorDispositivoInvalido && peticion.Redirect)
                 {
                     Extras.DispositivoRegistrado = false;
                     await Navigator.GoHome();
@@ -229,7 +229,7 @@ namespace AppPacientes.WebServices
                     respuesta = new RespuestaAppDto()
                     {
                         Ok = false,
-                        CodigoRespuesta = 1,
+                        CodigoRespuesta = (int)CodigoRespuestaApp.Error,
                     };
                 }
                 if (excepcionPeticion != null)

@@ -36,7 +36,7 @@ namespace AppPacientes.WebServices
 				// when they fail.
 				respuesta = new DataContracts.RespuestaAppDto
 				{
-					CodigoRespuesta = 0
+					CodigoRespuesta = (int)DataContracts.CodigoRespuestaApp.Ok
 				};
 			}
 			return respuesta;

@@ -19,11 +19,10 @@ namespace AppPacientes.WebServices
 			DataContracts.RespuestaAppDto respuesta = null;
 			try
 			{
-				var paciente = GestorUsuarios.UsuarioLogado;
 				var data = new DataContracts.AppLinkDataDto
 				{
 					Url = url,
-					Paciente = paciente,
+					Paciente = GestorUsuarios.UsuarioLogado,
 				};
 
 				respuesta = await ServiceHandler.UseHttpWebApproachAsync(new DataContracts.PeticionAppDto
@@ -46,11 +45,10 @@ namespace AppPacientes.WebServices
 			DataContracts.RespuestaAppDto respuesta = null;
 			try
 			{
-				var paciente = GestorUsuarios.UsuarioLogado;
 				// Reuses the app-link payload with no Url, so only the patient is sent.
 				var data = new DataContracts.AppLinkDataDto
 				{
-					Paciente = paciente,
+					Paciente = GestorUsuarios.UsuarioLogado,
 				};
 
 				respuesta = await ServiceHandler.UseHttpWebApproachAsync(new DataContracts.PeticionAppDto

@@ -27,8 +27,7 @@ namespace AppPacientes.WebServices
 			if (miPref.DispositivoInformacion != null && miPref.DispositivoInformacion.CentroId <= 0)
 			{
 				// Si al crear la información del dispositivo no dispone de un centro lo añadimos
-				var dispo = miPref.DispositivoInformacion;
-				dispo.CentroId = GestorUsuarios.Usuarios?.Where(u => u.CentroId != 0 && u.CentroId.HasValue).FirstOrDefault()?.CentroId ?? 0;
+				miPref.DispositivoInformacion.CentroId = GestorUsuarios.Usuarios?.Where(u => u.CentroId != 0 && u.CentroId.HasValue).FirstOrDefault()?.CentroId ?? 0;
 			}
 
 			DateTime? fechaUltimaActualizacion = PreferencesManager.Preferences.FechaActualizacion;

@@ -100,13 +100,13 @@ namespace AppPacientes.Models
 
             switch (DuracionTipo)
             {
-                case 1:
+                case (int)Enums.Duracion.Dia:
                     res += Locale.AppResources.Dias;
                     break;
-                case 2:
+                case (int)Enums.Duracion.Semana:
                     res += Locale.AppResources.Semanas;
                     break;
-                case 3:
+                case (int)Enums.Duracion.Mes:
                     res += Locale.AppResources.Meses;
                     break;
                 // Any other DuracionTipo, including the default -1, discards the number and

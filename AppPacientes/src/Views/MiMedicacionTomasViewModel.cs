@@ -256,13 +256,13 @@ namespace AppPacientes.Views
                 {
                     fechaDesdePlus = DateTime.Today;
                 }
-                DateTime? fechaInicioPartName = Helper.CreateNewDateAndTime(fechaDesdePlus, horaDesdeTime.Value);
-                if (fechaInicioPartName == null)
+                DateTime? fechaHoraInicio = Helper.CreateNewDateAndTime(fechaDesdePlus, horaDesdeTime.Value);
+                if (fechaHoraInicio == null)
                 {
                     DisplayError();
                     return;
                 }
-                DateTime fechaInicioParte = fechaInicioPartName.Value;
+                DateTime fechaInicioParte = fechaHoraInicio.Value;
 
                 // Posology 34 adds three doses per day: at the start time, then at the user's
                 // lunch and dinner times on the same date.

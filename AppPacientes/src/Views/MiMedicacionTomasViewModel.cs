@@ -115,11 +115,8 @@ namespace AppPacientes.Views
         {
             try
             {
-                bool exito = false;
                 string title = NombreMedicamento + ", " + toma.Dosis;
-                exito = await AppManager.Instance.Calendar.CrearEvento(title, title, toma.FechaHora, 5, 60, string.Empty);
-
-                return exito;
+                return await AppManager.Instance.Calendar.CrearEvento(title, title, toma.FechaHora, 5, 60, string.Empty);
             }
             catch (Exception ex)
             {

@@ -206,14 +206,14 @@ namespace AppPacientes.Views
                 string horaDesde = medicacionParametros.Medicacion.HoraDesde;
                 switch (medicacionParametros.Medicacion.PosologiaId)
                 {
-                    case 32:
-                    case 34:
+                    case (int)Posologia.Desayuno:
+                    case (int)Posologia.DesayunoComidaCena:
                         horaDesde = usuarioLogado.HoraDesayuno;
                         break;
-                    case 4:
+                    case (int)Posologia.Comida:
                         horaDesde = usuarioLogado.HoraComida;
                         break;
-                    case 1:
+                    case (int)Posologia.Cena:
                         horaDesde = usuarioLogado.HoraCena;
                         break;
                 }
@@ -263,7 +263,7 @@ namespace AppPacientes.Views
 
                 // Posology 34 adds three doses per day: at the start time, then at the user's
                 // lunch and dinner times on the same date.
-                if (medicacionParametros.Medicacion.PosologiaId == 34)
+                if (medicacionParametros.Medicacion.PosologiaId == (int)Posologia.DesayunoComidaCena)
                 {
                     // ParseExact throws on an empty or malformed meal time; the outer catch then
                     // logs it and navigates back.
@@ -346,29 +346,29 @@ namespace AppPacientes.Views
             int periodicidad = 9999;
             switch (posologiaId)
             {
-                case 1:
-                case 4:
-                case 16:
-                case 32:
-                case 34:
+                case (int)Posologia.Cena:
+                case (int)Posologia.Comida:
+                case (int)Posologia.Cada24Horas:
+                case (int)Posologia.Desayuno:
+                case (int)Posologia.DesayunoComidaCena:
                     periodicidad = 24;
                     break;
-                case 12:
+                case (int)Posologia.Cada12Horas:
                     periodicidad = 12;
                     break;
-                case 14:
+                case (int)Posologia.Cada6Horas:
                     periodicidad = 6;
                     break;
-                case 25:
+                case (int)Posologia.Cada4Horas:
                     periodicidad = 4;
                     break;
-                case 29:
+                case (int)Posologia.Cada48Horas:
                     periodicidad = 48;
                     break;
-                case 31:
+                case (int)Posologia.Cada8Horas:
                     periodicidad = 8;
                     break;
-                case 41:
+                case (int)Posologia.Cada1Horas:
                     periodicidad = 1;
                     break;
             }

@@ -50,14 +50,14 @@ namespace AppPacientes.Views
                 switch (medicacion.PosologiaId)
                 {
                     // Posologies 38 and 39 only show an alert and do not open either page.
-                    case 38:
-                    case 39:
+                    case (int)Posologia.SoloSiPrecisa:
+                    case (int)Posologia.SegunNecesidad:
                         await UIManager.DisplayAlert(AppResources.MiMedicacion_SoloSiPrecisa, "", "Ok", "");
                         break;
-                    case 1:
-                    case 4:
-                    case 32:
-                    case 34:
+                    case (int)Posologia.Cena:
+                    case (int)Posologia.Comida:
+                    case (int)Posologia.Desayuno:
+                    case (int)Posologia.DesayunoComidaCena:
                         PreferencesManager.MedicacionParametros.IsDesayunoComidaCena = true;
                         // These posologies need all three meal times, since the doses page builds
                         // dose times from them; an empty or null one sends the user to the hours page.

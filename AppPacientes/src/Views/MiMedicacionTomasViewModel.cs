@@ -234,15 +234,15 @@ namespace AppPacientes.Views
                 DateTime fechaHasta = fechaDesdePlus;
                 switch (medicacionParametros.Medicacion.DuracionTipo)
                 {
-                    case 1:
+                    case (int)Duracion.Dia:
                         fechaHasta = fechaHasta.AddDays(medicacionParametros.Medicacion.Duracion);
                         break;
-                    case 2:
+                    case (int)Duracion.Semana:
                         // Weeks are counted as days, e.g. Duracion 2 gives 14 days after the first
                         // dose.
                         fechaHasta = fechaHasta.AddDays(medicacionParametros.Medicacion.Duracion * 7);
                         break;
-                    case 3:
+                    case (int)Duracion.Mes:
                         // Months use calendar months, e.g. a start on 31 January plus 1 month
                         // lands on the last day of February.
                         fechaHasta = fechaHasta.AddMonths(medicacionParametros.Medicacion.Duracion);

@@ -101,7 +101,7 @@ namespace AppPacientes.Views
         /// Reset mode is decided only by the app link type; without an app link the screen is
         /// always a normal change that needs the current password.
         /// </summary>
-        public bool EsRestauracionPassword => _appLinkData != null && _appLinkData.TipoAppLink == 5;
+        public bool EsRestauracionPassword => _appLinkData != null && _appLinkData.TipoAppLink == (int)TipoAppLink.LinkModificarPassword;
 
         #region Public Properties
         public ICommand OnModificarPassword { get; private set; }

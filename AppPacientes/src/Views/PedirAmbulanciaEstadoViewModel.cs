@@ -110,7 +110,7 @@ namespace AppPacientes.Views
                         PeticionAmbulanciaEstado = PreferencesManager.PeticionAmbulancia;
                         // A state id of 3 or more is treated as finished: the saved request is
                         // cleared and persisted, then a new request page opens.
-                        if (PeticionAmbulanciaEstado.EstadoPeticionAmbulanciaId >= 3)
+                        if (PeticionAmbulanciaEstado.EstadoPeticionAmbulanciaId >= (int)Models.Enums.PeticionAmbulanciaEstado.Cerrada)
                         {
                             // Keeps the updating flag set while the cleared preference is saved
                             // and navigation begins.

@@ -1,7 +1,6 @@
 using AppPacientes.Locale;
 using AppPacientes.Services;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace AppPacientes.Views
 {
@@ -21,7 +20,7 @@ namespace AppPacientes.Views
             var stringHasValue = (IValueConverter)Application.Current.Resources["StringHasValueConverter"];
             var grisOscuro = (Color)Application.Current.Resources["DarkGray"];
 
-            Title = (string)((IMarkupExtension)new TranslateExtension { Text = "SalaDeEspera_Title" }).ProvideValue(null);
+            Title = (string)new TranslateExtension { Text = "SalaDeEspera_Title" }.ProvideValue(null);
             ControlTemplate = (ControlTemplate)Application.Current.Resources["BasePageTemplate"];
 
             var raiz = new StackLayout();

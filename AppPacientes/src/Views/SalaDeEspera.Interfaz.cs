@@ -184,8 +184,7 @@ namespace AppPacientes.Views
             listaCitas.SetBinding(ItemsView.ItemsSourceProperty, new Binding("ListaCitasEspera"));
             listaCitas.SelectionMode = SelectionMode.None;
             listaCitas.SetBinding(SelectableItemsView.SelectionChangedCommandProperty, new Binding("OnSelectedCitaEsperaCommand"));
-            var plantillaCita = new DataTemplate(() => LoadDataTemplate(listaCitas, grid, contenido, raiz, this));
-            listaCitas.ItemTemplate = plantillaCita;
+            listaCitas.ItemTemplate = new DataTemplate(() => LoadDataTemplate(listaCitas, grid, contenido, raiz, this));
             grid.Children.Add(listaCitas);
 
             contenido.Children.Add(grid);

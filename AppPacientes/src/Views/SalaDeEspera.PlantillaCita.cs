@@ -8,9 +8,7 @@ namespace AppPacientes.Views {
         /// <param name="parentValues">Elementos padres a agregar en el diseño del DataTemplate.</param>
         /// <returns>Plantilla de datos.</returns>
         private object LoadDataTemplate( params Element[] parentValues ) {
-            // ContentView [153, 34]
             ContentView root = new ContentView();
-            // TapGestureRecognizer constructor [156:46]
             TapGestureRecognizer tapGesture = new TapGestureRecognizer();
             // The source is the list view, not the card, because each card's BindingContext is its
             // own appointment; the command lives on the list's view model.
@@ -18,7 +16,6 @@ namespace AppPacientes.Views {
             // Binding "." hands the card's whole appointment object to the command as its
             // parameter.
             tapGesture.SetBinding( TapGestureRecognizer.CommandParameterProperty, new Binding( "." ) );
-            // Label [160:50]
             Label fechaLabel = new Label {
                 Style = GetStyle( "Label_Medium", parentValues ),
                 VerticalTextAlignment = TextAlignment.Center,
@@ -26,7 +23,6 @@ namespace AppPacientes.Views {
             // The "\n" in the format puts the date and the time on separate lines, e.g. 05/03/2024
             // and 14:30, so the label stays narrow in the Auto-width column.
             fechaLabel.SetBinding( Label.TextProperty, new Binding( "FechaCita", stringFormat: "{0:dd/MM/yyyy\nHH:mm}" ) );
-            // Label [164:50]
             Label refLabel = new Label {
                 LineBreakMode = LineBreakMode.WordWrap,
                 Style = GetStyle( "LabelHighlight_Large", parentValues ),
@@ -34,42 +30,36 @@ namespace AppPacientes.Views {
             // Column 1 is the Star column, so the reference takes whatever width the date leaves
             // over.
             Grid.SetColumn( refLabel, 1 );
-            // [168:57]
             if ( Device.Idiom == TargetIdiom.Phone )
-                /* Phone case  */ refLabel.FontSize = 36;
+                refLabel.FontSize = 36;
             else if ( Device.Idiom == TargetIdiom.Tablet )
-                /* Tablet case */ refLabel.FontSize = 38;
+                refLabel.FontSize = 38;
             // Only phones and tablets get a fixed font size; on any other idiom the size set by
             // the style stays in effect.
             refLabel.SetBinding( Label.TextProperty, new Binding( "RefCita" ) );
             refLabel.HorizontalOptions = LayoutOptions.CenterAndExpand;
             refLabel.VerticalTextAlignment = TextAlignment.Center;
-            // Label [174:46]
             Label especialidadLabel = new Label {
                 LineBreakMode = LineBreakMode.TailTruncation,
                 Style = GetStyle( "Label_Medium", parentValues ),
             };
             especialidadLabel.SetBinding( Label.TextProperty, new Binding( "Especialidad" ) );
             especialidadLabel.VerticalTextAlignment = TextAlignment.Start;
-            // Label [179:46]
             Label pacienteLabel = new Label {
                 LineBreakMode = LineBreakMode.TailTruncation,
                 Style = GetStyle( "Label_Medium", parentValues ),
             };
             pacienteLabel.SetBinding( Label.TextProperty, new Binding( "PacienteNombre" ) );
             pacienteLabel.VerticalTextAlignment = TextAlignment.Start;
-            // Frame [154:38]
             Frame frame = new Frame {
                 Margin = new Thickness( 5 ),
                 Style = GetStyle( "FrameCard_Squared", parentValues ),
                 GestureRecognizers = {
                     tapGesture,
                 },
-                // StackLayout [158:42]
                 Content = new StackLayout {
                     Padding = new Thickness( 5 ),
                     Children = {
-                        // Grid [159:46]
                         new Grid {
                             // Without these definitions both labels would fall into one column and
                             // overlap.
@@ -82,7 +72,6 @@ namespace AppPacientes.Views {
                                 refLabel,
                             },
                         },
-                        // BoxView [173:46]
                         new BoxView {
                             Style = GetStyle( "SeparatorLight", parentValues ),
                         },

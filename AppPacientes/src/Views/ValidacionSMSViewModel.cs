@@ -206,8 +206,7 @@ namespace AppPacientes.Views
 
         private async Task  GetPaises()
         {
-            var paisesServicio = await AppManager.Instance.ServiceManager.GetListaPaises().ConfigureAwait(false);
-            var paises = paisesServicio;
+            var paises = await AppManager.Instance.ServiceManager.GetListaPaises().ConfigureAwait(false);
             if (paises != null)
             {
                 Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() => 

@@ -1,7 +1,6 @@
 using AppPacientes.Locale;
 using AppPacientes.Services;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace AppPacientes.Views
 {
@@ -21,7 +20,7 @@ namespace AppPacientes.Views
             var stringHasValue = (IValueConverter)Application.Current.Resources["StringHasValueConverter"];
             var grisOscuro = (Color)Application.Current.Resources["DarkGray"];
 
-            Title = (string)((IMarkupExtension)new TranslateExtension { Text = "SalaDeEspera_Title" }).ProvideValue(null);
+            Title = (string)new TranslateExtension { Text = "SalaDeEspera_Title" }.ProvideValue(null);
             ControlTemplate = (ControlTemplate)Application.Current.Resources["BasePageTemplate"];
 
             var raiz = new StackLayout();
@@ -185,8 +184,7 @@ namespace AppPacientes.Views
             listaCitas.SetBinding(ItemsView.ItemsSourceProperty, new Binding("ListaCitasEspera"));
             listaCitas.SelectionMode = SelectionMode.None;
             listaCitas.SetBinding(SelectableItemsView.SelectionChangedCommandProperty, new Binding("OnSelectedCitaEsperaCommand"));
-            var plantillaCita = new DataTemplate(() => LoadDataTemplate(listaCitas, grid, contenido, raiz, this));
-            listaCitas.ItemTemplate = plantillaCita;
+            listaCitas.ItemTemplate = new DataTemplate(() => LoadDataTemplate(listaCitas, grid, contenido, raiz, this));
             grid.Children.Add(listaCitas);
 
             contenido.Children.Add(grid);

@@ -196,7 +196,7 @@ namespace AppPacientes.Helpers
         /// </summary>
         /// <param name="date">Fecha.</param>
         /// <returns>El nombre del día.</returns>
-        public static string DateToDayOfTheWeekAsync(DateTime? date)
+        public static string DateToDayOfTheWeek(DateTime? date)
         {
             string day = string.Empty;
 
@@ -211,7 +211,7 @@ namespace AppPacientes.Helpers
             {
                 Logger.LogFatal($"Excepcion en DateToDayOfTheWeek con date: {date}",
                     ex,
-                    nameof(DateToDayOfTheWeekAsync));
+                    nameof(DateToDayOfTheWeek));
             }
 
             return day;

@@ -281,9 +281,9 @@ namespace AppPacientes.Views
                         DateTime fechaComida = fechaInicioParte.Date.Add(horaComidaDesdeTime.Value);
                         DateTime fechaCena = fechaInicioParte.Date.Add(horaCenaDesdeTime.Value);
 
-                        string fechaInicioConvertido = Helper.DateToDayOfTheWeekAsync(fechaInicio) + ", " + Helper.DateToString(fechaInicio, "dd/MM/yyyy HH:mm");
-                        string fechaComidaConvertido = Helper.DateToDayOfTheWeekAsync(fechaComida) + ", " + Helper.DateToString(fechaComida, "dd/MM/yyyy HH:mm");
-                        string fechaCenaConvertido = Helper.DateToDayOfTheWeekAsync(fechaCena) + ", " + Helper.DateToString(fechaCena, "dd/MM/yyyy HH:mm");
+                        string fechaInicioConvertido = Helper.DateToDayOfTheWeek(fechaInicio) + ", " + Helper.DateToString(fechaInicio, "dd/MM/yyyy HH:mm");
+                        string fechaComidaConvertido = Helper.DateToDayOfTheWeek(fechaComida) + ", " + Helper.DateToString(fechaComida, "dd/MM/yyyy HH:mm");
+                        string fechaCenaConvertido = Helper.DateToDayOfTheWeek(fechaCena) + ", " + Helper.DateToString(fechaCena, "dd/MM/yyyy HH:mm");
 
                         ListaTomas.Add(new TomaBinding
                         {
@@ -318,7 +318,7 @@ namespace AppPacientes.Views
                     // 00:00.
                     do
                     {
-                        string fechaConvertido = Helper.DateToDayOfTheWeekAsync(fechaInicioParte) + ", " + Helper.DateToString(fechaInicioParte, "dd/MM/yyyy HH:mm");
+                        string fechaConvertido = Helper.DateToDayOfTheWeek(fechaInicioParte) + ", " + Helper.DateToString(fechaInicioParte, "dd/MM/yyyy HH:mm");
 
                         ListaTomas.Add(new TomaBinding
                         {

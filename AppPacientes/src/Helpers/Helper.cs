@@ -330,7 +330,7 @@ namespace AppPacientes.Helpers
         /// Obtiene del modelo de la lista estática Idiomas, el registro que corresponde con el idioma actual.
         /// </summary>
         /// <returns></returns>
-        public static IdiomaModel GetCodigoIdiomaActual()
+        public static IdiomaModel GetIdiomaActual()
         {
             // Devuleve el idioma por defecto
             IdiomaModel idioma = Idiomas.Find(i => i.Codigo == CodigosIdioma.es);

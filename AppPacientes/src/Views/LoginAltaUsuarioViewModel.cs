@@ -792,7 +792,7 @@ namespace AppPacientes.Views
                 var listaIdiomasDefecto = new List<IdiomaModel>(Helper.Idiomas);
                 // Eliminar el idioma del sistema
                 listaIdiomasDefecto.RemoveAll(i => i.Codigo == CodigosIdioma.System);
-                var idiomaSeleccionDefecto = Helper.GetCodigoIdiomaActual();
+                var idiomaSeleccionDefecto = Helper.GetIdiomaActual();
 
                 Device.BeginInvokeOnMainThread(() =>
                 {

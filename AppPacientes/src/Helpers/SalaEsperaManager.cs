@@ -107,7 +107,7 @@ namespace AppPacientes.Helpers
         /// Marks the notification as processed without an alert and records the reason; the same
         /// instance passed in is changed and returned.
         /// </summary>
-        private static NotificacionPushDto GetErrorNotificacion(NotificacionPushDto notificacion, string mensajeError)
+        private static NotificacionPushDto SetErrorNotificacion(NotificacionPushDto notificacion, string mensajeError)
         {
             notificacion.MensajeProcesadaDispositivo = mensajeError;
             notificacion.MostrarNotificacion = false;
@@ -151,7 +151,7 @@ namespace AppPacientes.Helpers
                 if (caducidadCita < ahora)
                 {
                     mensajeError = $"La notificación ha caducado. Fecha caducidad: {caducidadCita}, Fecha actual: {ahora}";
-                    return GetErrorNotificacion(notificacion, mensajeError);
+                    return SetErrorNotificacion(notificacion, mensajeError);
                 }
 
                 var pacienteIdString = ResourceHelper.GetValueFromKey(data, "paciente_id");
@@ -165,7 +165,7 @@ namespace AppPacientes.Helpers
                     {
                         mensajeError = "Error al parsear el mensaje de Sala de Espera: El id del paciente es incorrecto: " + datosNotificacion;
                         Logger.LogDebug(mensajeError);
-                        return GetErrorNotificacion(notificacion, mensajeError);
+                        return SetErrorNotificacion(notificacion, mensajeError);
                     }
 
                     var usuarioPaciente = GestorUsuarios.FindUsuario(pacienteId.Value);
@@ -178,7 +178,7 @@ namespace AppPacientes.Helpers
                         // El paciente no se encuentra en este dispositivo, desvinculamos también del servidor.
                         await _appManager.ServiceManager.DesvincularDispositivoPaciente(pacienteId.Value).ConfigureAwait(false);
                         mensajeError = $"El paciente {pacienteId.Value} no se encuentra en este dispositivo.";
-                        return GetErrorNotificacion(notificacion, mensajeError);
+                        return SetErrorNotificacion(notificacion, mensajeError);
                     }
 
                     var episodioId = ResourceHelper.GetValueFromKey(data, "episodio_id");
@@ -188,7 +188,7 @@ namespace AppPacientes.Helpers
                         mensajeError = "Error al parsear el mensaje de Sala de Espera: El episodio_id no se puede encontrar o es incorrecto: " +
                                        datosNotificacion;
                         Logger.LogDebug(mensajeError);
-                        return GetErrorNotificacion(notificacion, mensajeError);
+                        return SetErrorNotificacion(notificacion, mensajeError);
                     }
 
                     var refCita = ResourceHelper.GetValueFromKey(data, "ref_cita");
@@ -222,7 +222,7 @@ namespace AppPacientes.Helpers
                         await RemoveCitaEspera(episodioId);
                         _appManager.MessagingService.Send(Mensaje.Turno);
                         mensajeError = "Activo es false. Fin de la cita en espera.";
-                        return GetErrorNotificacion(notificacion, mensajeError);
+                        return SetErrorNotificacion(notificacion, mensajeError);
                     }
 
                     citaEspera.FechaCita = ResourceHelper.GetValueFromKey(data, "fecha_cita");
@@ -282,7 +282,7 @@ namespace AppPacientes.Helpers
 
                 Logger.LogFatal(mensajeError, e);
                 mensajeError = mensajeError + ": " + e.Message;
-                return GetErrorNotificacion(notificacion, mensajeError);
+                return SetErrorNotificacion(notificacion, mensajeError);
             }
 
             // Reached only when paciente_id is blank, with MostrarNotificacion still false.

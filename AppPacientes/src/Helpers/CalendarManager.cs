@@ -15,7 +15,7 @@ namespace AppPacientes.Helpers
     /// </summary>
     public class CalendarManager
     {
-        ICalendars calendarManager;
+        ICalendars calendars;
 
         // Devuelve true si los permisos ya estaban concedidos o se han concedido al solicitarlos
         private async Task<bool> ComprobarPermisosCalendario()
@@ -51,15 +51,15 @@ namespace AppPacientes.Helpers
         private async Task<Plugin.Calendars.Abstractions.Calendar> GetCalendar(string calendario)
         {
             // Get calendar manager
-            calendarManager = CrossCalendars.Current;
+            calendars = CrossCalendars.Current;
 
-            if (calendarManager == null)
+            if (calendars == null)
             {
                 Logger.LogDebug("ERROR: No es posible conectar con la app de calendario de este dispositivo");
             }
 
             // Listing calendars
-            var allCalendars = await calendarManager.GetCalendarsAsync().ConfigureAwait(false);
+            var allCalendars = await calendars.GetCalendarsAsync().ConfigureAwait(false);
 
             Plugin.Calendars.Abstractions.Calendar calendar = null;
 
@@ -79,7 +79,7 @@ namespace AppPacientes.Helpers
 
                 // The new calendar is saved before it is returned, so the caller can add events to
                 // it straight away.
-                await calendarManager.AddOrUpdateCalendarAsync(calendar).ConfigureAwait(false);
+                await calendars.AddOrUpdateCalendarAsync(calendar).ConfigureAwait(false);
             }
             return calendar;
         }
@@ -112,7 +112,7 @@ namespace AppPacientes.Helpers
                 DateTime horaFin = horaInicio.AddMinutes(duracion);
 
                 //Si ya existía un evento para esa cita, actualizar. Si no, añadir un nuevo evento al calendario
-                var eventosCalendario = await calendarManager.GetEventsAsync(calendar, horaInicio, horaFin).ConfigureAwait(false);
+                var eventosCalendario = await calendars.GetEventsAsync(calendar, horaInicio, horaFin).ConfigureAwait(false);
 
                 // The window also returns events that only overlap it, so the event of this
                 // appointment is the one with its title and start. Every match gets updated.
@@ -165,7 +165,7 @@ namespace AppPacientes.Helpers
                 {
                     // The window is always one hour from the start, whatever duracion the event
                     // was created with. For a 10:00 start it covers events from 10:00 to 11:00.
-                    var eventos = await calendarManager.GetEventsAsync(calendar, fechaHora, fechaHora.AddHours(1)).ConfigureAwait(false);
+                    var eventos = await calendars.GetEventsAsync(calendar, fechaHora, fechaHora.AddHours(1)).ConfigureAwait(false);
 
                     //En principio debería haber 1 único evento de la cita en esta fecha y hora como mucho
                     var evento = eventos.FirstOrDefault(e => e.Name == titulo && e.Start == fechaHora);
@@ -175,7 +175,7 @@ namespace AppPacientes.Helpers
                         return;
                     }
 
-                    if (await calendarManager.DeleteEventAsync(calendar, evento).ConfigureAwait(false))
+                    if (await calendars.DeleteEventAsync(calendar, evento).ConfigureAwait(false))
                     {
                         Logger.LogDebug("CitasMisCitasViewModel: Cita eliminada del calendario del dispositivo");
                     }
@@ -212,7 +212,7 @@ namespace AppPacientes.Helpers
             // Added alongside any other reminders the event already has; an update does not repeat it.
             if (!evento.Reminders.Any(r => r.TimeBefore == recordador.TimeBefore))
                 evento.Reminders.Add(recordador);
-            await calendarManager.AddOrUpdateEventAsync(calendario, evento).ConfigureAwait(false);
+            await calendars.AddOrUpdateEventAsync(calendario, evento).ConfigureAwait(false);
         }
     }
 }

@@ -111,10 +111,10 @@ namespace AppPacientes.Helpers
         /// </summary>
         private static byte[] CreateKey(string password, int keyBytes = 32)
         {
-            byte[] __saltBytes = Encoding.UTF8.GetBytes("<PBKDF2_SALT>");
-            int __iterations = 300;
+            byte[] saltBytes = Encoding.UTF8.GetBytes("<PBKDF2_SALT>");
+            int iterations = 300;
 
-            using (Rfc2898DeriveBytes keyGenerator = new Rfc2898DeriveBytes(password, __saltBytes, __iterations))
+            using (Rfc2898DeriveBytes keyGenerator = new Rfc2898DeriveBytes(password, saltBytes, iterations))
             {
                 return keyGenerator.GetBytes(keyBytes);
             }

@@ -404,8 +404,7 @@ namespace AppPacientes.Helpers
                 {
                     foreach (JToken item in respuesta.ParsedObject["ObtenerPaisesResult"]["ListaPaises"].Children().ToList())
                     {
-                        PaisModel p = item.ToObject<PaisModel>();
-                        paises.Add(p);
+                        paises.Add(item.ToObject<PaisModel>());
                     }
                 }
             }
@@ -438,8 +437,7 @@ namespace AppPacientes.Helpers
                 {
 					foreach (JToken item in respuesta.ParsedObject["ObtenerCentrosAsociadosResult"]["ListaCentros"].Children().ToList())
 					{
-                        Models.legacy.CentroModel c = item.ToObject<Models.legacy.CentroModel>();
-                        centros.Add(c);
+                        centros.Add(item.ToObject<Models.legacy.CentroModel>());
                     }
                 }
             }
@@ -583,8 +581,7 @@ namespace AppPacientes.Helpers
                     {
                         // Centres arrive in the legacy model shape and are converted to DTOs
                         // before being stored.
-                        var c = item.ToObject<Models.legacy.CentroModel>();
-                        respuesta.ListaCentros.Value.Add(c.LegacyToDto());
+                        respuesta.ListaCentros.Value.Add(item.ToObject<Models.legacy.CentroModel>().LegacyToDto());
                     }
                 }
             }
@@ -815,8 +812,7 @@ namespace AppPacientes.Helpers
                 {
                     foreach (JToken item in respuesta.ParsedObject["ObtenerMedicacionResult"]["ListaMedicamentos"].Children().ToList())
                     {
-                        MedicacionModel m = item.ToObject<MedicacionModel>();
-                        medicacion.Add(m);
+                        medicacion.Add(item.ToObject<MedicacionModel>());
                     }
                 }
             }
@@ -888,8 +884,7 @@ namespace AppPacientes.Helpers
                 {
                     foreach (JToken item in respuesta.ParsedObject["GetListaDocumentosResult"]["ListaDocumentos"].Children().ToList())
                     {
-                        var d = item.ToObject<DocumentoDto>();
-                        documentos.Add(d);
+                        documentos.Add(item.ToObject<DocumentoDto>());
                     }
                 }
             }

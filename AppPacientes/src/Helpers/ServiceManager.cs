@@ -246,8 +246,8 @@ namespace AppPacientes.Helpers
                     // DispositivoNoRegistrado is returned as is.
                     if (respuesta.CodigoRespuesta == (int)ResultadoPeticion.DispositivoNoRegistrado)
                     {
-                        RespuestaAppDto r = await WSReport.RegistrarDispositivo().ConfigureAwait(false);
-                        if (r != null && r.Ok)
+                        RespuestaAppDto respuestaRegistro = await WSReport.RegistrarDispositivo().ConfigureAwait(false);
+                        if (respuestaRegistro != null && respuestaRegistro.Ok)
                         {
                             response = await httpClient.GetAsync(uri).ConfigureAwait(false);
                             result = await ProcessResponseAsync(response).ConfigureAwait(false);
@@ -601,11 +601,11 @@ namespace AppPacientes.Helpers
             bool? estado = null;
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPublico()
                     + "&passwordServicio=" + GetClaveServicioPublico()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
 
@@ -632,11 +632,11 @@ namespace AppPacientes.Helpers
             Respuesta respuesta = new Respuesta();
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&avisar=" + estado
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
@@ -660,15 +660,15 @@ namespace AppPacientes.Helpers
             bool? estado = null;
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
-                if (p == null)
+                var usuario = GestorUsuarios.UsuarioLogado;
+                if (usuario == null)
                 {
                     return false;
                 }
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPublico()
                     + "&passwordServicio=" + GetClaveServicioPublico()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
 
@@ -695,11 +695,11 @@ namespace AppPacientes.Helpers
             Respuesta respuesta = new Respuesta();
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&recibirEncuestas=" + estado
                     + "&idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
@@ -723,7 +723,7 @@ namespace AppPacientes.Helpers
             Respuesta respuesta = null;
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPublico()
                     + "&passwordServicio=" + GetClaveServicioPublico()
                     + "&tipo=" + tipoServicio
@@ -734,10 +734,10 @@ namespace AppPacientes.Helpers
                     + "&precision=" + CodificarParametro(precision)
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
-                if (p != null)
+                if (usuario != null)
                 {
-                    parametros += "&pacienteId=" + p.PacienteId
-                        + "&centroId=" + p.CentroId;
+                    parametros += "&pacienteId=" + usuario.PacienteId
+                        + "&centroId=" + usuario.CentroId;
                 }
                 string peticionUrl = CreaPeticionWeb(URL_SolicitarAmbulancia, parametros);
                 respuesta = await GetResultAsync(peticionUrl).ConfigureAwait(false);
@@ -798,11 +798,11 @@ namespace AppPacientes.Helpers
             var medicacion = new List<MedicacionModel>();
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
 
@@ -832,11 +832,11 @@ namespace AppPacientes.Helpers
             bool result = false;
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 var med = PreferencesManager.MedicacionParametros;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&centroId=" + p.CentroId
+                    + "&centroId=" + usuario.CentroId
                     + "&recetaId=" + med.Medicacion.RecetaId
                     + "&fechaInicio=" + Helper.DateToString(fechaInicio, "dd/MM/yyyy")
                     + "&horaInicio=" + Helper.DateToString(fechaInicio, @"HH\:mm")
@@ -868,12 +868,12 @@ namespace AppPacientes.Helpers
             var documentos = new List<DocumentoDto>();
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
                     + "&seccion=" + seccion
-                    + "&pacienteId=" + p.PacienteId
-                    + "&pacienteCentroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&pacienteCentroId=" + usuario.CentroId
                     + "&fechaDesde=" + Helper.DateToString(fechaDesde, "dd/MM/yyyy")
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();

@@ -224,7 +224,7 @@ namespace AppPacientes.Helpers
 
                 // Response code 15 triggers a device registration and, if that succeeds, one retry
                 // of the login.
-                if (respuestaWS != null && respuestaWS.CodigoRespuesta == 15)
+                if (respuestaWS != null && respuestaWS.CodigoRespuesta == (int)CodigoRespuestaApp.ErrorDispositivoInvalido)
                 {
                     var respuestaRegistro = await WSReport.RegistrarDispositivo();
 

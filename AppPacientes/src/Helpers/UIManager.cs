@@ -6,6 +6,7 @@ using AppPacientes.Views;
 using AppPacientes.Views.Modal;
 using AppPacientes.Debug;
 using AppPacientes.Locale;
+using AppPacientes.Resources.Constantes;
 
 namespace AppPacientes.Helpers
 {
@@ -118,7 +119,7 @@ namespace AppPacientes.Helpers
                     paginaActual.BurbujaGlobalVisible = true;
 
                     // Returning false makes the timer fire only once.
-                    Device.StartTimer(TimeSpan.FromSeconds(4), () =>
+                    Device.StartTimer(TimeSpan.FromSeconds(Parametro.TiempoVisibleBurbujaGlobal), () =>
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {

@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using AppPacientes.Debug;
 using AppPacientes.Models;
 using AppPacientes.Models.Enums;
+using AppPacientes.Resources.Constantes;
 using AppPacientes.Resources.ServicioWeb;
 using AppPacientes.Services;
 using AppPacientes.WebServices;
@@ -95,7 +96,7 @@ namespace AppPacientes.Helpers
             {
                 // Every request is limited to 30 seconds. A timeout surfaces as an exception in
                 // GetResultAsync and becomes NoResultado.
-                httpClient.Timeout = TimeSpan.FromSeconds(30);
+                httpClient.Timeout = TimeSpan.FromSeconds(Servidor.TiempoTimeout);
             }
         }
         #endregion

@@ -211,7 +211,7 @@ namespace AppPacientes.Helpers
                     }
 
                     //Actualizamos el código de SO, siempre que este haya cambiado
-                    Preferences.DispositivoInformacion.TipoSistemaOperativo = Device.RuntimePlatform == "Android" ? 1 : 2;
+                    Preferences.DispositivoInformacion.TipoSistemaOperativo = Device.RuntimePlatform == "Android" ? (int)TipoDispositivo.Android : (int)TipoDispositivo.IOS;
                     var osVersion = DeviceManager.GetPlatformInfo();
                     if (Preferences.DispositivoInformacion.VersionSistemaOperativo != osVersion)
                     {

@@ -1,4 +1,5 @@
 using AppPacientes.Debug;
+using AppPacientes.Resources.Constantes;
 using AppPacientes.Services;
 using System;
 using System.IO;
@@ -89,14 +90,14 @@ namespace AppPacientes.Helpers
 
         public static string GetVersionName()
         {
-            return "3.0.8";
+            return Parametro.AppVersion;
         }
 
         public static int GetBuildNumber()
         {
             // Parsing a constant always succeeds here, so this returns 500088; the 0 branch is
             // only a fallback.
-            if (!int.TryParse("500088", out var versionCode))
+            if (!int.TryParse(Parametro.AppBuild, out var versionCode))
             {
                 return 0;
             }

@@ -1,5 +1,6 @@
 using AppPacientes.Debug;
 using AppPacientes.Models.Enums;
+using AppPacientes.Resources.Constantes;
 using Plugin.Calendars;
 using Plugin.Calendars.Abstractions;
 using System;
@@ -100,7 +101,7 @@ namespace AppPacientes.Helpers
 
                 // DeleteEvent looks events up in the same calendar name; both places must change
                 // together.
-                Plugin.Calendars.Abstractions.Calendar calendar = await GetCalendar("BRIDANIA").ConfigureAwait(false);
+                Plugin.Calendars.Abstractions.Calendar calendar = await GetCalendar(Parametro.CalendarioNombre).ConfigureAwait(false);
 
                 if (calendar == null)
                 {
@@ -159,7 +160,7 @@ namespace AppPacientes.Helpers
                     return;
                 }
 
-                Plugin.Calendars.Abstractions.Calendar calendar = await GetCalendar("BRIDANIA").ConfigureAwait(false);
+                Plugin.Calendars.Abstractions.Calendar calendar = await GetCalendar(Parametro.CalendarioNombre).ConfigureAwait(false);
 
                 if (calendar != null)
                 {

@@ -42,7 +42,7 @@ namespace AppPacientes.Helpers
         /// </summary>
         public static void DisplayModalAlert(string message, string title = null, string boton = null)
         {
-            title = title ?? "BRIDANIA Pacientes";
+            title = title ?? Parametro.NombreApp;
             Device.BeginInvokeOnMainThread(() => Navigator.ShowModalPage(new HtmlPage(message, title, boton)));
         }
 

@@ -196,7 +196,7 @@ namespace AppPacientes.Helpers
         /// </summary>
         /// <param name="date">Fecha.</param>
         /// <returns>El nombre del día.</returns>
-        public static string DateToDayOfTheWeekAsync(DateTime? date)
+        public static string DateToDayOfTheWeek(DateTime? date)
         {
             string day = string.Empty;
 
@@ -211,7 +211,7 @@ namespace AppPacientes.Helpers
             {
                 Logger.LogFatal($"Excepcion en DateToDayOfTheWeek con date: {date}",
                     ex,
-                    nameof(DateToDayOfTheWeekAsync));
+                    nameof(DateToDayOfTheWeek));
             }
 
             return day;
@@ -330,7 +330,7 @@ namespace AppPacientes.Helpers
         /// Obtiene del modelo de la lista estática Idiomas, el registro que corresponde con el idioma actual.
         /// </summary>
         /// <returns></returns>
-        public static IdiomaModel GetCodigoIdiomaActual()
+        public static IdiomaModel GetIdiomaActual()
         {
             // Devuleve el idioma por defecto
             IdiomaModel idioma = Idiomas.Find(i => i.Codigo == CodigosIdioma.es);

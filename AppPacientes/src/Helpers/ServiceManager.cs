@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using AppPacientes.Debug;
 using AppPacientes.Models;
 using AppPacientes.Models.Enums;
+using AppPacientes.Resources.Constantes;
 using AppPacientes.Resources.ServicioWeb;
 using AppPacientes.Services;
 using AppPacientes.WebServices;
@@ -95,7 +96,7 @@ namespace AppPacientes.Helpers
             {
                 // Every request is limited to 30 seconds. A timeout surfaces as an exception in
                 // GetResultAsync and becomes NoResultado.
-                httpClient.Timeout = TimeSpan.FromSeconds(30);
+                httpClient.Timeout = TimeSpan.FromSeconds(Servidor.TiempoTimeout);
             }
         }
         #endregion
@@ -246,8 +247,8 @@ namespace AppPacientes.Helpers
                     // DispositivoNoRegistrado is returned as is.
                     if (respuesta.CodigoRespuesta == (int)ResultadoPeticion.DispositivoNoRegistrado)
                     {
-                        RespuestaAppDto r = await WSReport.RegistrarDispositivo().ConfigureAwait(false);
-                        if (r != null && r.Ok)
+                        RespuestaAppDto respuestaRegistro = await WSReport.RegistrarDispositivo().ConfigureAwait(false);
+                        if (respuestaRegistro != null && respuestaRegistro.Ok)
                         {
                             response = await httpClient.GetAsync(uri).ConfigureAwait(false);
                             result = await ProcessResponseAsync(response).ConfigureAwait(false);
@@ -404,8 +405,7 @@ namespace AppPacientes.Helpers
                 {
                     foreach (JToken item in respuesta.ParsedObject["ObtenerPaisesResult"]["ListaPaises"].Children().ToList())
                     {
-                        PaisModel p = item.ToObject<PaisModel>();
-                        paises.Add(p);
+                        paises.Add(item.ToObject<PaisModel>());
                     }
                 }
             }
@@ -438,8 +438,7 @@ namespace AppPacientes.Helpers
                 {
 					foreach (JToken item in respuesta.ParsedObject["ObtenerCentrosAsociadosResult"]["ListaCentros"].Children().ToList())
 					{
-                        Models.legacy.CentroModel c = item.ToObject<Models.legacy.CentroModel>();
-                        centros.Add(c);
+                        centros.Add(item.ToObject<Models.legacy.CentroModel>());
                     }
                 }
             }
@@ -583,8 +582,7 @@ namespace AppPacientes.Helpers
                     {
                         // Centres arrive in the legacy model shape and are converted to DTOs
                         // before being stored.
-                        var c = item.ToObject<Models.legacy.CentroModel>();
-                        respuesta.ListaCentros.Value.Add(c.LegacyToDto());
+                        respuesta.ListaCentros.Value.Add(item.ToObject<Models.legacy.CentroModel>().LegacyToDto());
                     }
                 }
             }
@@ -604,11 +602,11 @@ namespace AppPacientes.Helpers
             bool? estado = null;
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPublico()
                     + "&passwordServicio=" + GetClaveServicioPublico()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
 
@@ -635,11 +633,11 @@ namespace AppPacientes.Helpers
             Respuesta respuesta = new Respuesta();
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&avisar=" + estado
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
@@ -663,15 +661,15 @@ namespace AppPacientes.Helpers
             bool? estado = null;
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
-                if (p == null)
+                var usuario = GestorUsuarios.UsuarioLogado;
+                if (usuario == null)
                 {
                     return false;
                 }
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPublico()
                     + "&passwordServicio=" + GetClaveServicioPublico()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
 
@@ -698,11 +696,11 @@ namespace AppPacientes.Helpers
             Respuesta respuesta = new Respuesta();
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&recibirEncuestas=" + estado
                     + "&idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
@@ -726,7 +724,7 @@ namespace AppPacientes.Helpers
             Respuesta respuesta = null;
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPublico()
                     + "&passwordServicio=" + GetClaveServicioPublico()
                     + "&tipo=" + tipoServicio
@@ -737,10 +735,10 @@ namespace AppPacientes.Helpers
                     + "&precision=" + CodificarParametro(precision)
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
-                if (p != null)
+                if (usuario != null)
                 {
-                    parametros += "&pacienteId=" + p.PacienteId
-                        + "&centroId=" + p.CentroId;
+                    parametros += "&pacienteId=" + usuario.PacienteId
+                        + "&centroId=" + usuario.CentroId;
                 }
                 string peticionUrl = CreaPeticionWeb(URL_SolicitarAmbulancia, parametros);
                 respuesta = await GetResultAsync(peticionUrl).ConfigureAwait(false);
@@ -801,11 +799,11 @@ namespace AppPacientes.Helpers
             var medicacion = new List<MedicacionModel>();
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&pacienteId=" + p.PacienteId
-                    + "&centroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&centroId=" + usuario.CentroId
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
 
@@ -815,8 +813,7 @@ namespace AppPacientes.Helpers
                 {
                     foreach (JToken item in respuesta.ParsedObject["ObtenerMedicacionResult"]["ListaMedicamentos"].Children().ToList())
                     {
-                        MedicacionModel m = item.ToObject<MedicacionModel>();
-                        medicacion.Add(m);
+                        medicacion.Add(item.ToObject<MedicacionModel>());
                     }
                 }
             }
@@ -836,11 +833,11 @@ namespace AppPacientes.Helpers
             bool result = false;
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 var med = PreferencesManager.MedicacionParametros;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
-                    + "&centroId=" + p.CentroId
+                    + "&centroId=" + usuario.CentroId
                     + "&recetaId=" + med.Medicacion.RecetaId
                     + "&fechaInicio=" + Helper.DateToString(fechaInicio, "dd/MM/yyyy")
                     + "&horaInicio=" + Helper.DateToString(fechaInicio, @"HH\:mm")
@@ -872,12 +869,12 @@ namespace AppPacientes.Helpers
             var documentos = new List<DocumentoDto>();
             try
             {
-                var p = GestorUsuarios.UsuarioLogado;
+                var usuario = GestorUsuarios.UsuarioLogado;
                 string parametros = "?usuarioServicio=" + GetUsuarioServicioPrivado()
                     + "&passwordServicio=" + GetClaveServicioPrivado()
                     + "&seccion=" + seccion
-                    + "&pacienteId=" + p.PacienteId
-                    + "&pacienteCentroId=" + p.CentroId
+                    + "&pacienteId=" + usuario.PacienteId
+                    + "&pacienteCentroId=" + usuario.CentroId
                     + "&fechaDesde=" + Helper.DateToString(fechaDesde, "dd/MM/yyyy")
                     + "&Idioma=" + Helper.GetCodigoIdioma()
                     + "&dispositivoId=" + DeviceManager.GetDeviceId();
@@ -888,8 +885,7 @@ namespace AppPacientes.Helpers
                 {
                     foreach (JToken item in respuesta.ParsedObject["GetListaDocumentosResult"]["ListaDocumentos"].Children().ToList())
                     {
-                        var d = item.ToObject<DocumentoDto>();
-                        documentos.Add(d);
+                        documentos.Add(item.ToObject<DocumentoDto>());
                     }
                 }
             }

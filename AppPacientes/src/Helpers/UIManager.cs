@@ -6,6 +6,7 @@ using AppPacientes.Views;
 using AppPacientes.Views.Modal;
 using AppPacientes.Debug;
 using AppPacientes.Locale;
+using AppPacientes.Resources.Constantes;
 
 namespace AppPacientes.Helpers
 {
@@ -41,7 +42,7 @@ namespace AppPacientes.Helpers
         /// </summary>
         public static void DisplayModalAlert(string message, string title = null, string boton = null)
         {
-            title = title ?? "BRIDANIA Pacientes";
+            title = title ?? Parametro.NombreApp;
             Device.BeginInvokeOnMainThread(() => Navigator.ShowModalPage(new HtmlPage(message, title, boton)));
         }
 
@@ -118,7 +119,7 @@ namespace AppPacientes.Helpers
                     paginaActual.BurbujaGlobalVisible = true;
 
                     // Returning false makes the timer fire only once.
-                    Device.StartTimer(TimeSpan.FromSeconds(4), () =>
+                    Device.StartTimer(TimeSpan.FromSeconds(Parametro.TiempoVisibleBurbujaGlobal), () =>
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {

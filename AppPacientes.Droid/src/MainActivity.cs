@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.Gms.Tasks;
 using Android.OS;
-using AppPacientes.Droid.Services;
 using AppPacientes.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -10,8 +9,8 @@ using Xamarin.Forms.Platform.Android;
 namespace AppPacientes.Droid
 {
     /// <summary>
-    /// Actividad lanzadora: inicia Xamarin.Essentials y Xamarin.Forms, registra los servicios de la plataforma y
-    /// carga la App. Recibe el token de Firebase que pide PushNotification (IOnSuccessListener).
+    /// Actividad lanzadora: inicia Xamarin.Essentials y Xamarin.Forms y carga la App. Recibe el token de Firebase que
+    /// pide PushNotification (IOnSuccessListener).
     /// </summary>
     [Activity(Label = "AppPacientes", Icon = "@drawable/icon_login", MainLauncher = true, LaunchMode = LaunchMode.SingleTop)]
     public class MainActivity : FormsAppCompatActivity, IOnSuccessListener
@@ -22,16 +21,6 @@ namespace AppPacientes.Droid
 
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
             Forms.Init(this, savedInstanceState);
-
-            DependencyService.Register<IDeviceInfo, Services.DeviceInfo>();
-            DependencyService.Register<IDeviceLog, DeviceLog>();
-            DependencyService.Register<IFileHandler, FileHandler>();
-            DependencyService.Register<IGeolocator, Geolocator>();
-            DependencyService.Register<IInputService, InputService>();
-            DependencyService.Register<INetworking, Networking>();
-            DependencyService.Register<IPushNotification, PushNotification>();
-            DependencyService.Register<IScreenHelper, ScreenHelper>();
-            DependencyService.Register<IToastMessage, ToastMessage>();
 
             LoadApplication(new App());
         }

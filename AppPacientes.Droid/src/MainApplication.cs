@@ -2,12 +2,16 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
+using AppPacientes.Droid.Services;
+using AppPacientes.Services;
 using Plugin.CurrentActivity;
+using DependencyService = Xamarin.Forms.DependencyService;
 
 namespace AppPacientes.Droid
 {
     /// <summary>
-    /// Aplicación Android: sigue la actividad en primer plano para Plugin.CurrentActivity.
+    /// Aplicación Android: sigue la actividad en primer plano para Plugin.CurrentActivity y registra los servicios de
+    /// la plataforma una vez por proceso.
     /// </summary>
     [Application]
     public class MainApplication : Application
@@ -25,6 +29,16 @@ namespace AppPacientes.Droid
         {
             base.OnCreate();
             CrossCurrentActivity.Current.Init(this);
+
+            DependencyService.Register<IDeviceInfo, Services.DeviceInfo>();
+            DependencyService.Register<IDeviceLog, DeviceLog>();
+            DependencyService.Register<IFileHandler, FileHandler>();
+            DependencyService.Register<IGeolocator, Geolocator>();
+            DependencyService.Register<IInputService, InputService>();
+            DependencyService.Register<INetworking, Networking>();
+            DependencyService.Register<IPushNotification, PushNotification>();
+            DependencyService.Register<IScreenHelper, ScreenHelper>();
+            DependencyService.Register<IToastMessage, ToastMessage>();
         }
     }
 }

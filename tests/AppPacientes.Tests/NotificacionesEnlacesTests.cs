@@ -42,6 +42,14 @@ namespace AppPacientes.Tests
             app.Esperar(() => app.Telefono.Avisos.Contains("Notificación en la bandeja: Aviso - Aviso abierta"), "El aviso no se ve en la bandeja");
             app.Responder("Ok");
 
+            // Atrás deja el proceso vivo; la actividad que se crea al volver a abrir recibe los avisos igual.
+            app.Atras();
+            app.Telefono.Abrir();
+            app.EsperarMenu();
+            Push(app, "tipo_notificacion=General", "title=Aviso", "body=Aviso reabierta", "alerta=Aviso tras volver a abrir");
+            app.EsperarTexto("Aviso tras volver a abrir");
+            app.Responder("Ok");
+
             app.Telefono.Matar();
             Push(app, "tipo_notificacion=General", "title=Aviso", "body=Aviso cerrada", "alerta=Aviso con la app cerrada");
             Assert.Contains("Notificación en la bandeja: Aviso - Aviso cerrada", app.Telefono.Avisos);
